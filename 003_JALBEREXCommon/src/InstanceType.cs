@@ -1,0 +1,11 @@
+namespace JALBEREX.Common
+{
+    public enum InstanceType
+    {
+        /// <summary>
+        /// Zero is the default, so an unset option means the shared global instance.
+        /// </summary>
+        GlobalInstance = 0,
+        NewInstance = 1
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace JALBEREX.Core.Domain.Enum
+{
+    /// <summary>
+    /// Values are char codes ('S', 'N', 'C', 'A') stored as ints.
+    /// </summary>
+    public enum ResultadoInspecaoRecebimento
+        : int
+    {
+        Aprovado = 'S',
+        Reprovado = 'N',
+        Cancelado = 'C',
+        Aguardando = 'A'
+    }
+}

@@ -1,0 +1,20 @@
+using JALBEREX.UI.ViewModel;
+using Xamarin.CommunityToolkit.ObjectModel;
+using Xamarin.CommunityToolkit.UI.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using JALBEREX.Controls;
+
+namespace JALBEREX.UI.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class JALBEREX7426_ConferirPaleteRcb : BaseContentPage
+    {
+        public JALBEREX7426_ConferirPaleteRcb()
+        {
+            // Builds the XAML tree, which also creates the page's own view model as
+            // BindingContext.
+            InitializeComponent();
+        }
+    }
+}

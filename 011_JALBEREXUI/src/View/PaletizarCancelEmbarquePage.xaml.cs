@@ -1,0 +1,18 @@
+using JALBEREX.UI.View.Card;
+using JALBEREX.UI.ViewModel;
+using JALBEREX.UI.Resx;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace JALBEREX.UI.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PaletizarCancelEmbarquePage
+    {
+        public PaletizarCancelEmbarquePage()
+        {
+            // Builds the XAML layout; named elements like scroll stay null until this runs.
+            InitializeComponent();
+        }
+    }
+}
