@@ -1,0 +1,4 @@
+using Xunit;
+
+// Xamarin.Forms keeps process-wide state (Application.Current, DependencyService, MessagingCenter, routes).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
