@@ -13,6 +13,11 @@ namespace JALBEREX.Common
 
 
         public static MachineSettings Machine { get; set; } = new MachineSettings();
+
+        /// <summary>
+        /// Id of the root menu item; zero (or unset) when none.
+        /// </summary>
+        public static string IdMenuRaiz { get; set; }
        
     }
 

@@ -2,12 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Security.Principal;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using JALBEREX.Common;
-using Plugin.Connectivity;
 
 namespace JALBEREX.Common
 {
@@ -338,6 +338,10 @@ namespace JALBEREX.Common
             return CommandHelper.GetCommand(executeMethod, param => !IsProcessing && canExecuteMethod());
         }
 
+        public ICommand GetCommand<T>(Func<T, Task> executeMethod) {
+            return CommandHelper.GetCommand(param => executeMethod((T)param), param => !IsProcessing);
+        }
+
         public virtual ICommand DefaultCommand { get; }
 
         public MVVMCommandHelper CommandHelper { get; } = new MVVMCommandHelper();
@@ -346,6 +350,10 @@ namespace JALBEREX.Common
 
         protected void RaisePropertyChanged([CallerMemberName]string propertyName = "") {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void RaisePropertyChanged<T>(Expression<Func<T>> property) {
+            RaisePropertyChanged(((MemberExpression)property.Body).Member.Name);
         }
 #endregion
 

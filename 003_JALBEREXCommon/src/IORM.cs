@@ -105,7 +105,7 @@ namespace JALBEREX.Common
         /// <param name="refCursorName"></param>
         /// <param name="mapByDescription"></param>
         /// <returns></returns>
-        T Load<T>(string sql, Dictionary<string, object> parameters, string refCursorName, bool mapByDescription);
+        T Load<T>(string sql, Dictionary<string, object> parameters, string refCursorName, bool mapByDescription = true);
 
         /// <summary>
         /// Carrega o cursor passado para lista <T> com os parametros passados. Define se deve mapear as colunas pela description ou name.
@@ -116,7 +116,7 @@ namespace JALBEREX.Common
         /// <param name="refCursorName"></param>
         /// <param name="mapByDescription"></param>
         /// <returns></returns>
-        List<T> LoadList<T>(string sql, Dictionary<string, object> parameters, string refCursorName, bool mapByDescription);
+        List<T> LoadList<T>(string sql, Dictionary<string, object> parameters, string refCursorName, bool mapByDescription = true);
 
         /// <summary>
         /// Carrega o cursor passado para lista <T> com os parametros passados. Metodo sobrecarregado que define o tipo do comando.

@@ -6,6 +6,10 @@ namespace JALBEREX.Common
         /// Zero is the default, so an unset option means the shared global instance.
         /// </summary>
         GlobalInstance = 0,
-        NewInstance = 1
+        NewInstance = 1,
+        Singleton = GlobalInstance,
+        Default = GlobalInstance,
+        Transient = NewInstance,
+        PerRequest = NewInstance
     }
 }

@@ -42,6 +42,13 @@ namespace JALBEREX.Common.ORM
 		#endregion		
 
 		#region Constructors
+		static ORMOracle()
+		{
+			// ODP.NET 23 appends a help URL line to each message; HandleOracleException expects the
+			// message without it, as earlier versions gave it.
+			OracleConfiguration.SuppressErrorURL = true;
+		}
+
 		public ORMOracle()
 		{
 		}

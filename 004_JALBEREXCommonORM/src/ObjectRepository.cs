@@ -141,6 +141,11 @@ namespace JALBEREX.Common.ORM
             return result;
         }
 
+        public int InsertOrReplaceAll<T>(IEnumerable<T> collection)
+        {
+            return InsertOrReplaceAll<T>((IEnumerable)collection);
+        }
+
         public List<T> Query<T>(string query, params object[] args) where T : new()
         {
             using (var conn = GetConnectionSQLite())

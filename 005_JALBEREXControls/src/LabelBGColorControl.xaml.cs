@@ -13,7 +13,7 @@ namespace JALBEREX.Controls
         /// </summary>
         public static readonly BindableProperty IsDetailedProperty = BindableProperty.Create(propertyName: nameof(IsDetailed),
             returnType: typeof(Boolean), declaringType: typeof(LabelBGColorControl),
-            defaultValue: false, defaultBindingMode: BindingMode.TwoWay, validateValue: null, propertyChanged: null);
+            defaultValue: false, defaultBindingMode: BindingMode.TwoWay, validateValue: null, propertyChanged: OnValueChanged);
         public LabelBGColorControl()
         {
             InitializeComponent();

@@ -1,4 +1,3 @@
-using JALBEREX.Common.Extensions.System;
 using System;
 using System.Collections;
 using System.Collections.Generic;

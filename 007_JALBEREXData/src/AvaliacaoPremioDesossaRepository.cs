@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using JALBEREX.Common.ORM;
 using JALBEREX.Core.RepositoryContract;
 using JALBEREX.Core.Domain.Entity;
-using JALBEREX.Data.Util;
-using JALBEREX.Core.DTO;
 using System.Collections.ObjectModel;
 
 namespace JALBEREX.Data

@@ -1,6 +1,4 @@
-using JALBEREX.Core.Domain.Entity.Constant;
 using JALBEREX.Core.RepositoryContract;
-using JALBEREX.Common.ORM.Npgsql;
 using JALBEREX.Core.Domain.Entity;
 using System;
 using System.Collections.Generic;

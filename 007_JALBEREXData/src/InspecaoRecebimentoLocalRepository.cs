@@ -12,7 +12,7 @@ namespace JALBEREX.Data
     /// <summary>
     /// Repositório
     /// </summary>
-    public class InspecaoRecebimentoLocalRepository : JALBEREX.Common.ORM.ObjectRepository, JALBEREX.Core.Domain.Contract.Repositories.Local.IInspecaoRecebimentoLocalRepository
+    public class InspecaoRecebimentoLocalRepository : JALBEREX.Common.ORM.ObjectRepository, JALBEREX.Data.IInspecaoRecebimentoLocalRepository
     {
         #region Constructors
         /// <summary>

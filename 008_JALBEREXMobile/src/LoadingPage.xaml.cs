@@ -1,6 +1,7 @@
 using JALBEREX.Common;
 using JALBEREX.Common.XML;
 using JALBEREX.Controls;
+using JALBEREX.UI.View;
 using JALBEREX.UI.ViewModel;
 using System;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using JALBEREX.Common;
-using JALBEREX.Common.Interface;
 using JALBEREX.Data;
 using JALBEREX.Services;
 using System.Threading.Tasks;

@@ -95,7 +95,7 @@ namespace JALBEREX.Mobile
 
             // A child container scopes the resolved service to this check and disposes it
             // afterwards.
-            using (var child = depService.unityContainer.CreateChildContainer())
+            using (var child = ((IUnityContainer)depService.unityContainer).CreateChildContainer())
             {
                 var _acessoService = child.Resolve<IAcessoService>();
 

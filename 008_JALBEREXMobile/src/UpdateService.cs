@@ -1,5 +1,4 @@
 using JALBEREX.Common;
-using JALBEREX.Common.Interface;
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Services;
 using System.Reflection;
@@ -82,7 +81,7 @@ namespace JALBEREX.Mobile
 
             // The version service is resolved in a disposable child container that lives only for
             // this one query.
-            using (var child = depService.unityContainer.CreateChildContainer())
+            using (var child = ((IUnityContainer)depService.unityContainer).CreateChildContainer())
             {
                 var versaoService = child.Resolve<IVersaoService>();
 

@@ -41,7 +41,7 @@ namespace JALBEREX.Services
 
         public async Task<ItemOrdemCarregamento> ObterItem(int cdOrdemCgt, int idTipo, int cdItemOrdemCgt)
         {
-            return await ObterItem(cdOrdemCgt, idTipo, cdItemOrdemCgt);
+            return await CgtBusiness.ObterItem(cdOrdemCgt, idTipo, cdItemOrdemCgt);
         }
 
         public async Task<SubItemOrdemCarregamento> ObterSubItemPorCB(int cdOrdemCgt, string cdBarraPalete, string idTipoMvt, int idTipo)

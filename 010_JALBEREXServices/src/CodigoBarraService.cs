@@ -3,7 +3,6 @@ using JALBEREX.Common.Enum;
 using JALBEREX.Core.Domain.Business;
 using JALBEREX.Core.Domain.Entity;
 using System.Threading.Tasks;
-using JALBEREX.Common.Util;
 using System;
 
 namespace JALBEREX.Services

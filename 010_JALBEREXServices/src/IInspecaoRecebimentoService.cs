@@ -1,4 +1,3 @@
-using JALBEREX.Core.Domain.DTO.WS.Request;
 using JALBEREX.Core.Domain.Entity;
 using System.Collections.Generic;
 using System.Threading.Tasks;

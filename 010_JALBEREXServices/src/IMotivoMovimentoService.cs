@@ -39,6 +39,6 @@ namespace JALBEREX.Services
         /// <param name="cdEmpresa">Código da empresa</param>
         /// <param name="cdFIlial">Código da filial</param>
         /// <param name="cdItem">Código do item</param>
-        Task<IEnumerable<IMotivoMovimento>> ListarPorPrograma(int cdEmpresa, int cdFIlial, string cdPrograma, int cdItem);
+        Task<IEnumerable<IMotivoMovimento>> ListarPorPrograma(int cdEmpresa, int cdFIlial, string cdPrograma, int cdItem = 0);
     }
 }

@@ -32,6 +32,6 @@ namespace JALBEREX.Services
         /// <param name="cdPlantaFabril">Código da planta.</param>
         /// <returns>As ordens que atendem aos filtros.</returns>
         Task<List<OrdemProducao>> Listar(int cdEmpresa, int cdFilial, DateTime? dtInicio, DateTime? dtFim, StatusOrdemProducaoEnum? status,
-            int? cdItem, int? cdPlantaFabril);
+            int? cdItem, int? cdPlantaFabril = null);
     }
 }

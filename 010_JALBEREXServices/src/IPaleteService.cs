@@ -112,15 +112,15 @@ namespace JALBEREX.Services
         /// </summary>
         /// <param name="cdEmpresa">Código da empresa.</param>
         /// <param name="cdFilial">Código da filial.</param>
-        /// <param name="cdBarraPalete">Código de barra do palete.</param>
+        /// <param name="cdPalete">Código de barra do palete.</param>
         /// <param name="cdPlataforma">Código da plataforma.</param>
         /// <param name="dtOrigemValidade">Data de validade original.</param>
         /// <param name="qtCaixas">Quantidades de caixas.</param>
         /// <param name="programa">Código do programa.</param>
         /// <param name="motivo">Código do motivo.</param>
         /// <param name="usuario">Código do usuário.</param>
-        Task ImprimirCaixas(int cdEmpresa, int cdFilial, string cdBarraPalete, int cdPlataforma, DateTime? dtOrigemValidade,
-                      int? qtCaixas, string programa, int? motivo, string usuario);
+        Task ImprimirCaixas(int cdEmpresa, int cdFilial, string cdPalete, int cdPlataforma, DateTime? dtOrigemValidade = null,
+                      int? qtCaixas = null, string programa = null, int? motivo = null, string usuario = null);
 
         /// <summary>
         /// Atualiza a posição física do palete.
@@ -164,7 +164,7 @@ namespace JALBEREX.Services
         Task<Result<Palete>> TransferenciaEntrePaletes(int cdEmpresa, int cdFilial, string origem, string destino,
                       string cdUsuario, List<ControleEstoque> Itens, bool gerarPalete, string cdPrograma, bool transferirReserva,
                       int? cdOrdemCgt, int? cdItemOrdemCgt, int? sequenciaCgt, bool validarReserva,
-                      bool validarEnderecoReserva, bool substituirReserva, int? sqMovimento, int? cdMotivoSequestro);
+                      bool validarEnderecoReserva, bool substituirReserva, int? sqMovimento, int? cdMotivoSequestro = null);
 
         /// <summary>
         /// Finaliza a validação das caixas do palete.
@@ -194,8 +194,8 @@ namespace JALBEREX.Services
         /// <param name="cdEmpresa">Código da empresa logada.</param>
         /// <param name="cdFilial">Código da filial logada.</param>
         /// <param name="cdPalete">Código de barra a ser consultado.</param>
-        /// <param name="idCarregarVolumes">Se é para carregar volumes também</param>
-        Task<Palete> ObterPalete(int cdEmpresa, int cdFilial, string cdPalete, bool idCarregarVolumes = true);
+        /// <param name="buscarItens">Se é para carregar volumes também</param>
+        Task<Palete> ObterPalete(int cdEmpresa, int cdFilial, string cdPalete, bool buscarItens = true);
 
         /// <summary>
         /// Lista os paletes de acordo com o status informado

@@ -1,6 +1,7 @@
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Core.Domain.Business;
 using JALBEREX.Common;
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -12,7 +13,7 @@ namespace JALBEREX.Services
     public class MotivoSequestroService : BaseService, IMotivoSequestroService
     {
         /// <summary>
-        /// Read-only service; neither method opens a transaction.
+        /// The queries open no transaction; each insert, change or removal runs in its own.
         /// </summary>
         private IMotivoSequestroBusiness SequestroBL;
         public MotivoSequestroService(IUnitOfWork unit, IMotivoSequestroBusiness sequestroBL) : base(unit)
@@ -38,6 +39,74 @@ namespace JALBEREX.Services
         public async Task<List<MotivoSequestro>> ListarPorMovimento(int cdMotivoMovimento)
         {
             return await this.SequestroBL.ListarPorMovimento(cdMotivoMovimento);
+        }
+
+        /// <summary>
+        /// Obtém o motivo de sequestro
+        /// </summary>
+        /// <param name="cdMotivo">Código do motivo de sequestro</param>
+        public async Task<MotivoSequestro> Obter(int cdMotivo)
+        {
+            return await this.SequestroBL.Obter(cdMotivo);
+        }
+
+        /// <summary>
+        /// Lista os motivos de sequestro de um volume
+        /// </summary>
+        public async Task<List<MotivoSequestroVolume>> ListarMotivoSequestroVolume(int cdEmpresa, int cdFilial, int cdItem, string cdBarraVolume, DateTime dtAbate,
+            DateTime dtProducao, int cdTurno)
+        {
+            return await this.SequestroBL.ListarMotivoSequestroVolume(cdEmpresa, cdFilial, cdItem, cdBarraVolume, dtAbate, dtProducao, cdTurno);
+        }
+
+        public async Task ExcluirMotivoSequestro(int cdEmpresa, int cdFilial, int cdItem, string cdBarraVolume, DateTime dtAbate,
+            DateTime dtProduao, int cdTurno, int? nrSequenciaMSV, int cdLocalEstoque, int cdMotivoSequestro, string dsObservacao,
+            string cdUsuario)
+        {
+            try
+            {
+                UnitOfWork.BeginTransaction();
+                await this.SequestroBL.ExcluirMotivoSequestro(cdEmpresa, cdFilial, cdItem, cdBarraVolume, dtAbate, dtProduao, cdTurno, nrSequenciaMSV, cdLocalEstoque, cdMotivoSequestro, dsObservacao, cdUsuario);
+                UnitOfWork.Commit();
+            }
+            catch (Exception ex)
+            {
+                UnitOfWork.Rollback();
+                throw ex;
+            }
+        }
+
+        public async Task AlterarMotivoSequestro(int cdEmpresa, int cdFilial, int cdItem, string cdBarraVolume, DateTime dtAbate,
+            DateTime dtProduao, int cdTurno, int? nrSequenciaMSV, int cdLocalEstoqueOrigem, int cdLocalEstoqueDestino, int cdMotivoSequestroOrigem, int cdMotivoSequestroDestino,
+            string dsObservacao, string cdUsuario)
+        {
+            try
+            {
+                UnitOfWork.BeginTransaction();
+                await this.SequestroBL.AlterarMotivoSequestro(cdEmpresa, cdFilial, cdItem, cdBarraVolume, dtAbate, dtProduao, cdTurno, nrSequenciaMSV, cdLocalEstoqueOrigem, cdLocalEstoqueDestino, cdMotivoSequestroOrigem, cdMotivoSequestroDestino, dsObservacao, cdUsuario);
+                UnitOfWork.Commit();
+            }
+            catch (Exception ex)
+            {
+                UnitOfWork.Rollback();
+                throw ex;
+            }
+        }
+
+        public async Task InserirMotivoSequestro(int cdEmpresa, int cdFilial, int cdItem, string cdBarraVolume, DateTime dtAbate,
+            DateTime dtProduao, int cdTurno, int cdLocalEstoque, int cdMotivoSequestro, int? cdMotivoSequestroAnt, string dsObservacao, string cdUsuario)
+        {
+            try
+            {
+                UnitOfWork.BeginTransaction();
+                await this.SequestroBL.InserirMotivoSequestro(cdEmpresa, cdFilial, cdItem, cdBarraVolume, dtAbate, dtProduao, cdTurno, cdLocalEstoque, cdMotivoSequestro, cdMotivoSequestroAnt, dsObservacao, cdUsuario);
+                UnitOfWork.Commit();
+            }
+            catch (Exception ex)
+            {
+                UnitOfWork.Rollback();
+                throw ex;
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using JALBEREX.Common;
 using JALBEREX.Core.Domain.Business;
-using JALBEREX.Core.Domain.Data;
 using JALBEREX.Core.Domain.DTO;
 using JALBEREX.Core.Domain.Entity;
 using System.Threading.Tasks;

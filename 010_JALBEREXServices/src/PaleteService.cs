@@ -4,7 +4,6 @@ using System;
 using JALBEREX.Common;
 using JALBEREX.Core.Domain.Business;
 using JALBEREX.Core.Domain.Entity;
-using JALBEREX.Core.Domain.Data;
 using JALBEREX.Core.Domain.Enum;
 
 namespace JALBEREX.Services

@@ -248,7 +248,7 @@ namespace JALBEREX.Services
                 this.Usuario = usuario;
             }
 
-            Usuario.Filiais = await UsuarioService.ListarFilial(Usuario.CdUsuario, "JALBEREX", TipoPermissaoEnum.Acesso);
+            Usuario.Filiais = await UsuarioService.ListarFilial(Usuario.CdUsuario, "JALBEREX", (int)TipoPermissaoEnum.Acesso);
             if (!Usuario.Filiais.Any())
             {
                 throw new JALBEREXException("Usuário sem filial configurada.");
@@ -257,7 +257,7 @@ namespace JALBEREX.Services
             //Carrega o menu
             var modulos = await UsuarioService.ObterModulos(JALBEREXContext.ProcessoGerencial);
             TipoPermissaoEnum tpPermissao = TipoPermissaoEnum.Swich;
-            IEnumerable<IPrograma> programas = await UsuarioService.ObterProgramaUsuario(empresa, filial, Usuario.CdUsuario, JALBEREXContext.ProcessoGerencial, tpPermissao);
+            IEnumerable<IPrograma> programas = await UsuarioService.ObterProgramaUsuario(empresa, filial, Usuario.CdUsuario, JALBEREXContext.ProcessoGerencial, (int)tpPermissao);
 
             Modulos = MontarMenu(modulos, programas);
         }

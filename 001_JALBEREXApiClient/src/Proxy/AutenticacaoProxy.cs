@@ -1,3 +1,4 @@
+using JALBEREX.Client;
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Services;
 using System.Net.Http;
@@ -8,7 +9,7 @@ namespace JALBEREX.Api.Client.Proxy
 {
     public class AutenticacaoProxy : ClientBase, IAutenticacaoService
     {
-        public AutenticacaoProxy() : base($"{ClientConfig.BASEURL}autenticacao") { }
+        public AutenticacaoProxy() : base($"{ClientConfig.BASEURL}autenticacao") { UseToken = false; }
 
         public async Task<TokenResponse> Login(Login login)
         {

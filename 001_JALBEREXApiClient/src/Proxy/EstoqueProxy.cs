@@ -3,6 +3,7 @@ using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Core.Domain.Business;
 using JALBEREX.Services;
 using System;
+using System.Collections.Generic;
 
 namespace JALBEREX.Api.Client.Proxy
 {
@@ -51,6 +52,36 @@ namespace JALBEREX.Api.Client.Proxy
                 "recuperar_estoque_matriz",
                 "cdEmpresaOrigem", cdEmpresaOrigem, "cdFilialOrigem", cdFilialOrigem, "cdBarra", cdBarra,
                 "cdEmpresaDestino", cdEmpresaDestino, "cdFilialDestino", cdFilialDestino);
+        }
+
+        public async Task<List<EstoquePosicao>> ConsultarEstoquePosicao(int cdEmpresa, int cdFilial, int localEstocagem, int? p_cdrua = null, int? p_cdbox = null, int? p_cdsiglaposicao = null)
+        {
+            return await this.GetAsync<List<EstoquePosicao>>("consultar_estoque_posicao", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "localEstocagem", localEstocagem, "p_cdrua", p_cdrua, "p_cdbox", p_cdbox, "p_cdsiglaposicao", p_cdsiglaposicao);
+        }
+
+        public async Task<List<EstoquePosicao>> ConsultarPosicaoItem(int cdEmpresa, int cdFilial, int? cdItem, int? localEstocagem)
+        {
+            return await this.GetAsync<List<EstoquePosicao>>("consultar_posicao_item", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdItem", cdItem, "localEstocagem", localEstocagem);
+        }
+
+        public async Task<List<LocalEstoque>> ListarLocalEstoque(int cdEmpresa, int cdFilial)
+        {
+            return await this.GetAsync<List<LocalEstoque>>("listar_local_estoque", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial);
+        }
+
+        public async Task<List<ControleEstoque>> ListarEstoqueConsolidado(int CdEmpresa, int CdFilial, int? CdItem, int X, int? CdOrdem, int CdLocalEstoque)
+        {
+            return await this.GetAsync<List<ControleEstoque>>("listar_estoque_consolidado", "CdEmpresa", CdEmpresa, "CdFilial", CdFilial, "CdItem", CdItem, "X", X, "CdOrdem", CdOrdem, "CdLocalEstoque", CdLocalEstoque);
+        }
+
+        public async Task<int> RetornaLocalEtqBloqCaixa(int cdEmpresa, int cdFilial, string cbCaixa)
+        {
+            return await this.GetAsync<int>("retorna_local_etq_bloq_caixa", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cbCaixa", cbCaixa);
+        }
+
+        public async Task<Result<Palete>> TransferirLocalEstoquePalete(int cdEmpresa, int cdFilial, string cdBarraPalete, int cdMotivoDestino, int? cdMotivoSequestro, string cdUsuario, string dsObservacao, string cdPrograma, List<ControleEstoque> lstVolumeBloq = null)
+        {
+            return await this.PostAsync<Result<Palete>>(lstVolumeBloq, "transferir_local_estoque_palete", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdBarraPalete", cdBarraPalete, "cdMotivoDestino", cdMotivoDestino, "cdMotivoSequestro", cdMotivoSequestro, "cdUsuario", cdUsuario, "dsObservacao", dsObservacao, "cdPrograma", cdPrograma);
         }
     }
 }

@@ -23,5 +23,10 @@ namespace JALBEREX.Api.Client.Proxy
                 "cdFilial", cdFilial,
                 "cdBarraPalete", cdBarraPalete);
         }
+
+        public async Task FinalizarMovimentacao(int cdEmpresa, int cdFilial, int sqMovimento, int idStatus, string cdUsuario, string cdPrograma)
+        {
+            await this.PostAsync<object>(null, "finalizar_movimentacao", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "sqMovimento", sqMovimento, "idStatus", idStatus, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma);
+        }
     }
 }

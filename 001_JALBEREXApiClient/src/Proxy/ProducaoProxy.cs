@@ -2,6 +2,9 @@ using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Services;
 using System;
 using System.Threading.Tasks;
+using JALBEREX.Core.Domain.Business;
+using System.Collections.Generic;
+using JALBEREX.Core.Domain.DTO;
 
 namespace JALBEREX.Api.Client.Proxy
 {
@@ -90,6 +93,36 @@ namespace JALBEREX.Api.Client.Proxy
         public async Task ProduzirVolume(int cdEmpresa, int cdFilial, int cdItem, DateTime dtAbate, DateTime dtProducao, int cdTurno, int qtVolume, decimal qtPeso, string nrMartelo, string cdUsuario, string cdPrograma, int cdPlataforma, int? cdOrdemProducao, int nrSIF)
         {
             await PostAsync<object>(null, "produzir_volume", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdItem", cdItem, "dtAbate", dtAbate, "dtProducao", dtProducao, "cdTurno", cdTurno, "qtVolume", qtVolume, "qtPeso", qtPeso, "nrMartelo", nrMartelo, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "cdOrdemProducao", cdOrdemProducao, "nrSIF", nrSIF);
+        }
+
+        public async Task<ControleEstoque> ValidarEntradaEstoque(int cdEmpresa, int cdFilial, Item item, string cdBarra)
+        {
+            return await this.PostAsync<ControleEstoque>(item, "validar_entrada_estoque", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdBarra", cdBarra);
+        }
+
+        public async Task<Result<Palete>> ValidarOrigemTransformacaoItem(int cdEmpresa, int cdFilial, string cdBarraPalete)
+        {
+            return await this.PostAsync<Result<Palete>>(null, "validar_origem_transformacao_item", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdBarraPalete", cdBarraPalete);
+        }
+
+        public async Task<Result<ItemTransformadorDTC>> ValidarDestinoTransformacaoItem(int cdEmpresa, int cdFilial, int plataforma, string cdPaleteOrigem, int cdItemOrigem, int cdItemDestino, bool imprimirVolume, bool imprimirPalete, bool imprimirTransformacao)
+        {
+            return await this.PostAsync<Result<ItemTransformadorDTC>>(null, "validar_destino_transformacao_item", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "plataforma", plataforma, "cdPaleteOrigem", cdPaleteOrigem, "cdItemOrigem", cdItemOrigem, "cdItemDestino", cdItemDestino, "imprimirVolume", imprimirVolume, "imprimirPalete", imprimirPalete, "imprimirTransformacao", imprimirTransformacao);
+        }
+
+        public async Task<Result<Palete>> GerarEntradaEstoque(int cdEmpresa, int cdFilial, int cdPlataforma, int cdMotivo, int cdItem, List<ControleEstoque> listaCE, string cdUsuario, string cdPrograma, bool gerarCbCaixa)
+        {
+            return await this.PostAsync<Result<Palete>>(listaCE, "gerar_entrada_estoque", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdPlataforma", cdPlataforma, "cdMotivo", cdMotivo, "cdItem", cdItem, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "gerarCbCaixa", gerarCbCaixa);
+        }
+
+        public async Task<Result<Palete>> GerarBaixaEstoque(int cdEmpresa, int cdFilial, int cdPlataforma, int cdMotivo, string cbPalete, string cdUsuario, string cdPrograma, string observacao)
+        {
+            return await this.PostAsync<Result<Palete>>(null, "gerar_baixa_estoque", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdPlataforma", cdPlataforma, "cdMotivo", cdMotivo, "cbPalete", cbPalete, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "observacao", observacao);
+        }
+
+        public async Task<Result<Palete>> TransformarItem(int cdEmpresa, int cdFilial, string cdBarraPalete, int cdItemDestino, int cdPlataforma, string programa, string usuario, bool imprimirVolume, bool imprimirPalete, bool imprimirTransformacao)
+        {
+            return await this.PostAsync<Result<Palete>>(null, "transformar_item", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdBarraPalete", cdBarraPalete, "cdItemDestino", cdItemDestino, "cdPlataforma", cdPlataforma, "programa", programa, "usuario", usuario, "imprimirVolume", imprimirVolume, "imprimirPalete", imprimirPalete, "imprimirTransformacao", imprimirTransformacao);
         }
     }
 }

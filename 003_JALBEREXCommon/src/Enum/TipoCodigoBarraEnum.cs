@@ -11,6 +11,21 @@ namespace JALBEREX.Common.Enum
         Caixa = 2,
         PaleteTerceiro = 3,
         CaixaTerceiro = 4,
-        PaleteAgrupador = 5
+        PaleteAgrupador = 5,
+        Nenhum = Invalido,
+        PALETE = Palete,
+        Sequencial = 6,
+        Generico = 7,
+        Entrada = 8,
+        Leitura = 9,
+        Logistica = 10,
+        REC_PALETE = 11,
+        Exclusivo = 12,
+        Todos = 13,
+        Any = 14,
+        OPT = 15,
+        Item = 16,
+        TRANSFERENCIA = 17,
+        Romaneio = 18
     }
 }

@@ -1,6 +1,6 @@
 using JALBEREX.Common;
 
-namespace JALBEREX.Core.Enum
+namespace JALBEREX.Core.Domain.Enum
 {
     /// <summary>
     /// NaoDefinido = -1, so default(RespostasBeaEnum) is NaoConforme.

@@ -2,7 +2,6 @@ using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Common.Enum;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static JALBEREX.Common.Constante.Constante;
 
 namespace JALBEREX.Core.RepositoryContract
 {

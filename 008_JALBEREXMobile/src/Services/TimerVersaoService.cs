@@ -1,5 +1,4 @@
 using JALBEREX.Common;
-using JALBEREX.Common.Interface;
 using System;
 using System.Threading.Tasks;
 using System.Timers;

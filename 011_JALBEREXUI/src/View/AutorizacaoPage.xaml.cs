@@ -1,6 +1,4 @@
 using JALBEREX.Controls;
-using JALBEREX.Core.Common;
-using JALBEREX.Services.Int;
 using JALBEREX.UI.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using JALBEREX.Controls;
-using JALBEREX.Model.Entity.COLETOR;
 using JALBEREX.UI.ViewModel;
 
 using Xamarin.Forms;

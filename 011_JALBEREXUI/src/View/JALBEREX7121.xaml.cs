@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using JALBEREX.Common.Extension;
 using JALBEREX.UI.ViewModel;
 
 namespace JALBEREX.UI.View

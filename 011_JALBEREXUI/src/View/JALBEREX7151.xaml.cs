@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 using JALBEREX.Controls;
 
-using static JALBEREX.UI.Setting;
 
 namespace JALBEREX.UI.View {
 	[XamlCompilation(XamlCompilationOptions.Compile)]

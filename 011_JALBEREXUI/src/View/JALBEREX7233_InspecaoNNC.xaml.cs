@@ -1,6 +1,7 @@
 using FFImageLoading.Forms;
+using JALBEREX.Common;
 using JALBEREX.Controls;
-using JALBEREX.Core.Entities;
+using JALBEREX.Services;
 using JALBEREX.UI.ViewModel;
 using System.IO;
 using Xamarin.Forms;
@@ -27,7 +28,7 @@ namespace JALBEREX.UI.View
 		public JALBEREX7233_InspecaoNNC ()
 		{
 			InitializeComponent ();
-            var viewModel = new JALBEREX7233_InspecaoNNCViewModel(true);
+            var viewModel = new JALBEREX7233_InspecaoNNCViewModel();
             BindingContext = viewModel;
         }
 
@@ -287,7 +288,7 @@ namespace JALBEREX.UI.View
 
             // The height comes from TamanhoProblemas for the same reason as the attachment list.
             var lista = CriarLista("ProblemasAdicionados", "TamanhoProblemas");
-            lista.ItemTemplate = new DataTemplate(CriarCelulaProblema);
+            lista.ItemTemplate = CreateProblemaItemTemplate();
 
             var pilhaLista = new StackLayout();
             pilhaLista.SetBinding(VisualElement.IsEnabledProperty, new Binding("PermiteAtualizar"));
@@ -430,6 +431,127 @@ namespace JALBEREX.UI.View
             lista.HasUnevenRows = true;
             lista.SetBinding(VisualElement.HeightRequestProperty, new Binding(altura, BindingMode.TwoWay));
             return lista;
+        }
+
+        /// <summary>
+        /// One attachment row: the thumbnail, the description, and the view and delete icons. The
+        /// commands live on the page's view model, reached through Raiz; the row's attachment is
+        /// the parameter.
+        /// </summary>
+        private ViewCell CriarCelulaAnexo()
+        {
+            var grItem = new Grid
+            {
+                StyleId = "grItem",
+                HeightRequest = 70,
+                Margin = new Thickness(0, 0, 0, 0),
+                RowSpacing = 0,
+                ColumnSpacing = 5
+            };
+            grItem.SetDynamicResource(VisualElement.BackgroundColorProperty, "APP_BackColor");
+            for (int i = 0; i < 5; i++)
+                grItem.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+
+            var imagem = new CachedImage
+            {
+                HorizontalOptions = LayoutOptions.StartAndExpand,
+                WidthRequest = 75,
+                HeightRequest = 70,
+                DownsampleToViewSize = true
+            };
+            imagem.SetBinding(CachedImage.SourceProperty, new Binding("ImagemAnexoByte", converter: new ByteArrayToImageSourceConverter()));
+            grItem.Children.Add(NaGrade(imagem, 0, 0));
+
+            var descricao = new LabelWrap { Caption = "Desc Arquivo", HorizontalOptions = LayoutOptions.FillAndExpand };
+            descricao.SetBinding(BaseLabelControl.TextProperty, new Binding("DsAnexo", BindingMode.OneWay));
+            grItem.Children.Add(NaGrade(descricao, 0, 1, 2));
+
+            var lblVer = CriarIcone(IconFA.Eye);
+            lblVer.StyleId = "lblView";
+            lblVer.TextColor = Color.Gray;
+            lblVer.GestureRecognizers.Add(CriarToqueRaiz("AbrirFotoListaCommand"));
+            grItem.Children.Add(NaGrade(lblVer, 0, 3));
+
+            var lblRem = CriarIcone(IconFA.TrashO);
+            lblRem.StyleId = "lblRem";
+            lblRem.SetBinding(VisualElement.IsVisibleProperty, new Binding("PermiteAtualizar"));
+            lblRem.GestureRecognizers.Add(CriarToqueRaiz("ExcluirFotoCommand"));
+            grItem.Children.Add(NaGrade(lblRem, 0, 4));
+
+            return new ViewCell { View = new FrameControl { Content = grItem } };
+        }
+
+        /// <summary>
+        /// Builds the cell template for the problem list: one framed grid per problem showing code,
+        /// description and chosen deviation, plus a trash icon that removes the item.
+        /// </summary>
+        private DataTemplate CreateProblemaItemTemplate()
+        {
+            // The factory runs once per created cell, so each row gets its own grid, labels and
+            // tap recognizer.
+            return new DataTemplate(() =>
+            {
+                var grItem = new Grid
+                {
+                    StyleId = "grItem",
+                    HeightRequest = 70,
+                    Margin = new Thickness(0, 0, 0, 0),
+                    ColumnSpacing = 5,
+                    RowSpacing = 0
+                };
+                // A dynamic resource rather than a fixed colour, so the row follows later changes
+                // to APP_BackColor.
+                grItem.SetDynamicResource(VisualElement.BackgroundColorProperty, "APP_BackColor");
+
+                grItem.RowDefinitions.Add(new RowDefinition { Height = new GridLength(40) });
+                // The 40 and 1 row heights total 41, less than the 70 requested for the grid.
+                grItem.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1) });
+
+                grItem.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                grItem.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                grItem.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+
+                var lbl = new LabelWrap { Caption = "Cd. Problema", HorizontalOptions = LayoutOptions.FillAndExpand };
+                lbl.SetBinding(BaseLabelControl.TextProperty, "CdProblema");
+                lbl.SetValue(Grid.RowProperty, 0);
+                lbl.SetValue(Grid.ColumnProperty, 0);
+                grItem.Children.Add(lbl);
+
+                lbl = new LabelWrap { Caption = "Problema", HorizontalOptions = LayoutOptions.FillAndExpand };
+                lbl.SetBinding(BaseLabelControl.TextProperty, "DsProblema");
+                lbl.SetValue(Grid.RowProperty, 0);
+                lbl.SetValue(Grid.ColumnProperty, 1);
+                lbl.SetValue(Grid.ColumnSpanProperty, 2);
+                grItem.Children.Add(lbl);
+
+                lbl = new LabelWrap { Caption = "Desvio", HorizontalOptions = LayoutOptions.FillAndExpand };
+                lbl.SetBinding(BaseLabelControl.TextProperty, "DesvioSelecionado");
+                lbl.SetValue(Grid.RowProperty, 0);
+                lbl.SetValue(Grid.ColumnProperty, 3);
+                lbl.SetValue(Grid.ColumnSpanProperty, 2);
+                grItem.Children.Add(lbl);
+
+                var lblRem = new Label { StyleId = "lblRem", IsVisible = true, Text = IconFA.TrashO, Style = (Style)Application.Current.Resources["IconFA"], FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label), false) };
+                lblRem.SetValue(Grid.RowProperty, 0);
+                lblRem.SetValue(Grid.ColumnProperty, 6);
+
+                var TapRem = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+                // Inside the template the binding context is the problem item, so the command is
+                // taken from the context of the element named "Raiz".
+                TapRem.SetBinding(TapGestureRecognizer.CommandProperty, new Binding { Source = Raiz, Path = "BindingContext.RemoveProblemaCommand" });
+                // Passes the tapped item itself as the command parameter, telling the command
+                // which problem to remove.
+                TapRem.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+
+                lblRem.GestureRecognizers.Add(TapRem);
+
+                grItem.Children.Add(lblRem);
+
+
+                var fr = new FrameControl { Content = grItem };
+
+                return new ViewCell() { View = fr };
+            });
         }
 	}
 }

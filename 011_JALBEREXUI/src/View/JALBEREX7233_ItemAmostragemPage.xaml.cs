@@ -1,5 +1,4 @@
 using JALBEREX.Controls;
-using JALBEREX.UI.ViewModel.Principal;
 using JALBEREX.UI.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

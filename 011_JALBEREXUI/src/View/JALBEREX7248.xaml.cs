@@ -2,9 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using JALBEREX.Common;
 using JALBEREX.UI.ViewModel;
-using JALBEREX.Core.Exceptions;
 using System.Resources;
-using JALBEREX.Common.Extension;
 using JALBEREX.UI.View;
 
 namespace JALBEREX.UI.View

@@ -1,6 +1,4 @@
 using JALBEREX.UI.ViewModel;
-using Xamarin.CommunityToolkit.ObjectModel;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using JALBEREX.Controls;

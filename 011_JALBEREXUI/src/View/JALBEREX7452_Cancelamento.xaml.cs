@@ -1,5 +1,4 @@
 using JALBEREX.UI.ViewModel;
-using JALBEREX.UI.ViewModel.Base;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

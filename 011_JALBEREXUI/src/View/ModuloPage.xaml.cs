@@ -1,5 +1,3 @@
-using JALBEREX.Core.Model.Acesso;
-using JALBEREX.Core.Util;
 using JALBEREX.Controls;
 using JALBEREX.UI.ViewModel;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using JALBEREX.UI.View.Card;
 using JALBEREX.UI.ViewModel;
-using JALBEREX.UI.Resx;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,9 +4,6 @@ using Xamarin.Forms.Xaml;
 using JALBEREX.Common;
 using JALBEREX.Controls;
 using JALBEREX.Controls.Behaviors;
-using JALBEREX.Core.Model;
-using JALBEREX.Core.Model.Produtividade;
-using JALBEREX.UI.ExtensionMethods;
 using JALBEREX.UI.ViewModel;
 
 namespace JALBEREX.UI.View

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using JALBEREX.Core.WebServiceInstance;
 using JALBEREX.Core;
 using JALBEREX.Services;
 using JALBEREX.Controls;

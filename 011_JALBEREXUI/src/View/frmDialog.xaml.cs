@@ -1,4 +1,3 @@
-using JALBEREX.Common.Constantes;
 using JALBEREX.Controls;
 using JALBEREX.UI.ViewModel;
 using Xamarin.Forms;

@@ -7,7 +7,6 @@ using JALBEREX.Common;
 using JALBEREX.Common.Enum;
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Core.Domain.Enum;
-using JALBEREX.Core.ObjectContext;
 using JALBEREX.Services;
 using JALBEREX.UI.ViewModel;
 

@@ -4,7 +4,6 @@ using JALBEREX.Core.Domain.Business;
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Core.Domain.Enum;
 using JALBEREX.Services;
-using JALBEREX.Services.Rule;
 using System;
 using System.Collections.Generic;
 using System.IO;

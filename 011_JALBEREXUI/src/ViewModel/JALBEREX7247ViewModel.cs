@@ -1273,7 +1273,7 @@ namespace JALBEREX.UI.ViewModel
 
 				// Runs the collective screen on the same list instance, so changes made there are
 				// visible through AvaliacoesColetivas when it returns.
-				Result<List<AvaliacaoColetiva>> result = await JALBEREX7247_AvaliacaoColViewModel.Open(AvaliacoesColetivas, TipoCorteSelecionado, TipoOssoSelecionado, SessaoSelecionada, empIndividuais, DtAvaliacao.Value, base.UsuarioAtual, PermiteAtualizar, soConsultar: false);
+				Result<List<AvaliacaoColetiva>> result = await JALBEREX7247_AvaliacaoColViewModel.Open(AvaliacoesColetivas, TipoCorteSelecionado, TipoOssoSelecionado, SessaoSelecionada, empIndividuais, DtAvaliacao.Value, base.UsuarioAtual, PermiteAtualizar, alteracaoGestor: false);
 
 				// Reads element 0 right after the collective screen returns, so at least one
 				// collective must exist.
@@ -1877,7 +1877,7 @@ namespace JALBEREX.UI.ViewModel
 
 				base.IsProcessing = true;
 
-				Result<List<AvaliacaoIndividual>> result = await JALBEREX7247_ColabEmprestadoViewModel.Open(FilialSelecionada.CdEmpresa, FilialSelecionada.Codigo, null, null, SessaoSelecionada, null, null, DtAvaliacao, soFiltroDtAvaliacao: true);
+				Result<List<AvaliacaoIndividual>> result = await JALBEREX7247_ColabEmprestadoViewModel.Open(FilialSelecionada.CdEmpresa, FilialSelecionada.Codigo, null, null, SessaoSelecionada, null, null, DtAvaliacao, habilitaFiltros: true);
 
 				if (result.Success)
 

@@ -1,5 +1,4 @@
 using JALBEREX.Common;
-using JALBEREX.Common.Constants;
 using JALBEREX.Common.Enum;
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Core.Domain.Enum;

@@ -658,14 +658,14 @@ namespace JALBEREX.UI.ViewModel
                         // without pieces, which only fractional-weight items may do.
                         if (ce.QtPecasVolume == totalVolume && ce.QtPesoLiquido != totalPeso)
                         {
-                            if (ItemBipado.IdFracionarPeso == false)
+                            if (ItemBipado.IdFracionarPeso == 0)
                             {
                                 throw new JALBEREXException("Item não permite fracionamento de peso");
                             }
                         }
                         else if (ce.QtPecasVolume < totalVolume)
                         {
-                            if (ItemBipado.IdFracionarPeso == false)
+                            if (ItemBipado.IdFracionarPeso == 0)
                             {
                                 throw new JALBEREXException("Saldo indisponível na data de produção do palete de origem");
                             }
@@ -762,7 +762,7 @@ namespace JALBEREX.UI.ViewModel
 
             // Items that may not mix holds require every box on the destination to share one
             // state, either all blocked or all released.
-            if (itemsDestino != null && itemsDestino.Count > 0 && ItemBipado.IdPaletizaSequestro == false)
+            if (itemsDestino != null && itemsDestino.Count > 0 && ItemBipado.IdPaletizaSequestro == 0)
             {
                 if (string.IsNullOrEmpty(ce.CdMotivoSequestro.ToString()))
                 {
@@ -902,7 +902,7 @@ namespace JALBEREX.UI.ViewModel
 
                     // Items that cannot split weight start with no piece count for the user to
                     // enter; fractional items are locked to 1 piece.
-                    if (ItemBipado.IdFracionarPeso == false)
+                    if (ItemBipado.IdFracionarPeso == 0)
                     {
                         QtPecasVolume = null;
                         IsPecasVolumeEnable = true;

@@ -279,7 +279,7 @@ namespace JALBEREX.UI.ViewModel
             get => dtAbate;
             set
             {
-                if (DateTime?.Equals(DtAbate, value))
+                if (Nullable.Equals(DtAbate, value))
                     return;
 
                 dtAbate = value;
@@ -304,7 +304,7 @@ namespace JALBEREX.UI.ViewModel
             get => dtProducao;
             set
             {
-                if (DateTime?.Equals(DtProducao, value))
+                if (Nullable.Equals(DtProducao, value))
                     return;
 
                 dtProducao = value;

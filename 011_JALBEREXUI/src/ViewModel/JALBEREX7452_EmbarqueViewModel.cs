@@ -8,8 +8,6 @@ using JALBEREX.Common.Enum;
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Core.Domain.Enum;
 using JALBEREX.Services;
-using JALBEREX.UI.View.Carregamento;
-using JALBEREX.UI.View.Picking;
 using Xamarin.Forms;
 
 namespace JALBEREX.UI.ViewModel

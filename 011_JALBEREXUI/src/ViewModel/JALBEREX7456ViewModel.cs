@@ -1,6 +1,5 @@
 using JALBEREX.Common;
 using JALBEREX.Common.Enum;
-using JALBEREX.Common.Utils;
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Services;
 using System;

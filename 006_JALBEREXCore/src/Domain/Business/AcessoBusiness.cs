@@ -1,6 +1,4 @@
 using JALBEREX.Core.RepositoryContract;
-using JALBEREX.Core.BusinessContract;
-using JALBEREX.Core.Router;
 using JALBEREX.Core.Domain.Entity;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -225,7 +225,7 @@ namespace JALBEREX.Core.Domain.Business
         /// </summary>
         private async Task<string> ObterLogPaleteTemporario(int cdEmpresa, int cdFilial, string cdBarraTerceiro)
         {
-            return (await PaleteTmpBL.Listar(cdEmpresa, cdFilial, null, null, cdBarraTerceiro))
+            return (await PaleteTmpBL.Listar(cdEmpresa, cdFilial, null, null, cdBarraTerceiro, null))
                 .FindAll(x => !string.IsNullOrEmpty(x.DsSituacao))
                 .OrderByDescending(x => x.DtPesagem)
                 .FirstOrDefault()?.DsSituacao;

@@ -36,7 +36,7 @@ namespace JALBEREX.Core.Domain.Business {
         }
 
         public async Task<List<VariavelAmbiente>> ListarVariaveisAmbiente() {
-            return await CadastroRepository.ListarVariaveisAmbiente();
+            return await CadastroRepository.ListarVariaveisAmbiente(null);
         }
     }
 

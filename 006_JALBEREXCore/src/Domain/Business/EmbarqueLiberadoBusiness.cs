@@ -1,6 +1,5 @@
 namespace JALBEREX.Core.Domain.Business
 {
-	using BusinessContract;
 	using JALBEREX.Core.Domain.Entity;
 	using JALBEREX.Core.RepositoryContract;
 	using System;

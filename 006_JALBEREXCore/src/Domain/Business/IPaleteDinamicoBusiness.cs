@@ -1,5 +1,4 @@
 using JALBEREX.Core.Domain.Entity;
-using JALBEREX.Core.Domain.Exceptions;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -1,6 +1,5 @@
 using JALBEREX.Common;
 using JALBEREX.Core.Domain.Enum;
-using JALBEREX.Core.Domain.Exceptions;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -1,6 +1,5 @@
 using JALBEREX.Core.Domain.DTO;
 using JALBEREX.Core.Domain.Entity;
-using JALBEREX.Core.Domain.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

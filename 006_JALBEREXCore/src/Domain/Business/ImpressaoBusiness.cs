@@ -6,7 +6,7 @@ using System.IO;
 using JALBEREX.Common;
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Core.Domain.Enum;
-using JALBEREX.Core.Utils;
+using JALBEREX.Core.Domain.Service;
 using System.Linq;
 using System.Text;
 using JALBEREX.Core.Enum;

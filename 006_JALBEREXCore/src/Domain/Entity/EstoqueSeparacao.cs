@@ -1,5 +1,4 @@
 using JALBEREX.Common;
-using JALBEREX.Core.Domain.Extension;
 using System.ComponentModel.DataAnnotations;
 
 namespace JALBEREX.Core.Domain.Entity

@@ -1,7 +1,6 @@
 using System;
 
 using JALBEREX.Common;
-using JALBEREX.Core.Common;
 
 namespace JALBEREX.Core.Domain.Entity
 {

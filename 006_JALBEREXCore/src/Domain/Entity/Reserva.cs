@@ -1,7 +1,6 @@
 using System;
 
 using JALBEREX.Common;
-using JALBEREX.Core.Domain.Extension;
 using System.ComponentModel.DataAnnotations;
 
 namespace JALBEREX.Core.Domain.Entity

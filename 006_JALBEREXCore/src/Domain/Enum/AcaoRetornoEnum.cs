@@ -22,6 +22,26 @@ namespace JALBEREX.Core.Domain.Enum
         EfetuarPicking,
         TransferirVolumeSemReserva,
         AtualizarReserva,
-        ExibirPaletesConferenciaFato
+        ExibirPaletesConferenciaFato,
+        FechaPalete,
+        AtualizarPesoPalete,
+        ConfirmacaoOrdemCarregamento,
+        CriarPaleteFisico,
+        FecharWindow,
+        ImprimirPalete,
+        LocalEstoqueDestinoPalete,
+        LocalEstoqueInformarParaPalete,
+        Manter,
+        PaleteCompleto,
+        PickingPorOrdemCarregamento,
+        RemoverExcedenteCarretaInteira,
+        RemoverExcedenteOC,
+        Sucesso,
+        VoltarFechamentoPalete,
+        VoltarStart,
+        Nenhum = Nenhuma,
+        Nothing = Nenhuma,
+        ApontarProdução = ApontarProducao,
+        FecharPalete = FechaPalete
     }
 }

@@ -18,6 +18,11 @@ namespace JALBEREX.Core.Domain.Enum
         JALBEREX7725_Acoes_Restritas = 7,
         JALBEREX7443_Gerar_CB_Caixa = 8,
         JALBEREX7449_FinalizarSemPesagem = 9,
-        JALBEREX7155_Consulta_Sem_Restricao = 10
+        JALBEREX7155_Consulta_Sem_Restricao = 10,
+        Acessar = 11,
+        Atualizar,
+        Gravar,
+        Leitura,
+        Relatorio
     }
 }

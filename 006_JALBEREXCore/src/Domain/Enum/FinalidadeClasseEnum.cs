@@ -10,6 +10,7 @@ namespace JALBEREX.Core.Domain.Enum
         Indefinido = 0,
         Proprio = 1,
         Terceiro = 2,
-        Copartilhado = 3
+        Copartilhado = 3,
+        Faturamento = 4
     }
 }

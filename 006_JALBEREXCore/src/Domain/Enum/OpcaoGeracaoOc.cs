@@ -11,6 +11,7 @@ namespace JALBEREX.Core.Domain.Enum
         Carregar,
 
         [Display(Description = "Descarregar")]
-        Descarregar
+        Descarregar,
+        Embarque = Carregar
     }
 }

@@ -13,6 +13,8 @@ namespace JALBEREX.Core.Domain.Enum
 
         Error = 2,
 
-        Confirmation = 3
+        Confirmation = 3,
+        Faulty = Error,
+        Question = Confirmation
     }
 }

@@ -11,6 +11,14 @@ namespace JALBEREX.Core.Domain.Enum
         Aprovado = 'S',
         Reprovado = 'N',
         Cancelado = 'C',
-        Aguardando = 'A'
+        Aguardando = 'A',
+        A = Aguardando,
+        S = Aprovado,
+        N = Reprovado,
+        C = Cancelado,
+        Approved = Aprovado,
+        Reject = Reprovado,
+        Conditioned = Cancelado,
+        InspectionInProgress = Aguardando
     }
 }

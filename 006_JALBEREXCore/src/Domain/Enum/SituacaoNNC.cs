@@ -14,6 +14,9 @@ namespace JALBEREX.Core.Domain.Enum
         PreenchendoNNC = 1,
 
         [Display(Description = "Aguardando Resposta Fornecedor")]
-        AguardandoResposta = 5
+        AguardandoResposta = 5,
+        NAO_ENVIADA = PreenchendoNNC,
+        [Display(Description = "Recusada")]
+        RECUSADA = 6
     }
 }

@@ -9,6 +9,7 @@ namespace JALBEREX.Core.Domain.Enum
     {
         Inativo = 0,
         Liberado = 1,
-        Ocupado = 2
+        Ocupado = 2,
+        Armazenado = Ocupado
     }
 }

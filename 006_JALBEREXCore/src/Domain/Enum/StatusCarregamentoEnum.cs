@@ -77,6 +77,22 @@ namespace JALBEREX.Core.Domain.Enum
         Interrompido = 98,
 
         [Description("Cancelado")]
-        Cancelado = 99
+        Cancelado = 99,
+        [Description("Transmitido")]
+        Transmitido = 15,
+        [Description("Recebimento Iniciado")]
+        Recebimento_Iniciado,
+        [Description("Recebimento Parcial Caixa")]
+        Recebimento_Parcial_Caixa,
+        [Description("Paletizar Iniciado")]
+        Paletizar_Iniciado,
+        [Description("Parcial Recebimento Etiqueta")]
+        Parcial_Recebimento_Etiqueta,
+        [Description("Parcial Paletizar Etiqueta")]
+        Parcial_Paletizar_Etiqueta,
+        [Description("Recebimento Caixas Avulsas")]
+        Recebimento_Caixas_Avulsas,
+        [Description("Aguardando Picking")]
+        Aguardando_Picking
     }
 }

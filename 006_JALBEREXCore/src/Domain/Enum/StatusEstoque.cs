@@ -12,6 +12,15 @@ namespace JALBEREX.Core.Domain.Enum
         Bloqueado,
         Baixado,
         Cancelado,
-        Carregado
+        Carregado,
+        Devolvido = 6,
+        Recebimento = 7,
+        Recebido = 8,
+        RESERVADO = 9,
+        EMB_NVE = 10,
+        Saida = Baixado,
+        Disponivel = Liberado,
+        EMB = Carregado,
+        Expedido = Carregado
     }
 }

@@ -11,6 +11,8 @@ namespace JALBEREX.Core.Domain.Enum
         Pendente = 0,
 
         [Display(Description = "Finalizado")]
-        Finalizada = 1
+        Finalizada = 1,
+        Todos = -1,
+        Aberta = Pendente
     }
 }

@@ -45,6 +45,11 @@ namespace JALBEREX.Core.Domain.Enum
         IntegraçãoDescartadaSNAC = 10,
 
         [Description("Não Sincronizada")]
-        NaoSincronizada = 11
+        NaoSincronizada = 11,
+        AguardandoIntegracao = NaoSincronizada,
+        IntegracaoNaoAtualizada = ErroJALBEREX,
+        Error = ErroJALBEREX,
+        Generate = LiberadaJALBEREX,
+        Overwrite = NaoSincronizada
     }
 }

@@ -8,6 +8,7 @@ namespace JALBEREX.Core.Domain.Enum
         Encerrada,
         Cancelada,
         Interrompida,
-        Bloqueada
+        Bloqueada,
+        Aberto = Liberada
     }
 }

@@ -13,6 +13,16 @@ namespace JALBEREX.Core.Domain.Enum
         Baixado,
         Cancelado,
         Carregado,
-        Bloqueado
+        Bloqueado,
+        Armazenado = 7,
+        Disponivel = 8,
+        ParcialmenteRecebido = 9,
+        Recebido = 10,
+        Produzido = 11,
+        Completo = 12,
+        IMPORTADO = 13,
+        ARMAZENADO = Armazenado,
+        Disponível = Disponivel,
+        AguardandoEndereçamento = Fechado
     }
 }

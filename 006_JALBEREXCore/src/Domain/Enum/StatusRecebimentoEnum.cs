@@ -22,6 +22,7 @@ namespace JALBEREX.Core.Domain.Enum
         ConferenciaFinalizada = 54,
         EmProcessoDeCancelamento = 97,
         Interrompido = 98,
-        Cancelado = 99
+        Cancelado = 99,
+        AguardandoConferencia = LiberadoConferencia
     }
 }

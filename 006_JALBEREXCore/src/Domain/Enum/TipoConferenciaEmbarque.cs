@@ -26,6 +26,13 @@ namespace JALBEREX.Core.Domain.Enum
         EnderecoEntrega = 6,
 
         [Description("Cross Docking")]
-        CrossDocking = 7
+        CrossDocking = 7,
+        NroPrioridadeCGT = 8,
+        Pre_embarque = 9,
+        NenhumaConferenciaRealizada = 0,
+        CodigoProduto = Item,
+        NotaFiscal = Pedido,
+        Entrega = EnderecoEntrega,
+        NroSequenciaEntregOrdemCarregamento = EnderecoEntrega
     }
 }

@@ -14,6 +14,8 @@ namespace JALBEREX.Core.Domain.Enum
         Pedido,
 
         [Description("Roteirização")]
-        Roteirizacao
+        Roteirizacao,
+        [Description("Prioridade Embarque")]
+        PrioridadeEmbarque
     }
 }

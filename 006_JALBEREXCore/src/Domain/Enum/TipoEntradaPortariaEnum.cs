@@ -11,6 +11,15 @@ namespace JALBEREX.Core.Domain.Enum
         Transferencia = 6,
         Compra = 33,
         Graos = 9,
-        Cancelamento = 99
+        Cancelamento = 99,
+        BonificacoesRefugoRetrabalho = 100,
+        CompraTransformacao = 101,
+        DevolucaoCarregamento = 102,
+        EntradaMalote = 103,
+        Transferenciacomtrafego = 104,
+        Undefined = NaoEncontrado,
+        CompradeTerceiros = Compra,
+        DevolucaoClientes = Devolucao,
+        TransferenciaArmazem = Transferencia
     }
 }

@@ -22,6 +22,9 @@ namespace JALBEREX.Core.Domain.Enum
 
         Leitor2 = 9,
 
-        LeitorRFID = 10
+        LeitorRFID = 10,
+        Paletizacao = 7,
+        PALETIZACAO = Paletizacao,
+        NAO_INFORMAR = Todos
     }
 }

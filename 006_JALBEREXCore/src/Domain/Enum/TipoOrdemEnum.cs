@@ -14,6 +14,7 @@ namespace JALBEREX.Core.Domain.Enum
         Carregamento,
 
         [Description("Recebimento")]
-        Recebimento
+        Recebimento,
+        Previsao = 3
     }
 }

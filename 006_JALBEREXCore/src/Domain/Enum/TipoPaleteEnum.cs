@@ -7,6 +7,11 @@ namespace JALBEREX.Core.Domain.Enum
     {
         NaoDefinido = 0,
         Caixa = 1,
-        Volume = 2
+        Volume = 2,
+        Normal = 3,
+        Completo = 4,
+        Quantidade = 5,
+        Palete = Normal,
+        MISTO = Volume
     }
 }

@@ -19,6 +19,10 @@ namespace JALBEREX.Core.Domain.Enum
         FaixaPeso,
 
         [Description("Granel")]
-        Granel
+        Granel,
+        PesoVariavel = Variavel,
+        VariacaoPorFaixa = FaixaPeso,
+        TABELADO_FIXO = Fixo,
+        TABELADO_VARIAVEL = Variavel
     }
 }

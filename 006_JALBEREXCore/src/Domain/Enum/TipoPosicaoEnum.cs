@@ -26,6 +26,9 @@ namespace JALBEREX.Core.Domain.Enum
         ContainerTemporario = 18,
         AchadosEPerdidos = 19,
         Recebimento = 20,
-        RetornoCarregamento=21
+        RetornoCarregamento=21,
+        NSortido = 22,
+        Preferencial = 23,
+        Restrita = 24
     }
 }

@@ -53,6 +53,7 @@ namespace JALBEREX.Mobile.Droid
             Forms.SetFlags("FastRenderers_Experimental");
             Xamarin.Forms.Forms.Init(this, bundle);
             ZXing.Net.Mobile.Forms.Android.Platform.Init();
+            DependencyDroid.RegisterDependencies();
             LoadApplication(new App());
             GetDeviceModel();
             // Registers this activity with Plugin.CurrentActivity for code that looks the activity

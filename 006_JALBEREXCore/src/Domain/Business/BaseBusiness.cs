@@ -1,0 +1,9 @@
+namespace JALBEREX.Core.Domain.Business
+{
+    /// <summary>
+    /// Common base of the business classes.
+    /// </summary>
+    public abstract class BaseBusiness
+    {
+    }
+}

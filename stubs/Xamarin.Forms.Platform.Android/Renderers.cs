@@ -1,0 +1,213 @@
+// Stands in for Xamarin.Forms.Platform.Android: the renderers that give Forms views native Android views
+// (text fields and pickers: the views that take focus and text).
+using System;
+using System.ComponentModel;
+using System.Linq;
+using Android.Content;
+using Android.Views.InputMethods;
+using Android.Widget;
+using AlertDialog = global::Android.App.AlertDialog;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public interface IVisualElementRenderer
+    {
+        VisualElement Element { get; }
+        global::Android.Views.View View { get; }
+        void SetElement(VisualElement element);
+    }
+
+    public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
+    {
+        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
+        {
+            OldElement = oldElement;
+            NewElement = newElement;
+        }
+
+        public TElement OldElement { get; }
+        public TElement NewElement { get; }
+    }
+
+    public abstract class ViewRenderer<TView, TNativeView> : IVisualElementRenderer
+        where TView : View
+        where TNativeView : global::Android.Views.View
+    {
+        protected ViewRenderer(Context context)
+        {
+            Context = context;
+        }
+
+        protected Context Context { get; }
+        public TView Element { get; private set; }
+        public TNativeView Control { get; private set; }
+
+        VisualElement IVisualElementRenderer.Element => Element;
+        global::Android.Views.View IVisualElementRenderer.View => Control;
+
+        void IVisualElementRenderer.SetElement(VisualElement element) => SetElement((TView)element);
+
+        public void SetElement(TView element)
+        {
+            var oldElement = Element;
+            Element = element;
+            Platform.SetRenderer(element, this);
+            OnElementChanged(new ElementChangedEventArgs<TView>(oldElement, element));
+        }
+
+        protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e)
+        {
+        }
+
+        protected void SetNativeControl(TNativeView control)
+        {
+            Control = control;
+            Control.FocusChange += (sender, args) =>
+                ((IElementController)Element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, args.HasFocus);
+            Element.FocusChangeRequested += (sender, args) =>
+            {
+                if (args.Focus)
+                {
+                    args.Result = Element.IsEnabled && Control.RequestFocus();
+                }
+                else
+                {
+                    Control.ClearFocus();
+                    args.Result = true;
+                }
+            };
+        }
+    }
+
+    public class FormsEditText : EditText
+    {
+        public FormsEditText(Context context) : base(context)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An Entry's text field: what is typed goes to Entry.Text and back; the Done action clears the
+    /// focus and completes the Entry.
+    /// </summary>
+    public class EntryRenderer : ViewRenderer<Entry, FormsEditText>
+    {
+        public EntryRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement == null)
+            {
+                return;
+            }
+            if (Control == null)
+            {
+                SetNativeControl(new FormsEditText(Context));
+                Control.TextChanged += (sender, args) =>
+                {
+                    if ((Element.Text ?? string.Empty) != args.Text)
+                    {
+                        ((IElementController)Element).SetValueFromRenderer(Entry.TextProperty, args.Text);
+                    }
+                };
+                Control.EditorAction += (sender, args) =>
+                {
+                    if (args.ActionId == ImeAction.Done)
+                    {
+                        Control.ClearFocus();
+                        ((IEntryController)Element).SendCompleted();
+                    }
+                };
+            }
+            Control.Text = Element.Text;
+            Element.PropertyChanged += OnElementPropertyChanged;
+        }
+
+        private void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == Entry.TextProperty.PropertyName && Control.Text != (Element.Text ?? string.Empty))
+            {
+                Control.Text = Element.Text;
+            }
+        }
+    }
+
+    public class PickerEditText : FormsEditText
+    {
+        public PickerEditText(Context context) : base(context)
+        {
+        }
+    }
+
+    /// <summary>A Picker's field: when it takes the focus it opens the list of items; a tap selects one.</summary>
+    public class PickerRenderer : ViewRenderer<Picker, PickerEditText>
+    {
+        public PickerRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Picker> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement == null)
+            {
+                return;
+            }
+            if (Control == null)
+            {
+                SetNativeControl(new PickerEditText(Context));
+                Control.FocusChange += (sender, args) =>
+                {
+                    if (args.HasFocus)
+                    {
+                        ShowList();
+                    }
+                };
+            }
+            UpdateText();
+            Element.PropertyChanged += (sender, args) =>
+            {
+                if (args.PropertyName == Picker.SelectedIndexProperty.PropertyName)
+                {
+                    UpdateText();
+                }
+            };
+        }
+
+        private void UpdateText()
+        {
+            var index = Element.SelectedIndex;
+            Control.Text = index >= 0 && index < Element.Items.Count ? Element.Items[index] : string.Empty;
+        }
+
+        private void ShowList()
+        {
+            var items = Element.Items.ToArray();
+            var builder = new AlertDialog.Builder(Context);
+            builder.SetTitle(Element.Title);
+            builder.SetItems(items, (sender, args) =>
+                ((IElementController)Element).SetValueFromRenderer(Picker.SelectedIndexProperty, args.Which));
+            builder.SetNegativeButton("Cancel", (sender, args) => { });
+            builder.SetOnDismissListener(new ClearFocusOnDismiss(Control));
+            builder.Create().Show();
+        }
+
+        private sealed class ClearFocusOnDismiss : Java.Lang.Object, IDialogInterfaceOnDismissListener
+        {
+            private readonly PickerEditText control;
+
+            public ClearFocusOnDismiss(PickerEditText control)
+            {
+                this.control = control;
+            }
+
+            public void OnDismiss(IDialogInterface dialog)
+            {
+                control.ClearFocus();
+            }
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JALBEREX.Common;
+using JALBEREX.Controls;
+using JALBEREX.Core.Domain.Entity;
+using JALBEREX.Mobile;
+using JALBEREX.UI.View;
+using JALBEREX.UI.ViewModel;
+using Xamarin.Forms;
+using Xunit;
+
+namespace JALBEREX.Tests.UI
+{
+    /// <summary>
+    /// Every page NavigationShell opens (its static pages, and the program pages it finds by name) is built with its
+    /// view model on the Forms stand-in with the App's resources, and every list's row template builds.
+    /// </summary>
+    public class PaginasTests
+    {
+        public PaginasTests()
+        {
+            Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
+            DependencyContainer.DependencyService = new Servicos();
+            JALBEREXContext.Perfil = Falso.Criar<IPerfilService>((m, a) => m.Name == "get_FilialLogada" ? new Filial() : null);
+            if (!(Application.Current is App))
+                Application.Current = new App();
+        }
+
+        public static IEnumerable<object[]> Paginas()
+        {
+            var estaticas = new NavigationShell().GetStaticPagesItems().Result
+                .Select(i => (View: Type.GetType(i.ViewTypeName), ViewModel: Type.GetType(i.ViewModelName)));
+            var programas = typeof(Welcome).Assembly.GetTypes()
+                .Where(t => t.Namespace == typeof(Welcome).Namespace && typeof(Page).IsAssignableFrom(t))
+                .Select(t => (View: t, ViewModel: typeof(WelcomeViewModel).Assembly.GetType(typeof(WelcomeViewModel).Namespace + "." + t.Name + "ViewModel")))
+                .Where(p => p.ViewModel != null);
+            return estaticas.Concat(programas).Distinct().Select(p => new object[] { p.View.Name, p.View, p.ViewModel });
+        }
+
+        static IEnumerable<Element> Arvore(Element raiz) =>
+            new[] { raiz }.Concat(((IElementController)raiz).LogicalChildren.SelectMany(Arvore));
+
+        static Page Abrir(Type view, Type viewModel)
+        {
+            var pagina = (Page)Activator.CreateInstance(view);
+            ((IMvvmView)pagina).ViewModel = (IViewModel)Activator.CreateInstance(viewModel);
+            return pagina;
+        }
+
+        [Theory]
+        [MemberData(nameof(Paginas))]
+        public void Page_opens_with_its_view_model_and_its_lists_build_their_rows(string nome, Type view, Type viewModel)
+        {
+            var pagina = Abrir(view, viewModel);
+
+            Assert.IsType(viewModel, pagina.BindingContext);
+            foreach (var lista in Arvore(pagina).OfType<ListView>().Where(l => l.ItemTemplate != null))
+                Assert.IsAssignableFrom<Cell>(lista.ItemTemplate.CreateContent());
+            Assert.NotNull(nome);
+        }
+
+        [Fact]
+        public void Consulta7152_open_pallet_row_shows_the_pallet_and_a_tap_selects_it()
+        {
+            var pagina = (JALBEREX7152)Abrir(typeof(JALBEREX7152), typeof(JALBEREX7152ViewModel));
+            var lista = Arvore(pagina.Children[2]).OfType<ListView>().Single();
+            var linha = (ViewCell)lista.ItemTemplate.CreateContent();
+            linha.Parent = lista;
+            linha.BindingContext = new Palete { Codigo = "00012345678901234567", DtCriacao = new DateTime(2026, 4, 2) };
+
+            var textos = Arvore(linha.View).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("02/04/2026", textos);
+            var toque = linha.View.GestureRecognizers.OfType<TapGestureRecognizer>().Single();
+            Assert.NotNull(toque.Command);
+            Assert.Equal("00012345678901234567", toque.CommandParameter);
+        }
+
+        [Fact]
+        public void ConsultaPosicao7450_each_tab_marks_only_its_own_search()
+        {
+            var pagina = (JALBEREX7450)Abrir(typeof(JALBEREX7450), typeof(JALBEREX7450ViewModel));
+            var vm = (JALBEREX7450ViewModel)pagina.BindingContext;
+
+            pagina.CurrentPage = pagina.Children[1];
+            Assert.Equal((false, true), (vm.TabPosicao, vm.TabItem));
+            pagina.CurrentPage = pagina.Children[0];
+            Assert.Equal((true, false), (vm.TabPosicao, vm.TabItem));
+        }
+    }
+}
