@@ -151,7 +151,7 @@ namespace JALBEREX.Api.Client
 
         /// <summary>
         /// Resposta vazia dá o valor padrão; um texto que não é JSON é devolvido como está quando
-        /// se pede string.
+        /// se pede string ou object.
         /// </summary>
         public T DeSerialize<T>(object result)
         {
@@ -164,7 +164,14 @@ namespace JALBEREX.Api.Client
             {
                 return (T)(object)text;
             }
-            return JsonConvert.DeserializeObject<T>(text);
+            try
+            {
+                return JsonConvert.DeserializeObject<T>(text);
+            }
+            catch (JsonReaderException) when (typeof(T) == typeof(object))
+            {
+                return (T)(object)text;
+            }
         }
 
         private async Task<HttpResponseMessage> ExecuteAsync(HttpMethod method, string uri, HttpContent content)

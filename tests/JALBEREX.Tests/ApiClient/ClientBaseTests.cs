@@ -90,6 +90,7 @@ namespace JALBEREX.Tests.ApiClient
             Assert.Equal(("POST", "/api/palete/login"), (requests[0].Method, requests[0].Url));
             Assert.Equal("U1", JObject.Parse(requests[0].Body)["Username"]);
             Assert.Equal("texto puro", await WithAnswer(200, "texto puro").GetAsync<string>("nome"));
+            Assert.Equal("OK", await WithAnswer(200, "OK").PostAsync<object>(null, "fechar"));
         }
 
         ClientBase WithAnswer(int status, string body) { answer = url => (status, body); return Client(); }

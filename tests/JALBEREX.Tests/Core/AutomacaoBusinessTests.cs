@@ -43,6 +43,7 @@ namespace JALBEREX.Tests.Core
         public void Dispose()
         {
             if (Directory.Exists(pasta)) Directory.Delete(pasta, true);
+            JALBEREXContext.Configuration = null;
         }
 
         static PaleteTemporario Caixa(string cb) => new PaleteTemporario { CdEmpresa = 1, CdFilial = 2, CdBarraVolume = cb, CdPaleteTerceiro = "T1" };

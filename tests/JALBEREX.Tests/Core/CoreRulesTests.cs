@@ -76,6 +76,11 @@ namespace JALBEREX.Tests.Core
             individual.AmostragensIndividuais[2].QtAmostra = 12.5m;
             coletiva.AmostragensColetivas[3].QtAmostra = 7;
             Assert.Equal((11.17m, 7m), (individual.QtMedia.Value, coletiva.QtMedia.Value));
+
+            // A JSON copy (web API, CloneData) carries the copied samples, not the defaults as well.
+            var copia = Newtonsoft.Json.JsonConvert.DeserializeObject<AvaliacaoIndividual>(Newtonsoft.Json.JsonConvert.SerializeObject(individual));
+            Assert.Equal(new decimal?[] { 10, 11, 12.5m, null, null }, copia.AmostragensIndividuais.Select(a => a.QtAmostra));
+            Assert.Equal(10, Newtonsoft.Json.JsonConvert.DeserializeObject<AvaliacaoColetiva>(Newtonsoft.Json.JsonConvert.SerializeObject(coletiva)).AmostragensColetivas.Count);
         }
     }
 }

@@ -56,6 +56,7 @@ namespace JALBEREX.Tests.Core
 
         readonly Fake<IEtiquetaBusiness> etiquetas = Fake<IEtiquetaBusiness>.Create();
         readonly FakePrinter printer = new FakePrinter();
+        readonly DataSet parametros = new DataSet();
 
         public ImpressaoBusinessTests()
         {
@@ -66,11 +67,10 @@ namespace JALBEREX.Tests.Core
             Perfil(0);
             JALBEREXContext.Api = false;
 
-            var ds = new DataSet();
-            var dt = ds.Tables.Add("Parametros");
+            var dt = parametros.Tables.Add("Parametros");
             foreach (var c in new[] { "CD_EMPRESA", "CD_FILIAL", "CD_ITEM", "NM_ITEM", "PESO" }) dt.Columns.Add(c);
             dt.Rows.Add("1", "2", "55", "Frango", "12.5");
-            etiquetas.Setup("ConsultaParametrosEtiquetaItem", a => ds)
+            etiquetas.Setup("ConsultaParametrosEtiquetaItem", a => parametros)
                 .Setup("ListarVariavel", a => Variaveis())
                 .Setup("ListarVariaveisItem", a => new List<VariavelItem> { new VariavelItem { DsVariavelImpressao = "LOTE", Conteudo = "L1" } })
                 .Setup("ListarImagemEtiqueta", a => new List<ImagensEtiqueta>
@@ -79,7 +79,12 @@ namespace JALBEREX.Tests.Core
                 });
         }
 
-        public void Dispose() => printer.Dispose();
+        public void Dispose()
+        {
+            printer.Dispose();
+            // Leaves the process-wide state as it was found by the next test.
+            (JALBEREXContext.Perfil, JALBEREXContext.Configuration, JALBEREXContext.CacheManager, DependencyContainer.DependencyService) = (null, null, null, null);
+        }
 
         static List<EtiquetaVariavel> Variaveis() => new List<EtiquetaVariavel>
         {
@@ -145,6 +150,24 @@ namespace JALBEREX.Tests.Core
             Assert.Equal(2, jobs.Length);
             Assert.StartsWith("^XA^FDADICIONAL^XZ", jobs[1]);
             Assert.Equal(20, etiquetas.Args("Listar")[7]);
+        }
+
+        [Fact]
+        public async Task ImprimirEtiqueta_ByPalletBarcode_PrintsThePalletLabelThenItsCard()
+        {
+            JALBEREXContext.CacheManager = new CacheManager(new Microsoft.Extensions.Caching.Memory.MemoryCache(new Microsoft.Extensions.Caching.Memory.MemoryCacheOptions()));
+            JALBEREXContext.CacheManager.Set(nameof(PrefixoCodigoBarra), new List<PrefixoCodigoBarra> { new PrefixoCodigoBarra { IdPrefixoCb = "10", QtTamanhoCb = 12, IdTipoCb = 1 } });
+            etiquetas.Setup("ConsultaParametrosEtiquetaPalete", a => parametros)
+                .Setup("Listar", a => new List<Etiqueta> { new Etiqueta { Codigo = 40 + (int)a[4], CdTipoEtiqueta = (int)a[4], DsCorpoEtiqueta = "TIPO " + a[4] + " [NM_ITEM]", DsStringConexao = printer.Conexao } });
+            var impressao = new ImpressaoBusiness();
+
+            await impressao.ImprimirEtiqueta("100000000001", 4);
+
+            var jobs = await printer.Jobs(2);
+            Assert.Equal(new[] { "TIPO 1 Frango", "TIPO 7 Frango" }, jobs.Select(j => j.Substring(j.IndexOf("TIPO")).TrimEnd()));
+            Assert.Equal("100000000001", etiquetas.Args("ConsultaParametrosEtiquetaPalete")[0]);
+            var ex = await Assert.ThrowsAsync<JALBEREXException>(() => impressao.ImprimirEtiqueta("ABC", 4));
+            Assert.Equal("Código de barras inválido.", ex.Message);
         }
 
         [Theory]

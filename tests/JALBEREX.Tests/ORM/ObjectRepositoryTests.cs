@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using Xunit;
 using static JALBEREX.Common.ORM.ObjectRepository;
 
@@ -25,6 +24,8 @@ namespace JALBEREX.Tests.ORM
 
         protected readonly string pastaLocal = Path.Combine(Path.GetTempPath(), "jbx-orm-" + Guid.NewGuid().ToString("N"));
         private readonly string xdgDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        private readonly IDependencyService dependencias = DependencyContainer.DependencyService;
+        private readonly Configuration configuracao = JALBEREXContext.Configuration;
 
         protected LocalDbTest()
         {
@@ -37,6 +38,8 @@ namespace JALBEREX.Tests.ORM
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdgDataHome);
+            DependencyContainer.DependencyService = dependencias;
+            JALBEREXContext.Configuration = configuracao;
             Directory.Delete(pastaLocal, true);
         }
 

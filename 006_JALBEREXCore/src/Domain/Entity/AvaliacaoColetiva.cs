@@ -1,4 +1,5 @@
 using JALBEREX.Common;
+using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,8 +71,10 @@ namespace JALBEREX.Core.Domain.Entity
 
         /// <summary>
         /// Starts with the ten sample boxes of a collective evaluation (SeqOsso 1 to 10), open for
-        /// entry; stored samples replace them by SeqOsso.
+        /// entry; stored samples replace them by SeqOsso. A copy read from JSON takes the copied
+        /// list in their place.
         /// </summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public List<AmostragemColetiva> AmostragensColetivas { get; set; } =
             Enumerable.Range(1, 10).Select(s => new AmostragemColetiva { SeqOsso = s, IdLibera = true }).ToList();
 

@@ -1,4 +1,5 @@
 using JALBEREX.Common;
+using Newtonsoft.Json;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -67,8 +68,10 @@ namespace JALBEREX.Core.Domain.Entity
 
         /// <summary>
         /// Starts with the five sample boxes of an evaluation (Sequencia 1 to 5), open for entry;
-        /// stored samples replace them by Sequencia.
+        /// stored samples replace them by Sequencia. A copy read from JSON takes the copied list
+        /// in their place.
         /// </summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public ObservableCollection<AmostragemIndividual> AmostragensIndividuais { get; set; } = new ObservableCollection<AmostragemIndividual>(
             Enumerable.Range(1, 5).Select(s => new AmostragemIndividual { Sequencia = s, IdLibera = true }));
 
