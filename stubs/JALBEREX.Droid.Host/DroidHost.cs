@@ -1,12 +1,13 @@
 // The device, for JALBEREX Mobile: what Android does to run the app (DESIGN.md, "The start").
-// - lays /sdcard/sysd/settings.xml from the settings file that ships with the main code;
+// - lays /sdcard/sysd/settings.xml from the settings file that ships with the main code (or from the
+//   file named as its first argument, e.g. 003_JALBEREXCommon/settings.webservice.xml);
 // - creates JALBEREXActivity and runs OnCreate, OnStart and OnResume, then the main thread's queue;
 // - delivers each input line as a scanner read: a broadcast with the action and extra that
 //   BarCodeBroadcastReceiver listens for;
 // - while a dialog is open, takes the next line as the button tapped (its text, or an item's number;
 //   for a prompt, the text typed, then OK); a line that names no button is a scanner read;
 // - a line "@N" taps the N-th field or button listed on the page (focuses a field, clicks a button),
-//   "@L2" presses the scanner's L2 key;
+//   "@L2" presses the scanner's L2 key; "@menu" lists the side menu's items, "@menu N" taps the N-th;
 // - prints the current page and its texts (and any dialog or toast) whenever they change.
 using System;
 using System.Collections.Concurrent;
@@ -22,6 +23,7 @@ using Android.Views;
 using Android.Widget;
 using JALBEREX.Mobile.Droid;
 using Xamarin.Forms;
+using View = Xamarin.Forms.View;
 using XPlatform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace JALBEREX.Droid.Host
@@ -43,6 +45,9 @@ namespace JALBEREX.Droid.Host
             this.quiet = quiet;
         }
 
+        /// <summary>The settings file laid on the device at the start.</summary>
+        public string SettingsFile { get; set; } = Path.Combine(AppContext.BaseDirectory, "settings.xml");
+
         public JALBEREXActivity Activity { get; private set; }
         public bool Killed { get; private set; }
 
@@ -50,6 +55,10 @@ namespace JALBEREX.Droid.Host
         {
             var quietMs = int.TryParse(System.Environment.GetEnvironmentVariable("JALBEREX_HOST_QUIET_MS"), out var ms) ? ms : 1500;
             var host = new DroidHost(Console.Out, TimeSpan.FromMilliseconds(quietMs));
+            if (args.Length > 0)
+            {
+                host.SettingsFile = Path.GetFullPath(args[0]);
+            }
             try
             {
                 host.Run(Console.In, Console.IsInputRedirected);
@@ -121,7 +130,7 @@ namespace JALBEREX.Droid.Host
             };
             Toast.Shown += toast => output.WriteLine("(toast) " + toast.Text);
             Directory.CreateDirectory(Path.GetDirectoryName(SettingsPath));
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "settings.xml"), SettingsPath, true);
+            File.Copy(SettingsFile, SettingsPath, true);
 
             Activity = new JALBEREXActivity();
             Activity.PerformCreate(null);
@@ -155,17 +164,32 @@ namespace JALBEREX.Droid.Host
         public void Handle(string line)
         {
             var dialog = AlertDialog.Current;
-            if (dialog != null)
+            if (line.Length == 0)
             {
-                Answer(dialog, line);
+                return;
             }
-            else if (line.Equals("@L2", StringComparison.OrdinalIgnoreCase))
+            if (line.Equals("@L2", StringComparison.OrdinalIgnoreCase))
             {
                 Activity.OnKeyDown(Keycode.ButtonL2, new KeyEvent(KeyEventActions.Down, Keycode.ButtonL2));
             }
+            else if (dialog == null && line.StartsWith("@menu", StringComparison.OrdinalIgnoreCase))
+            {
+                Menu(line.Substring(5).Trim());
+            }
             else if (line.StartsWith("@") && int.TryParse(line.Substring(1), out var number))
             {
-                Tap(number);
+                if (dialog != null)
+                {
+                    output.WriteLine("(a dialog is open: tap one of its buttons)");
+                }
+                else
+                {
+                    Tap(number);
+                }
+            }
+            else if (dialog != null)
+            {
+                Answer(dialog, line);
             }
             else
             {
@@ -201,6 +225,22 @@ namespace JALBEREX.Droid.Host
             else
             {
                 Scan(line);
+            }
+        }
+
+        /// <summary>The Shell's side menu (the flyout): "@menu" lists its items, "@menu N" taps the N-th.</summary>
+        private void Menu(string number)
+        {
+            var shell = Xamarin.Forms.Application.Current?.MainPage as Shell;
+            var items = shell == null ? new List<Element>() : ((IShellController)shell).GenerateFlyoutGrouping().SelectMany(group => group).ToList();
+            if (int.TryParse(number, out var item) && item >= 1 && item <= items.Count)
+            {
+                ((IShellController)shell).OnFlyoutItemSelected(items[item - 1]);
+                return;
+            }
+            for (var i = 0; i < items.Count; i++)
+            {
+                output.WriteLine($"   @menu {i + 1} {(items[i] as BaseShellItem)?.Title ?? (items[i] as MenuItem)?.Text}");
             }
         }
 
@@ -278,13 +318,23 @@ namespace JALBEREX.Droid.Host
             {
                 return;
             }
+            var tap = string.Empty;
+            if (element is View tappable && !(element is Button) && tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+            {
+                targets.Add(tappable);
+                tap = $"@{targets.Count} ";
+            }
             switch (element)
             {
                 case Label label:
                     var value = label.FormattedText?.ToString() ?? label.Text;
                     if (!string.IsNullOrWhiteSpace(value) && !value.All(c => c >= '\uE000' && c <= '\uF8FF'))
                     {
-                        text.AppendLine("   " + value);
+                        text.AppendLine("   " + tap + value);
+                    }
+                    else if (tap.Length > 0)
+                    {
+                        text.AppendLine("   " + tap + "(tap)");
                     }
                     break;
                 case Entry entry:
@@ -300,11 +350,18 @@ namespace JALBEREX.Droid.Host
                     targets.Add(button);
                     text.AppendLine($"   @{targets.Count} <{button.Text}>{(button.IsEnabled ? string.Empty : " (disabled)")}");
                     break;
-                default:
-                    if (element is View tappable && tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                case ListView list:
+                    // Its rows are not logical children: Android's list shows the rows its template
+                    // makes (the module menu's programs, 7409 Consulta's boxes).
+                    foreach (var cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems)
                     {
-                        targets.Add(tappable);
-                        text.AppendLine($"   @{targets.Count} (tap)");
+                        Write(cell, text);
+                    }
+                    break;
+                default:
+                    if (tap.Length > 0)
+                    {
+                        text.AppendLine("   " + tap + "(tap)");
                     }
                     break;
             }

@@ -110,11 +110,6 @@ namespace Android.Media
             return streamType == Stream.Music ? 15 : 7;
         }
 
-        public int GetStreamVolume(Stream streamType)
-        {
-            return volumes.TryGetValue(streamType, out var volume) ? volume : GetStreamMaxVolume(streamType) / 2;
-        }
-
         public void SetStreamVolume(Stream streamType, int index, VolumeNotificationFlags flags)
         {
             volumes[streamType] = Math.Min(index, GetStreamMaxVolume(streamType));

@@ -1,6 +1,5 @@
 // Stands in for Mono.Android: the Java.Lang, Java.IO and Java.Util types 009 uses.
 using System;
-using System.Threading;
 
 namespace Java.Lang
 {
@@ -57,65 +56,6 @@ namespace Java.IO
     {
         public abstract int Available();
         public abstract int Read(byte[] buffer, int offset, int length);
-    }
-
-    /// <summary>
-    /// The receiving end of a pipe: what the other end writes with Write becomes readable here.
-    /// </summary>
-    public class PipedInputStream : InputStream
-    {
-        private readonly System.Collections.Generic.Queue<byte> bytes = new System.Collections.Generic.Queue<byte>();
-        private bool closed;
-
-        public void Write(byte[] data)
-        {
-            lock (bytes)
-            {
-                foreach (var b in data)
-                {
-                    bytes.Enqueue(b);
-                }
-                Monitor.PulseAll(bytes);
-            }
-        }
-
-        public void Close()
-        {
-            lock (bytes)
-            {
-                closed = true;
-                Monitor.PulseAll(bytes);
-            }
-        }
-
-        public override int Available()
-        {
-            lock (bytes)
-            {
-                return bytes.Count;
-            }
-        }
-
-        public override int Read(byte[] buffer, int offset, int length)
-        {
-            lock (bytes)
-            {
-                while (bytes.Count == 0 && !closed)
-                {
-                    Monitor.Wait(bytes);
-                }
-                if (bytes.Count == 0)
-                {
-                    return -1;
-                }
-                var n = 0;
-                while (n < length && bytes.Count > 0)
-                {
-                    buffer[offset + n++] = bytes.Dequeue();
-                }
-                return n;
-            }
-        }
     }
 }
 

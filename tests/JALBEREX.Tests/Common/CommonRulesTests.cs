@@ -33,6 +33,7 @@ namespace JALBEREX.Tests.Common
             cache.Set(nameof(PrefixoCodigoBarra), new List<PrefixoCodigoBarra> {
                 new PrefixoCodigoBarra { IdPrefixoCb = "99", QtTamanhoCb = 12, IdTipoCb = 1 },
                 new PrefixoCodigoBarra { IdPrefixoCb = "88", QtTamanhoCb = 18, IdTipoCb = 2 } });
+            var anterior = JALBEREXContext.CacheManager;
             JALBEREXContext.CacheManager = cache;
             try
             {
@@ -43,7 +44,7 @@ namespace JALBEREX.Tests.Common
             }
             finally
             {
-                JALBEREXContext.CacheManager = null;
+                JALBEREXContext.CacheManager = anterior;
             }
         }
 

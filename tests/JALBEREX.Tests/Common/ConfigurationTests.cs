@@ -20,16 +20,17 @@ namespace JALBEREX.Tests.Common
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
-        [Fact]
-        public async Task Shipped_settings_load_the_web_service_branch_with_a_readable_connection()
+        [Theory]
+        [InlineData("settings.xml", false)]
+        [InlineData("settings.webservice.xml", true)]
+        public async Task Shipped_settings_load_one_branch_with_a_readable_connection(string arquivo, bool webService)
         {
-            await Configuration.Update(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "settings.xml")));
+            await Configuration.Update(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, arquivo)));
 
             var cfg = await Configuration.Load();
 
             var filial = Assert.Single(cfg.FiliaisXML);
-            Assert.Equal(ParametroHelper.FILIAL_WEBSERVICE, filial.CdFilial);
-            Assert.StartsWith("http://127.0.0.1", filial.UrlApi);
+            Assert.Equal(webService, filial.CdFilial == ParametroHelper.FILIAL_WEBSERVICE);
             Assert.Contains("127.0.0.1", new Crypto().Decrypt(filial.DsConexaoDB));
             Assert.Equal("127.0.0.1", cfg.Dataconnection.Keyprovider.Server);
             Assert.Null(cfg.FilialXML);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
 using Android.OS;
 using JALBEREX.Common;
 using JALBEREX.Droid.Host;
@@ -16,6 +15,9 @@ namespace JALBEREX.Tests.Droid
     {
         public DroidStart()
         {
+            // The app's private files (Application.Properties) go to a fresh folder, not the user's.
+            var appData = Path.Combine(Path.GetTempPath(), "jalberex-droid-" + Guid.NewGuid().ToString("N"));
+            System.Environment.SetEnvironmentVariable("JALBEREX_APPDATA", appData);
             Output = new StringWriter();
             Host = new DroidHost(Output, TimeSpan.FromMilliseconds(1500));
             Host.Start();
@@ -61,7 +63,7 @@ namespace JALBEREX.Tests.Droid
         }
 
         [Fact]
-        public void ScanFillsTheFocusedFieldOnceAndCompletesIt()
+        public void ScanFillsTheFocusedFieldAndCompletesIt()
         {
             CloseDialogs();
             var field = ((IElementController)Page).Descendants().OfType<Entry>().First();

@@ -43,6 +43,31 @@ namespace JALBEREX.Tests.UI
     }
 
     /// <summary>
+    /// Keeps the process-wide state the UI tests replace and puts it back, so the tests that start the whole app
+    /// (Droid) find theirs.
+    /// </summary>
+    public abstract class EstadoGlobal : IDisposable
+    {
+        readonly IDependencyService servicos = DependencyContainer.DependencyService;
+        readonly IPerfilService perfil = JALBEREXContext.Perfil;
+        readonly INavigationService navegacao = JALBEREXContext.Navigation;
+        readonly IConfiguracaoLeitor leitor = JALBEREXContext.ConfiguracaoLeitor;
+        readonly Xamarin.Forms.Application aplicacao = Xamarin.Forms.Application.Current;
+
+        public virtual void Dispose()
+        {
+            DependencyContainer.DependencyService = servicos;
+            JALBEREXContext.Perfil = perfil;
+            JALBEREXContext.Navigation = navegacao;
+            JALBEREXContext.ConfiguracaoLeitor = leitor;
+            Xamarin.Forms.Application.Current = aplicacao;
+            BaseViewModel.NavigationService = null;
+            BaseViewModel.DialogService = null;
+            BaseViewModel.AudioService = null;
+        }
+    }
+
+    /// <summary>
     /// The container the view models take their services from, holding the given instances.
     /// </summary>
     public class Servicos : IDependencyService

@@ -16,15 +16,30 @@ namespace JALBEREX.Tests.UI
     /// Every page NavigationShell opens (its static pages, and the program pages it finds by name) is built with its
     /// view model on the Forms stand-in with the App's resources, and every list's row template builds.
     /// </summary>
-    public class PaginasTests
+    public class PaginasTests : EstadoGlobal
     {
         public PaginasTests()
         {
+            // The test's thread is the UI thread; what is posted to it is not run, and xunit keeps its own context.
+            var contexto = System.Threading.SynchronizationContext.Current;
+            Android.OS.Looper.PrepareMainLooper();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(contexto);
             Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
-            DependencyContainer.DependencyService = new Servicos();
-            JALBEREXContext.Perfil = Falso.Criar<IPerfilService>((m, a) => m.Name == "get_FilialLogada" ? new Filial() : null);
+            JALBEREXContext.ConfiguracaoLeitor = new ConfiguracaoLeitor();
+            DependencyContainer.DependencyService = new Servicos().Com(new JALBEREXEnvironment { ClientVersion = "1.0" });
+            // A signed-in operator, as every page but sign-in is opened after it.
+            JALBEREXContext.Perfil = Falso.Criar<IPerfilService>((m, a) => m.Name switch
+            {
+                "get_FilialLogada" => new Filial { CdEmpresa = 1, Codigo = 10 },
+                "get_Usuario" => new Usuario { CdUsuario = "OPER", NmUsuario = "Operador" },
+                "get_Plataforma" => new Plataforma { Codigo = 3 },
+                _ => null
+            });
             if (!(Application.Current is App))
                 Application.Current = new App();
+            var navegacao = new NavigationShell();
+            navegacao._allPagesItems = navegacao.GetStaticPagesItems().Result;
+            JALBEREXContext.Navigation = navegacao;
         }
 
         public static IEnumerable<object[]> Paginas()
@@ -41,10 +56,32 @@ namespace JALBEREX.Tests.UI
         static IEnumerable<Element> Arvore(Element raiz) =>
             new[] { raiz }.Concat(((IElementController)raiz).LogicalChildren.SelectMany(Arvore));
 
-        static Page Abrir(Type view, Type viewModel)
+        /// <summary>
+        /// Where the pages' async void handlers run: what they post runs at once, and what they throw is kept. Unlike
+        /// xunit's context, it does not wait for the ones waiting on the main loop, which nothing runs here.
+        /// </summary>
+        class Contexto : System.Threading.SynchronizationContext
         {
+            public List<Exception> Erros { get; } = new List<Exception>();
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state)
+            {
+                try { d(state); }
+                catch (Exception e) { lock (Erros) Erros.Add(e); }
+            }
+        }
+
+        readonly Contexto contexto = new Contexto();
+
+        Page Abrir(Type view, Type viewModel)
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(contexto);
             var pagina = (Page)Activator.CreateInstance(view);
-            ((IMvvmView)pagina).ViewModel = (IViewModel)Activator.CreateInstance(viewModel);
+            var vm = (IViewModel)Activator.CreateInstance(viewModel);
+            // What the screen's Open hands it before pushing it.
+            if (vm is TipoConferenciaEmbarqueViewModel tipoConferencia)
+                tipoConferencia.Ordem = new OrdemCarregamento();
+            pagina.BindingContext = vm;
             return pagina;
         }
 
@@ -57,7 +94,7 @@ namespace JALBEREX.Tests.UI
             Assert.IsType(viewModel, pagina.BindingContext);
             foreach (var lista in Arvore(pagina).OfType<ListView>().Where(l => l.ItemTemplate != null))
                 Assert.IsAssignableFrom<Cell>(lista.ItemTemplate.CreateContent());
-            Assert.NotNull(nome);
+            Assert.True(contexto.Erros.Count == 0, nome + ": " + string.Join("; ", contexto.Erros));
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace JALBEREX.Tests.UI
     /// <summary>
     /// The rules of the screens' view models written for 011, each with its services replaced by recording fakes.
     /// </summary>
-    public class ViewModelsTests
+    public class ViewModelsTests : EstadoGlobal
     {
         readonly Servicos servicos = new Servicos();
         readonly List<string> mensagens = new List<string>();
@@ -24,6 +24,7 @@ namespace JALBEREX.Tests.UI
 
         public ViewModelsTests()
         {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             DependencyContainer.DependencyService = servicos;
             JALBEREXContext.Perfil = Falso.Criar<IPerfilService>((m, a) => m.Name switch
             {

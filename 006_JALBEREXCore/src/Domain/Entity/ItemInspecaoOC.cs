@@ -43,6 +43,16 @@ namespace JALBEREX.Core.Domain.Entity
         [Description("dt_informada")]
         public DateTime? DtInformada { get; set; }
 
+        /// <summary>
+        /// Caption of the item on the inspection screen (7203): its code, marked when an answer is required.
+        /// </summary>
+        public string DsLabelSeq => IdObrigatorio == 1 ? CdItem + " *" : CdItem.ToString();
+
+        /// <summary>
+        /// Text of the item on the inspection screen (7203).
+        /// </summary>
+        public string DsLabelItem => DsItem;
+
         public EmbarqueLiberadoItemValor ItemValorSelecionado { get; set; }
 
         public List<EmbarqueLiberadoItemValor> lstItemValor { get; set; }

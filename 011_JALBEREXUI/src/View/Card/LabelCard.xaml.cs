@@ -54,7 +54,7 @@ namespace JALBEREX.UI.View.Card
         /// <summary>
         /// Defaults to true, so the clear icon shows unless the host binds or sets false.
         /// </summary>
-        public static readonly BindableProperty IsButtonVisibleProperty = BindableProperty.Create(nameof(IsButtonVisible), typeof(bool), typeof(PaleteCard), true, BindingMode.TwoWay);
+        public static readonly BindableProperty IsButtonVisibleProperty = BindableProperty.Create(nameof(IsButtonVisible), typeof(bool), typeof(PaleteCard), true, BindingMode.OneWay);
         public bool IsButtonVisible
         {
             get => (bool)GetValue(IsButtonVisibleProperty);

@@ -1,0 +1,165 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Looper = Android.OS.Looper;
+using JALBEREX.Api.Client;
+using JALBEREX.Droid.Host;
+using JALBEREX.UI.View;
+using Xamarin.Forms;
+using Xunit;
+
+namespace JALBEREX.Tests.WebApi
+{
+    /// <summary>
+    /// Web-service mode from the program's start: settings.webservice.xml (branch FILIAL_WEBSERVICE)
+    /// points UrlApi at the web API stand-in, which answers the proxies from a data folder.
+    /// </summary>
+    public class WebServiceModeTests
+    {
+        private const string Etiqueta = "00178912340000012345";
+
+        [Fact]
+        public void SignsInOpensModuleAndShowsScannedPalletIn7409Consulta()
+        {
+            var data = Directory.CreateTempSubdirectory("jbx-api-").FullName;
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "example"), "*.json", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(data, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "example"), file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            var port = FreePort();
+            var settings = Path.Combine(Path.GetDirectoryName(data), Path.GetFileName(data) + "-settings.xml");
+            File.WriteAllText(settings, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.webservice.xml"))
+                .Replace("http://127.0.0.1:5080/", $"http://127.0.0.1:{port}/"));
+
+            using var api = StartStandIn(port, data);
+            // Token and address are process-wide: other tests may have left theirs.
+            ClientConfig.AccessToken = null;
+            ClientConfig.SetServiceUrl(null);
+            Looper.PrepareMainLooper();
+            var output = new StringWriter();
+            var host = new DroidHost(output, TimeSpan.FromMilliseconds(1000)) { SettingsFile = settings };
+            host.Start();
+            try
+            {
+                Until(host, () => DroidHost.CurrentPage is AutenticacaoPage, output);
+
+                // The password is typed; the user is read into its field, whose completion signs in.
+                var fields = ((IElementController)DroidHost.CurrentPage).Descendants().OfType<Entry>().ToList();
+                fields[1].Text = "SEGREDO";
+                Assert.True(fields[0].Focus());
+                host.Scan("operador");
+                Until(host, () => DroidHost.CurrentPage is Welcome, output);
+
+                host.Scan("1");
+                Until(host, () => JALBEREX.Common.JALBEREXContext.Perfil.Plataforma?.Codigo == 1, output);
+
+                // The side menu lists the module; tapping it opens the module's menu.
+                host.Handle("@menu");
+                host.Handle(Regex.Match(output.ToString().Split('\n').Last(l => l.Contains("@menu") && l.Contains("Paletizacao")), @"@menu \d+").Value);
+                Until(host, () => DroidHost.CurrentPage is ModuloPage, output);
+                Tap(host, "7409", output);
+                Until(host, () => DroidHost.CurrentPage is JALBEREX7409, output);
+                Tap(host, "Consulta", output);
+                Until(host, () => DroidHost.CurrentPage is JALBEREX7409_Consulta, output);
+
+                host.Scan(Etiqueta);
+                // The pallet's code in the field, then its boxes (code, pieces, net weight).
+                Until(host, () => host.Screen().Contains("90178912340000000012"), output);
+                var tela = host.Screen();
+                Assert.True(Regex.IsMatch(tela, $@"\[{Etiqueta}\][^\n]*\n(.*\n)*.*90178912340000000011\n.*12\n.*18,40\n.*90178912340000000012\n.*12\n.*18,75"), tela);
+
+                var requests = File.ReadAllLines(Path.Combine(data, "requests.jsonl"))
+                    .Select(l => JsonDocument.Parse(l).RootElement)
+                    .Select(r => (Rota: r.GetProperty("method").GetString() + " " + r.GetProperty("route").GetString(), Query: r.GetProperty("query").GetString(), Body: r.GetProperty("body").GetString()))
+                    .ToList();
+                // versao/3 is asked only while a network interface is up (Conectivity).
+                Assert.Equal(new[]
+                {
+                    "POST autenticacao/login", "GET usuario/validacao_usuario", "GET usuario/filial", "GET usuario/modulo", "GET usuario/programa",
+                    "GET plataforma", "GET endereco/estocagem", "GET codigobarra/prefixo", "POST acesso",
+                    "GET usuario/validacao_ambiente", "GET codigobarra/sequencial", "GET palete",
+                }, requests.Select(r => r.Rota).Where(r => r != "GET versao/3"));
+                Assert.Contains("\"Username\":\"OPERADOR\"", requests[0].Body);
+                Assert.Contains("cdProcessoGerencial=JALBEREX", requests.First(r => r.Rota == "GET usuario/modulo").Query);
+                Assert.Contains($"idTipoCB=1&cdSequencia={Etiqueta}", requests.First(r => r.Rota == "GET codigobarra/sequencial").Query);
+                Assert.Equal($"cdEmpresa=1&cdFilial=999&cdPalete={Etiqueta}&idCarregarVolumes=true", requests.Last().Query);
+
+                // A route the API does not answer: its error message reaches the operator.
+                File.Delete(Path.Combine(data, "GET", "palete.json"));
+                host.Scan(Etiqueta);
+                Until(host, () => output.ToString().Contains("Sem resposta para GET /palete no stand-in da API."), output);
+            }
+            finally
+            {
+                // The app leaves the screen, as when the host's input ends: its scanner receiver goes.
+                host.Activity.PerformPause();
+                host.Activity.PerformStop();
+            }
+            Directory.Delete(data, true);
+            File.Delete(settings);
+        }
+
+        private static void Until(DroidHost host, Func<bool> condition, StringWriter output)
+        {
+            var i = 0;
+            do
+            {
+                host.Settle();
+            }
+            while (!condition() && ++i < 30);
+            Assert.True(condition(), output.ToString());
+        }
+
+        /// <summary>Taps the page's button whose text holds the given text, as the host's "@N" does.</summary>
+        private static void Tap(DroidHost host, string text, StringWriter output)
+        {
+            var line = host.Screen().Split('\n').FirstOrDefault(l => l.TrimStart().StartsWith("@") && l.Contains("<") && l.Contains(text));
+            Assert.True(line != null, output.ToString());
+            host.Handle(line.Trim().Split(' ')[0]);
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>The stand-in, as the README starts it: its own process, on the port and data folder given.</summary>
+        private static StandIn StartStandIn(int port, string data)
+        {
+            var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet") { RedirectStandardOutput = true };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "JALBEREX.WebApi.Stub.dll"));
+            start.ArgumentList.Add(port.ToString());
+            start.ArgumentList.Add(data);
+            var process = Process.Start(start);
+            Assert.StartsWith("Listening on", process.StandardOutput.ReadLine());
+            return new StandIn(process);
+        }
+
+        private sealed class StandIn : IDisposable
+        {
+            private readonly Process process;
+
+            public StandIn(Process process)
+            {
+                this.process = process;
+            }
+
+            public void Dispose()
+            {
+                process.Kill();
+                process.WaitForExit();
+            }
+        }
+    }
+}
