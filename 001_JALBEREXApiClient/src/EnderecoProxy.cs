@@ -290,10 +290,5 @@ namespace JALBEREX.Api.Client
       // Callers only learn of a failure through whatever PostAsync does on error.
       await PostAsync<bool>(usuario, "restricao");
     }
-
-    public async Task<List<Posicao>> ListarDocas(int cdEmpresa, int cdFilial)
-    {
-      return await GetAsync<List<Posicao>>("listar_docas", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial);
-    }
   }
 }

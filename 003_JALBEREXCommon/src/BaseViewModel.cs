@@ -339,7 +339,7 @@ namespace JALBEREX.Common
         }
 
         public ICommand GetCommand<T>(Func<T, Task> executeMethod) {
-            return CommandHelper.GetCommand(param => executeMethod((T)param), param => !IsProcessing);
+            return GetCommand(param => executeMethod((T)param));
         }
 
         public virtual ICommand DefaultCommand { get; }

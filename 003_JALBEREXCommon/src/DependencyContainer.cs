@@ -26,10 +26,5 @@ namespace JALBEREX.Common
                 return null;
             }
         }
-
-        public static object Get(string typeName)
-        {
-            return DependencyService?.Get(typeName);
-        }
     }
 }

@@ -7,14 +7,14 @@ namespace JALBEREX.Common
     public static class EnumExtensions
     {
         /// <summary>
-        /// The Description of the member's [Display], else its Name, else the member name.
+        /// The Description of the member's [Display], else the member name.
         /// </summary>
         public static string GetDisplay(this global::System.Enum value)
         {
             string name = value.ToString();
             FieldInfo field = value.GetType().GetField(name);
             var display = field?.GetCustomAttribute<DisplayAttribute>(false);
-            return display?.GetDescription() ?? display?.GetName() ?? name;
+            return display?.GetDescription() ?? name;
         }
 
         /// <summary>

@@ -60,12 +60,7 @@ namespace JALBEREX.Common
                 return name;
             }
             var description = field.GetCustomAttribute<DescriptionAttribute>(false);
-            if (description != null)
-            {
-                return description.Description;
-            }
-            var componentDescription = field.GetCustomAttribute<global::System.ComponentModel.DescriptionAttribute>(false);
-            return componentDescription != null ? componentDescription.Description : name;
+            return description != null ? description.Description : name;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace JALBEREX.Common
         /// <summary>
         /// Management process code the user's modules, programs and actions are read under.
         /// </summary>
-        public static string ProcessoGerencial { get; set; } = ParametroHelper.PROCESSO_GERENCIAL;
+        public static string ProcessoGerencial { get; set; } = "JALBEREX";
 
         /// <summary>
         /// True only when the code runs inside the web API; the app itself runs with false.

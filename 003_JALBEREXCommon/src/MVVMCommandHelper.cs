@@ -67,7 +67,7 @@ namespace JALBEREX.Common
 
             public event EventHandler CanExecuteChanged;
 
-            public bool CanExecute(object parameter) => canExecute == null || canExecute(parameter);
+            public bool CanExecute(object parameter) => canExecute(parameter);
 
             public async void Execute(object parameter) => await execute(parameter);
 

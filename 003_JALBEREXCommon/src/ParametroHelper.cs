@@ -10,10 +10,5 @@ namespace JALBEREX.Common
         /// the local database.
         /// </summary>
         public const int FILIAL_WEBSERVICE = 999;
-
-        /// <summary>
-        /// Management process of this application.
-        /// </summary>
-        public const string PROCESSO_GERENCIAL = "JALBEREX";
     }
 }

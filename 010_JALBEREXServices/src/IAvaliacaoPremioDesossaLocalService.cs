@@ -15,11 +15,7 @@ namespace JALBEREX.Services
 
         Task<bool> ValidarEmprestado(AvaliacaoIndividual empregadoEmprestado);
 
-        Task<DateTime> BuscaDtSincronizacao(int cdEmpresa, int cdFilial, string cdPrograma);
-
         Task<List<AvaliacaoPremioDesossa>> ListarAvaliacoes(int cdEmpresa, int cdFilial, int? idIntegracao = null);
-
-        Task<List<AvaliacaoIndividual>> ListarAvaliacoesIndividual(AvaliacaoPremioDesossa avaliacao, bool existeDados);
 
         Task<List<SessaoPremioDesossa>> ListarSessaoLocal(int cdEmpresa, int cdFilial, int idTipoOsso, DateTime? dtAvaliacao, bool statusAprovado, IUsuario usuario, int? tipoLiberacao = null);
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using JALBEREX.Core.Domain.Business;
@@ -16,8 +15,6 @@ namespace JALBEREX.Services
         Task<OrdemCarregamento> ObterOrdem(int cdEmpresa, int cdFilial, int cdOrdem);
 
         Task<List<ItemOrdemCarregamento>> ListarItem(int? cdOrdemCgt, int idTipo = 1, int? nrRegistroPortaria = null, bool idSomenteDisponivel = true);
-
-        Task<ItemOrdemCarregamento> ObterItem(int cdOrdemCgt, int idTipo, int cdItemOrdemCgt);
 
         Task<SubItemOrdemCarregamento> ObterSubItemPorCB(int cdOrdemCgt, string cdBarraPalete, string idTipoMvt, int idTipo);
 
@@ -64,14 +61,6 @@ namespace JALBEREX.Services
         Task ValidarEmbarqueRemessaArmExp(ControleEstoque ce, ItemOrdemCarregamento itemCgt);
 
         Task EmbarqueDinamicoPalete(OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma, long? filtroTipoConferencia);
-
-        Task TratarErroEmbarque(Exception ex, OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma);
-
-        Task TratarErroEmbarqueLog(Exception ex, OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma, int tentativa);
-
-        Task TratarErroEmbarqueCorrigir(Exception ex, OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma, int tentativa);
-
-        Task TratarErroEmbarqueCancelar(Exception ex, OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma, int tentativa);
 
         Task EmbarqueDinamicoCaixa(OrdemCarregamento ordem, string cdBarraVolume, string cdUsuario, string cdPrograma, int cdPlataforma, long? filtroTipoConferencia);
 

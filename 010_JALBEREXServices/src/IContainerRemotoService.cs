@@ -16,10 +16,6 @@ namespace JALBEREX.Services
 
         Task AtualizarContainer(CadastroContainer container);
 
-        Task<ContainerMovimento> InserirMovimento(ContainerMovimento cntrMvt);
-
-        Task AtualizarMovimento(ContainerMovimento cntrMvt);
-
         Task Enderecar(CntrEnderecamento enderecar);
 
         Task InserirTemperatura(CntrTemperatuda temperatura);

@@ -13,8 +13,6 @@ namespace JALBEREX.Services
 
         Task<System.Collections.Generic.List<DadosInspecao>> ListarDadosInspecao(int cdOrdemCgt, int cdEmpresa, int cdFilial, int idStatus = 0, int cdFluxo = 0, DateTime? dtInicio = null, DateTime? dtFim = null);
 
-        Task<System.Collections.Generic.List<ItemInspecaoOC>> ListarItensOC(int cdEmpresa, int cdFilial, int cdOrdemCgt, int idFluxo);
-
         Task<System.Collections.Generic.List<ItemInspecaoOC>> ListarItensInspecao(int fluxo, int cdEmpresa, int cdFilial, int cdOrdemCgt);
 
         Task<System.Collections.Generic.List<EmbarqueLiberadoItemValor>> ListarValorItens(int id);

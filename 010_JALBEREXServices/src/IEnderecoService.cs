@@ -22,8 +22,6 @@ namespace JALBEREX.Services
 
         Task<List<Posicao>> ListarPosicaoPorItem(int cdEmpresa, int cdFilial, int cdItem);
 
-        Task<List<Posicao>> ListarDocas(int cdEmpresa, int cdFilial);
-
         Task<Rua> ConsultarRuaSigla(int cdEmpresa, int cdFilial, int cdLocalEstocagem, string dsSigla);
 
         Task<Box> ConsultarBoxSigla(int cdEmpresa, int cdFilial, int cdLocalEstocagem, int cdRua, string dsSigla);

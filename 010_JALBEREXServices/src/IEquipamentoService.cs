@@ -11,8 +11,6 @@ namespace JALBEREX.Services
     {
         Task<Equipamento> Consultar(int cdEmpresa, int cdFilial, string nmEquipamento);
 
-        Task<List<Equipamento>> Listar(int cdEmpresa, int cdFilial, int cdTipoEquipamento);
-
         Task<List<Equipamento>> ListarPorPlataforma(int cdEmpresa, int cdFilial, int cdPlataforma);
     }
 }

@@ -24,8 +24,6 @@ namespace JALBEREX.Services
 
         Task<bool> VerificarEstoqueUnificado(int cdEmpresa, int cdFilial);
 
-        Task<int> RetornaLocalEtqBloqCaixa(int cdEmpresa, int cdFilial, string cbCaixa);
-
         Task RecuperarEstoqueMatriz(int cdEmpresaOrigem, int cdFilialOrigem, string cdBarra, int cdEmpresaDestino, int cdFilialDestino);
 
         Task<Result<Palete>> TransferirLocalEstoquePalete(int cdEmpresa, int cdFilial, string cdBarraPalete, int cdMotivoDestino, int? cdMotivoSequestro, string cdUsuario, string dsObservacao, string cdPrograma, List<ControleEstoque> lstVolumeBloq = null);

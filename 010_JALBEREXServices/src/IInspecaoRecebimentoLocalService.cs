@@ -14,8 +14,6 @@ namespace JALBEREX.Services
 
         Task<List<InspecaoRecebimento>> ListarInspecoesLocal(int cdEmpresa, int cdFilial, int? filtro);
 
-        Task<InspecaoListasEntidades> ListarBaseLocal(int cdEmpresa, int cdFilial);
-
         Task<bool> AtualizaDadosBaseLocal(InspecaoListasEntidades listaDados, int cdEmpresa, int cdFilial, bool primeiroAceso);
 
         Task<DateTime> BuscaDtSincronizacao(int cdEmpresa, int cdFilial, string cdPrograma);

@@ -56,9 +56,7 @@ namespace Dapper.Oracle
                 val = nullable.IsNull ? null : val.GetType().GetProperty("Value")?.GetValue(val) ?? val;
             if (val == null || val == DBNull.Value)
                 return default;
-            if (val is T typed)
-                return typed;
-            return (T)Convert.ChangeType(val, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
+            return (T)val;
         }
 
         void SqlMapper.IDynamicParameters.AddParameters(IDbCommand command, SqlMapper.Identity identity)
@@ -68,7 +66,7 @@ namespace Dapper.Oracle
 
             foreach (var item in parameters)
             {
-                var p = command.Parameters.Contains(item.Key) ? (OracleParameter)command.Parameters[item.Key] : (OracleParameter)command.CreateParameter();
+                var p = (OracleParameter)command.CreateParameter();
                 p.ParameterName = item.Key;
                 p.Direction = item.Value.Direction;
                 var val = item.Value.Value;
@@ -78,8 +76,7 @@ namespace Dapper.Oracle
                         : item.Value.DbType == OracleMappingType.Blob ? OracleDbType.Blob : OracleDbType.Clob;
                 if (item.Value.Size != null)
                     p.Size = item.Value.Size.Value;
-                if (!command.Parameters.Contains(item.Key))
-                    command.Parameters.Add(p);
+                command.Parameters.Add(p);
                 item.Value.AttachedParam = p;
             }
         }

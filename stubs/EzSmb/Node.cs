@@ -12,13 +12,6 @@ using FileAttributes = SMBLibrary.FileAttributes;
 
 namespace EzSmb
 {
-    public enum NodeType
-    {
-        Server,
-        Folder,
-        File,
-    }
-
     public class Node
     {
         private readonly List<string> errors = new List<string>();
@@ -32,11 +25,7 @@ namespace EzSmb
         {
         }
 
-        public NodeType Type { get; private set; }
-        public string Name { get; private set; }
         public string FullPath { get; private set; }
-        public long Size { get; private set; }
-        public DateTime? Updated { get; private set; }
         public bool HasError => errors.Count > 0;
         public string[] Errors => errors.ToArray();
 
@@ -58,15 +47,8 @@ namespace EzSmb
                     userName = userName,
                     password = password,
                     FullPath = string.Join("\\", parts),
-                    Name = parts[parts.Length - 1],
                 };
-                if (node.share == null)
-                {
-                    node.Type = NodeType.Server;
-                    return node.Session((client, store) => NTStatus.STATUS_SUCCESS) ? node : null;
-                }
-                node.Type = NodeType.Folder;
-                if (node.path.Length == 0)
+                if (node.share == null || node.path.Length == 0)
                 {
                     return node.Session((client, store) => NTStatus.STATUS_SUCCESS) ? node : null;
                 }
@@ -74,18 +56,10 @@ namespace EzSmb
                 {
                     var status = store.CreateFile(out var handle, out _, node.path, AccessMask.GENERIC_READ, FileAttributes.Normal,
                         ShareAccess.Read | ShareAccess.Write, CreateDisposition.FILE_OPEN, 0, null);
-                    if (status != NTStatus.STATUS_SUCCESS)
+                    if (status == NTStatus.STATUS_SUCCESS)
                     {
-                        return status;
+                        store.CloseFile(handle);
                     }
-                    status = store.GetFileInformation(out var information, handle, FileInformationClass.FileNetworkOpenInformation);
-                    if (status == NTStatus.STATUS_SUCCESS && information is FileNetworkOpenInformation open)
-                    {
-                        node.Type = open.FileAttributes.HasFlag(FileAttributes.Directory) ? NodeType.Folder : NodeType.File;
-                        node.Size = open.EndOfFile;
-                        node.Updated = open.LastWriteTime;
-                    }
-                    store.CloseFile(handle);
                     return status;
                 });
                 return found ? node : null;
@@ -127,11 +101,7 @@ namespace EzSmb
                             path = Join(target, e.FileName),
                             userName = userName,
                             password = password,
-                            Name = e.FileName,
                             FullPath = basePath + "\\" + e.FileName,
-                            Type = e.FileAttributes.HasFlag(FileAttributes.Directory) ? NodeType.Folder : NodeType.File,
-                            Size = e.EndOfFile,
-                            Updated = e.LastWriteTime,
                         })
                         .ToArray();
                     return status;

@@ -264,8 +264,7 @@ namespace JALBEREX.Droid.Host
             {
                 foreach (var gesture in tapped.GestureRecognizers.OfType<TapGestureRecognizer>())
                 {
-                    typeof(TapGestureRecognizer).GetMethod("SendTapped", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
-                        ?.Invoke(gesture, new object[] { tapped });
+                    gesture.SendTapped(tapped);
                 }
             }
         }

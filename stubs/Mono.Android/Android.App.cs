@@ -14,7 +14,6 @@ namespace Android.App
         public string Label { get; set; }
         public string Icon { get; set; }
         public string Theme { get; set; }
-        public bool MainLauncher { get; set; }
         public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
     }
@@ -46,7 +45,6 @@ namespace Android.App
     {
         public View CurrentFocus { get; internal set; }
         public Intent Intent { get; set; }
-        public bool IsFinishing { get; private set; }
 
         public void RunOnUiThread(Action action)
         {
@@ -60,19 +58,17 @@ namespace Android.App
             }
         }
 
+        // The host runs one activity and no task stack: finishing leaves nothing for it to do.
         public void Finish()
         {
-            IsFinishing = true;
         }
 
         public void FinishAndRemoveTask()
         {
-            IsFinishing = true;
         }
 
         public void FinishAffinity()
         {
-            IsFinishing = true;
         }
 
         protected virtual void OnCreate(Bundle savedInstanceState)
@@ -140,7 +136,6 @@ namespace Android.App
         public string NegativeButton { get; private set; }
         public string[] Items { get; private set; }
         public View View { get; private set; }
-        public bool IsShowing { get; private set; }
 
         private EventHandler<DialogClickEventArgs> positiveHandler;
         private EventHandler<DialogClickEventArgs> negativeHandler;
@@ -151,7 +146,6 @@ namespace Android.App
         {
             lock (showing)
             {
-                IsShowing = true;
                 showing.Add(this);
             }
         }
@@ -160,12 +154,10 @@ namespace Android.App
         {
             lock (showing)
             {
-                if (!IsShowing)
+                if (!showing.Remove(this))
                 {
                     return;
                 }
-                IsShowing = false;
-                showing.Remove(this);
             }
             if (dismissListener != null)
             {

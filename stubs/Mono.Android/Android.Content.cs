@@ -30,9 +30,6 @@ namespace Android.Content
 
         private readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
 
-        /// <summary>Host: the activities started through StartActivity, in order.</summary>
-        public static List<Intent> StartedActivities { get; } = new List<Intent>();
-
         public virtual Context ApplicationContext => Android.App.Application.Context;
 
         public virtual string PackageName => "jalberex.mobile.droid";
@@ -104,14 +101,13 @@ namespace Android.Content
             }
         }
 
+        // The host runs this one app's activity: no other activity (installer, browser) is there to start.
         public void StartActivity(Intent intent)
         {
-            StartedActivities.Add(intent);
         }
 
         public void StartActivity(Type type)
         {
-            StartActivity(new Intent(this, type));
         }
     }
 
@@ -121,27 +117,15 @@ namespace Android.Content
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 
-        public Intent()
-        {
-        }
-
         public Intent(string action)
         {
             Action = action;
         }
 
-        public Intent(Context packageContext, Type type)
-        {
-            Component = type;
-        }
-
         public string Action { get; set; }
-        public Type Component { get; }
         public Bundle Extras { get; private set; }
         public Android.Net.Uri Data { get; private set; }
         public string DataString => Data?.ToString();
-        public string Type { get; private set; }
-        public ActivityFlags Flags { get; private set; }
 
         public Intent PutExtra(string name, string value)
         {
@@ -158,14 +142,12 @@ namespace Android.Content
 
         public Intent SetFlags(ActivityFlags flags)
         {
-            Flags = flags;
             return this;
         }
 
         public Intent SetDataAndType(Android.Net.Uri data, string type)
         {
             Data = data;
-            Type = type;
             return this;
         }
     }
@@ -200,7 +182,6 @@ namespace Android.Content
 
     public interface IDialogInterface
     {
-        void Dismiss();
     }
 
     public interface IDialogInterfaceOnDismissListener
@@ -231,9 +212,6 @@ namespace Android.Content.PM
 
     public enum LaunchMode
     {
-        Multiple = 0,
-        SingleTop = 1,
         SingleTask = 2,
-        SingleInstance = 3,
     }
 }

@@ -3,40 +3,31 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Android.Content;
 
 namespace Android.Bluetooth
 {
     /// <summary>
-    /// The Bluetooth adapter. This machine has no radio: the paired devices are the ones the host
-    /// adds to Paired, each with the Java input stream and the output stream its serial link has.
+    /// The Bluetooth adapter. This machine has no radio: no device is paired, and a socket to any
+    /// address fails to connect.
     /// </summary>
     public class BluetoothAdapter : Java.Lang.Object
     {
         public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
 
-        public List<BluetoothDevice> Paired { get; } = new List<BluetoothDevice>();
-
-        public ICollection<BluetoothDevice> BondedDevices => Paired.ToList();
+        public ICollection<BluetoothDevice> BondedDevices => new List<BluetoothDevice>();
 
         public BluetoothDevice GetRemoteDevice(string address)
         {
-            return Paired.FirstOrDefault(d => d.Address == address) ?? new BluetoothDevice(null, address, null, null);
+            return new BluetoothDevice(address);
         }
     }
 
     public class BluetoothDevice : Java.Lang.Object
     {
-        private readonly Java.IO.InputStream input;
-        private readonly Stream output;
-
-        public BluetoothDevice(string name, string address, Java.IO.InputStream input, Stream output)
+        internal BluetoothDevice(string address)
         {
-            Name = name;
             Address = address;
-            this.input = input;
-            this.output = output;
         }
 
         public string Name { get; }
@@ -44,40 +35,27 @@ namespace Android.Bluetooth
 
         public BluetoothSocket CreateRfcommSocketToServiceRecord(Java.Util.UUID uuid)
         {
-            return new BluetoothSocket(input, output);
+            return new BluetoothSocket();
         }
     }
 
     public class BluetoothSocket : Java.Lang.Object
     {
-        private readonly Java.IO.InputStream input;
-        private readonly Stream output;
-
-        internal BluetoothSocket(Java.IO.InputStream input, Stream output)
+        internal BluetoothSocket()
         {
-            this.input = input;
-            this.output = output;
         }
 
-        public bool IsConnected { get; private set; }
-        public Stream InputStream { get; private set; }
-        public Stream OutputStream { get; private set; }
+        public Stream InputStream { get; }
+        public Stream OutputStream { get; }
 
         /// <summary>Fails as Android does when the device does not answer.</summary>
         public void Connect()
         {
-            if (input == null || output == null)
-            {
-                throw new Java.IO.IOException("read failed, socket might closed or timeout, read ret: -1");
-            }
-            IsConnected = true;
-            InputStream = new Android.Runtime.InputStreamInvoker(input);
-            OutputStream = output;
+            throw new Java.IO.IOException("read failed, socket might closed or timeout, read ret: -1");
         }
 
         public void Close()
         {
-            IsConnected = false;
         }
     }
 }
@@ -86,66 +64,48 @@ namespace Android.Media
 {
     public enum Stream
     {
-        VoiceCall = 0,
-        System = 1,
-        Ring = 2,
         Music = 3,
-        Alarm = 4,
-        Notification = 5,
     }
 
     [Flags]
     public enum VolumeNotificationFlags
     {
         ShowUi = 1,
-        PlaySound = 4,
     }
 
+    /// <summary>The volumes of a device with no speaker: the music stream has Android's 15 steps.</summary>
     public class AudioManager : Java.Lang.Object
     {
-        private readonly Dictionary<Stream, int> volumes = new Dictionary<Stream, int>();
-
         public int GetStreamMaxVolume(Stream streamType)
         {
-            return streamType == Stream.Music ? 15 : 7;
+            return 15;
         }
 
         public void SetStreamVolume(Stream streamType, int index, VolumeNotificationFlags flags)
         {
-            volumes[streamType] = Math.Min(index, GetStreamMaxVolume(streamType));
         }
     }
 
-    /// <summary>A player of a raw resource. With no speaker here, Start reports the sound to Played.</summary>
+    /// <summary>A player of a raw resource. With no speaker here, Start plays nothing.</summary>
     public class MediaPlayer : Java.Lang.Object
     {
-        private MediaPlayer(int resid)
+        private MediaPlayer()
         {
-            ResourceId = resid;
         }
-
-        public static event Action<int> Played;
-
-        public int ResourceId { get; }
 
         public static MediaPlayer Create(Context context, int resid)
         {
-            return new MediaPlayer(resid);
+            return new MediaPlayer();
         }
 
         public void Start()
         {
-            Played?.Invoke(ResourceId);
         }
     }
 
     public enum Orientation
     {
-        Undefined = 0,
         Normal = 1,
-        Rotate180 = 3,
-        Rotate90 = 6,
-        Rotate270 = 8,
     }
 
     /// <summary>Reads the EXIF orientation of a JPEG (through SkiaSharp's codec).</summary>

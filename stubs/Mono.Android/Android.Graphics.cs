@@ -68,7 +68,6 @@ namespace Android.Graphics
             internal SKEncodedImageFormat Format { get; }
 
             public static CompressFormat Png { get; } = new CompressFormat(SKEncodedImageFormat.Png);
-            public static CompressFormat Jpeg { get; } = new CompressFormat(SKEncodedImageFormat.Jpeg);
         }
     }
 

@@ -27,7 +27,6 @@ namespace Android.OS
         }
 
         public bool IsCurrentThread => Thread.CurrentThread == thread;
-        public Thread Thread => thread;
 
         internal void Enqueue(Action action)
         {
@@ -147,15 +146,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
-        Lollipop = 21,
-        LollipopMr1 = 22,
         M = 23,
-        N = 24,
-        NMr1 = 25,
-        O = 26,
-        OMr1 = 27,
-        P = 28,
-        Q = 29,
         R = 30,
     }
 
@@ -165,11 +156,11 @@ namespace Android.OS
     /// </summary>
     public static class Build
     {
-        public static string Model { get; set; } = System.Environment.GetEnvironmentVariable("ANDROID_BUILD_MODEL") ?? string.Empty;
+        public static string Model { get; } = System.Environment.GetEnvironmentVariable("ANDROID_BUILD_MODEL") ?? string.Empty;
 
         public static class VERSION
         {
-            public static BuildVersionCodes SdkInt { get; set; } =
+            public static BuildVersionCodes SdkInt { get; } =
                 int.TryParse(System.Environment.GetEnvironmentVariable("ANDROID_SDK_INT"), out var sdk) ? (BuildVersionCodes)sdk : BuildVersionCodes.R;
         }
     }

@@ -17,7 +17,6 @@ namespace Android.Views
 
         public Context Context { get; }
         public IBinder WindowToken => windowToken;
-        public bool IsFocused => (Context as Android.App.Activity)?.CurrentFocus == this;
 
         public event EventHandler<FocusChangeEventArgs> FocusChange;
 
@@ -61,15 +60,12 @@ namespace Android.Views
 
     public enum Keycode
     {
-        Back = 4,
-        Enter = 66,
         ButtonL2 = 104,
     }
 
     public enum KeyEventActions
     {
         Down = 0,
-        Up = 1,
     }
 
     public class KeyEvent : Java.Lang.Object
@@ -89,12 +85,6 @@ namespace Android.Views.InputMethods
 {
     public enum ImeAction
     {
-        ImeNull = 0,
-        None = 1,
-        Go = 2,
-        Search = 3,
-        Send = 4,
-        Next = 5,
         Done = 6,
     }
 
@@ -102,8 +92,6 @@ namespace Android.Views.InputMethods
     public enum HideSoftInputFlags
     {
         None = 0,
-        ImplicitOnly = 1,
-        NotAlways = 2,
     }
 
     /// <summary>A device with no soft keyboard on screen: hiding succeeds for any window.</summary>
@@ -142,8 +130,6 @@ namespace Android.Widget
         {
         }
 
-        public bool SelectAllOnFocus { get; private set; }
-
         public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
@@ -157,29 +143,25 @@ namespace Android.Widget
             }
         }
 
+        // Text set here always replaces the whole text, so selecting it all on focus changes nothing.
         public void SetSelectAllOnFocus(bool selectAllOnFocus)
         {
-            SelectAllOnFocus = selectAllOnFocus;
         }
 
         /// <summary>Runs the field's editor action, as the keyboard's action key does.</summary>
         public virtual void OnEditorAction(ImeAction actionCode)
         {
-            EditorAction?.Invoke(this, new EditorActionEventArgs(false, actionCode, null));
+            EditorAction?.Invoke(this, new EditorActionEventArgs(actionCode));
         }
 
         public class EditorActionEventArgs : EventArgs
         {
-            public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent e)
+            public EditorActionEventArgs(ImeAction actionId)
             {
-                Handled = handled;
                 ActionId = actionId;
-                Event = e;
             }
 
-            public bool Handled { get; set; }
             public ImeAction ActionId { get; }
-            public KeyEvent Event { get; }
         }
     }
 
@@ -192,42 +174,33 @@ namespace Android.Widget
 
     public enum ToastLength
     {
-        Short = 0,
         Long = 1,
     }
 
-    /// <summary>A toast. The host shows the last one shown (Current) until it is cancelled.</summary>
+    /// <summary>A toast. The host prints each one shown (Shown); a printed line stays, so Cancel has nothing to hide.</summary>
     public class Toast : Java.Lang.Object
     {
-        private Toast(string text, ToastLength duration)
+        private Toast(string text)
         {
             Text = text;
-            Duration = duration;
         }
 
-        public static Toast Current { get; private set; }
         public static event Action<Toast> Shown;
 
         public string Text { get; }
-        public ToastLength Duration { get; }
 
         public static Toast MakeText(Context context, string text, ToastLength duration)
         {
-            return new Toast(text, duration);
+            return new Toast(text);
         }
 
         public void Show()
         {
-            Current = this;
             Shown?.Invoke(this);
         }
 
         public void Cancel()
         {
-            if (Current == this)
-            {
-                Current = null;
-            }
         }
     }
 }

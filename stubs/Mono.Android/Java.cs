@@ -3,18 +3,11 @@ using System;
 
 namespace Java.Lang
 {
+    /// <summary>A Java object; Dispose lets go of the Java peer, which this stand-in does not have.</summary>
     public class Object : IDisposable
     {
-        public bool IsDisposed { get; private set; }
-
         public void Dispose()
         {
-            Dispose(true);
-        }
-
-        protected virtual void Dispose(bool disposing)
-        {
-            IsDisposed = true;
         }
     }
 
@@ -45,7 +38,6 @@ namespace Java.IO
         }
 
         public string AbsolutePath => System.IO.Path.GetFullPath(path);
-        public string Path => path;
     }
 
     /// <summary>

@@ -7,7 +7,6 @@ namespace PCLExt.FileStorage
 {
     public enum CreationCollisionOption
     {
-        ReplaceExisting,
         OpenIfExists
     }
 
@@ -39,7 +38,7 @@ namespace PCLExt.FileStorage
         {
             Directory.CreateDirectory(Path);
             var path = System.IO.Path.Combine(Path, desiredName);
-            if (option != CreationCollisionOption.OpenIfExists || !File.Exists(path))
+            if (!File.Exists(path))
                 File.WriteAllBytes(path, new byte[0]);
             return new BaseFile(path);
         }

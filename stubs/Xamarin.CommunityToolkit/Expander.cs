@@ -50,10 +50,7 @@ namespace Xamarin.CommunityToolkit.UI.Views
         {
             var expander = (Expander)bindable;
             if (oldValue is View oldView)
-            {
                 oldView.GestureRecognizers.Remove(expander.headerTap);
-                expander.Children.Remove(oldView);
-            }
             expander.Children.Clear();
             if (expander.Header != null)
             {

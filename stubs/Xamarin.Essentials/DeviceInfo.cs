@@ -1,5 +1,4 @@
-// Stand-in for Xamarin.Essentials (device side): the device's maker and system version. This machine's by default;
-// the host lays the device's.
+// Stand-in for Xamarin.Essentials (device side): the device's maker and system version, here this machine's.
 using System;
 using System.IO;
 
@@ -9,8 +8,8 @@ namespace Xamarin.Essentials
     {
         const string VendorFile = "/sys/class/dmi/id/sys_vendor";
 
-        public static string Manufacturer { get; set; } = File.Exists(VendorFile) ? File.ReadAllText(VendorFile).Trim() : "unknown";
+        public static string Manufacturer { get; } = File.Exists(VendorFile) ? File.ReadAllText(VendorFile).Trim() : "unknown";
 
-        public static Version Version { get; set; } = Environment.OSVersion.Version;
+        public static Version Version { get; } = Environment.OSVersion.Version;
     }
 }

@@ -52,7 +52,5 @@ namespace Xamarin.Essentials
         public override bool Equals(object obj) => obj is DevicePlatform other && Equals(other);
 
         public override int GetHashCode() => devicePlatform?.GetHashCode() ?? 0;
-
-        public override string ToString() => devicePlatform ?? string.Empty;
     }
 }

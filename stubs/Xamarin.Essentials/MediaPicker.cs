@@ -11,18 +11,13 @@ namespace Xamarin.Essentials
 
         public static bool IsCaptureSupported => Capture != null;
 
-        public static Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null)
+        public static Task<FileResult> CapturePhotoAsync()
         {
             if (Capture == null)
                 throw new FeatureNotSupportedException();
             var path = Capture();
             return Task.FromResult(path == null ? null : new FileResult(path));
         }
-    }
-
-    public class MediaPickerOptions
-    {
-        public string Title { get; set; }
     }
 
     public class FeatureNotSupportedException : NotSupportedException

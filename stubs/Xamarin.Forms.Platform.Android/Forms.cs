@@ -11,9 +11,6 @@ namespace Xamarin.Forms
     {
         private static readonly List<string> flags = new List<string>();
 
-        public static bool IsInitialized { get; private set; }
-        public static Context Context { get; private set; }
-
         public static void SetFlags(params string[] flags)
         {
             Forms.flags.AddRange(flags);
@@ -25,14 +22,12 @@ namespace Xamarin.Forms
         /// </summary>
         public static void Init(Context activity, Bundle bundle)
         {
-            Context = activity;
             Device.PlatformServices = new AndroidPlatformServices(activity);
             Device.Info = new AndroidDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             Device.SetFlags(flags);
             DependencyService.Register<ISystemResourcesProvider, ResourcesProvider>();
             DependencyService.Register<IDeserializer, Deserializer>();
-            IsInitialized = true;
         }
     }
 }

@@ -19,7 +19,6 @@ namespace Xamarin.Forms.Platform.Android
 
         private Application application;
         private Platform platform;
-        private State previousState;
         private State currentState;
 
         public static int TabLayoutResource { get; set; }
@@ -78,7 +77,7 @@ namespace Xamarin.Forms.Platform.Android
 
         private void SetState(State state)
         {
-            previousState = currentState;
+            var previousState = currentState;
             currentState = state;
             if (application == null)
             {

@@ -191,7 +191,7 @@ namespace Xamarin.Forms.Platform.Android
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
         }
 
-        private sealed class DismissListener : Java.Lang.Object, global::Android.Content.IDialogInterfaceOnDismissListener
+        internal sealed class DismissListener : Java.Lang.Object, global::Android.Content.IDialogInterfaceOnDismissListener
         {
             private readonly Action action;
 

@@ -12,20 +12,16 @@ namespace Xamarin.Forms.Platform.Android
 {
     public interface IVisualElementRenderer
     {
-        VisualElement Element { get; }
         global::Android.Views.View View { get; }
-        void SetElement(VisualElement element);
     }
 
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
     {
-        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
+        public ElementChangedEventArgs(TElement newElement)
         {
-            OldElement = oldElement;
             NewElement = newElement;
         }
 
-        public TElement OldElement { get; }
         public TElement NewElement { get; }
     }
 
@@ -42,17 +38,13 @@ namespace Xamarin.Forms.Platform.Android
         public TView Element { get; private set; }
         public TNativeView Control { get; private set; }
 
-        VisualElement IVisualElementRenderer.Element => Element;
         global::Android.Views.View IVisualElementRenderer.View => Control;
-
-        void IVisualElementRenderer.SetElement(VisualElement element) => SetElement((TView)element);
 
         public void SetElement(TView element)
         {
-            var oldElement = Element;
             Element = element;
             Platform.SetRenderer(element, this);
-            OnElementChanged(new ElementChangedEventArgs<TView>(oldElement, element));
+            OnElementChanged(new ElementChangedEventArgs<TView>(element));
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e)
@@ -191,23 +183,8 @@ namespace Xamarin.Forms.Platform.Android
             builder.SetItems(items, (sender, args) =>
                 ((IElementController)Element).SetValueFromRenderer(Picker.SelectedIndexProperty, args.Which));
             builder.SetNegativeButton("Cancel", (sender, args) => { });
-            builder.SetOnDismissListener(new ClearFocusOnDismiss(Control));
+            builder.SetOnDismissListener(new Platform.DismissListener(Control.ClearFocus));
             builder.Create().Show();
-        }
-
-        private sealed class ClearFocusOnDismiss : Java.Lang.Object, IDialogInterfaceOnDismissListener
-        {
-            private readonly PickerEditText control;
-
-            public ClearFocusOnDismiss(PickerEditText control)
-            {
-                this.control = control;
-            }
-
-            public void OnDismiss(IDialogInterface dialog)
-            {
-                control.ClearFocus();
-            }
         }
     }
 }

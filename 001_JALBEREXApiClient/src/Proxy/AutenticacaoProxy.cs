@@ -9,7 +9,7 @@ namespace JALBEREX.Api.Client.Proxy
 {
     public class AutenticacaoProxy : ClientBase, IAutenticacaoService
     {
-        public AutenticacaoProxy() : base($"{ClientConfig.BASEURL}autenticacao") { UseToken = false; }
+        public AutenticacaoProxy() : base($"{ClientConfig.BASEURL}autenticacao") { }
 
         public async Task<TokenResponse> Login(Login login)
         {

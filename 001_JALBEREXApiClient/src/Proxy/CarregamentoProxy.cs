@@ -3,15 +3,13 @@ using JALBEREX.Core.Domain.DTO;
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Services;
 using System.Net.Http;
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace JALBEREX.Api.Client.Proxy
 {
     /// <summary>
-    /// Proxy for the "carregamento" route. It has no members of its own, so any calls come from
-    /// ClientBase or its interface.
+    /// Proxy for the "carregamento" route.
     /// </summary>
     public class CarregamentoProxy : ClientBase, ICarregamentoService
     {
@@ -32,14 +30,9 @@ namespace JALBEREX.Api.Client.Proxy
             return await this.GetAsync<List<ItemOrdemCarregamento>>("listar_item", "cdOrdemCgt", cdOrdemCgt, "idTipo", idTipo, "nrRegistroPortaria", nrRegistroPortaria, "idSomenteDisponivel", idSomenteDisponivel);
         }
 
-        public async Task<ItemOrdemCarregamento> ObterItem(int cdOrdemCgt, int idTipo, int cdItemOrdemCgt)
-        {
-            return await this.GetAsync<ItemOrdemCarregamento>("obter_item", "cdOrdemCgt", cdOrdemCgt, "idTipo", idTipo, "cdItemOrdemCgt", cdItemOrdemCgt);
-        }
-
         public async Task<SubItemOrdemCarregamento> ObterSubItemPorCB(int cdOrdemCgt, string cdBarraPalete, string idTipoMvt, int idTipo)
         {
-            return await this.GetAsync<SubItemOrdemCarregamento>("obter_sub_item_por_c_b", "cdOrdemCgt", cdOrdemCgt, "cdBarraPalete", cdBarraPalete, "idTipoMvt", idTipoMvt, "idTipo", idTipo);
+            return await this.GetAsync<SubItemOrdemCarregamento>("obter_sub_item_por_cb", "cdOrdemCgt", cdOrdemCgt, "cdBarraPalete", cdBarraPalete, "idTipoMvt", idTipoMvt, "idTipo", idTipo);
         }
 
         public async Task<Palete> ObterPalete(int cdEmpresa, int cdFilial, int cdOrdemCgt, string cdBarraPalete)
@@ -54,7 +47,7 @@ namespace JALBEREX.Api.Client.Proxy
 
         public async Task<CaixaOrdemCarregamento> ObterCaixaPorCB(int cdOrdemCgt, string cdBarraVolume, string idTipoMvt)
         {
-            return await this.GetAsync<CaixaOrdemCarregamento>("obter_caixa_por_c_b", "cdOrdemCgt", cdOrdemCgt, "cdBarraVolume", cdBarraVolume, "idTipoMvt", idTipoMvt);
+            return await this.GetAsync<CaixaOrdemCarregamento>("obter_caixa_por_cb", "cdOrdemCgt", cdOrdemCgt, "cdBarraVolume", cdBarraVolume, "idTipoMvt", idTipoMvt);
         }
 
         public async Task AtualizarDadosEmbarque(OrdemCarregamento ordem)
@@ -150,26 +143,6 @@ namespace JALBEREX.Api.Client.Proxy
         public async Task EmbarqueDinamicoPalete(OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma, long? filtroTipoConferencia)
         {
             await this.PostAsync<object>(ordem, "embarque_dinamico_palete", "cdBarraPalete", cdBarraPalete, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "filtroTipoConferencia", filtroTipoConferencia);
-        }
-
-        public async Task TratarErroEmbarque(Exception ex, OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma)
-        {
-            await this.PostAsync<object>(ordem, "tratar_erro_embarque", "cdBarraPalete", cdBarraPalete, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "ex", ex?.Message);
-        }
-
-        public async Task TratarErroEmbarqueLog(Exception ex, OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma, int tentativa)
-        {
-            await this.PostAsync<object>(ordem, "tratar_erro_embarque_log", "cdBarraPalete", cdBarraPalete, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "tentativa", tentativa, "ex", ex?.Message);
-        }
-
-        public async Task TratarErroEmbarqueCorrigir(Exception ex, OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma, int tentativa)
-        {
-            await this.PostAsync<object>(ordem, "tratar_erro_embarque_corrigir", "cdBarraPalete", cdBarraPalete, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "tentativa", tentativa, "ex", ex?.Message);
-        }
-
-        public async Task TratarErroEmbarqueCancelar(Exception ex, OrdemCarregamento ordem, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma, int tentativa)
-        {
-            await this.PostAsync<object>(ordem, "tratar_erro_embarque_cancelar", "cdBarraPalete", cdBarraPalete, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "tentativa", tentativa, "ex", ex?.Message);
         }
 
         public async Task EmbarqueDinamicoCaixa(OrdemCarregamento ordem, string cdBarraVolume, string cdUsuario, string cdPrograma, int cdPlataforma, long? filtroTipoConferencia)

@@ -46,15 +46,5 @@ namespace JALBEREX.Api.Client.Proxy
         {
             return await this.GetAsync<List<ContainerPatioDTO>>("empresa", cdEmpresa, "filial", cdFilial);
         }
-
-        public async Task<ContainerMovimento> InserirMovimento(ContainerMovimento cntrMvt)
-        {
-            return await this.PostAsync<ContainerMovimento>(cntrMvt, "inserir_movimento");
-        }
-
-        public async Task AtualizarMovimento(ContainerMovimento cntrMvt)
-        {
-            await this.PostAsync<object>(cntrMvt, "atualizar_movimento");
-        }
     }
 }

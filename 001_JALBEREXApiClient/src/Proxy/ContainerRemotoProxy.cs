@@ -46,15 +46,5 @@ namespace JALBEREX.Api.Client.Proxy
         {
             return await this.GetAsync<ContainerPatioDTO>("empresa", cdEmpresa, "filial", cdFilial, "container", nrContainer);
         }
-
-        public async Task<ContainerMovimento> InserirMovimento(ContainerMovimento cntrMvt)
-        {
-            return await this.PostAsync<ContainerMovimento>(cntrMvt, "inserir_movimento");
-        }
-
-        public async Task AtualizarMovimento(ContainerMovimento cntrMvt)
-        {
-            await this.PostAsync<object>(cntrMvt, "atualizar_movimento");
-        }
     }
 }

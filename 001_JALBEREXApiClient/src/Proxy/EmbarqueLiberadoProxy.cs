@@ -1,45 +1,41 @@
 using JALBEREX.Core.Domain.Entity;
 using JALBEREX.Services;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace JALBEREX.Api.Client.Proxy
 {
     /// <summary>
-    /// Proxy for the "embarqueliberado" route, with no operations of its own.
+    /// Proxy for the "embarqueliberado" route.
     /// </summary>
     public class EmbarqueLiberadoProxy : ClientBase, IEmbarqueLiberadoService
     {
         public EmbarqueLiberadoProxy() : base(ClientConfig.BASEURL + "embarqueliberado") { }
 
-        public async Task<System.Collections.Generic.List<EmbarqueLiberadoFluxo>> ListarFluxoInspecao()
+        public async Task<List<EmbarqueLiberadoFluxo>> ListarFluxoInspecao()
         {
-            return await this.GetAsync<System.Collections.Generic.List<EmbarqueLiberadoFluxo>>("listar_fluxo_inspecao");
+            return await this.GetAsync<List<EmbarqueLiberadoFluxo>>("listar_fluxo_inspecao");
         }
 
-        public async Task<System.Collections.Generic.List<DadosInspecao>> ListarDadosInspecao(int cdOrdemCgt, int cdEmpresa, int cdFilial, int idStatus = 0, int cdFluxo = 0, DateTime? dtInicio = null, DateTime? dtFim = null)
+        public async Task<List<DadosInspecao>> ListarDadosInspecao(int cdOrdemCgt, int cdEmpresa, int cdFilial, int idStatus = 0, int cdFluxo = 0, DateTime? dtInicio = null, DateTime? dtFim = null)
         {
-            return await this.GetAsync<System.Collections.Generic.List<DadosInspecao>>("listar_dados_inspecao", "cdOrdemCgt", cdOrdemCgt, "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "idStatus", idStatus, "cdFluxo", cdFluxo, "dtInicio", dtInicio, "dtFim", dtFim);
+            return await this.GetAsync<List<DadosInspecao>>("listar_dados_inspecao", "cdOrdemCgt", cdOrdemCgt, "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "idStatus", idStatus, "cdFluxo", cdFluxo, "dtInicio", dtInicio, "dtFim", dtFim);
         }
 
-        public async Task<System.Collections.Generic.List<ItemInspecaoOC>> ListarItensOC(int cdEmpresa, int cdFilial, int cdOrdemCgt, int idFluxo)
+        public async Task<List<ItemInspecaoOC>> ListarItensInspecao(int fluxo, int cdEmpresa, int cdFilial, int cdOrdemCgt)
         {
-            return await this.GetAsync<System.Collections.Generic.List<ItemInspecaoOC>>("listar_itens_o_c", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdOrdemCgt", cdOrdemCgt, "idFluxo", idFluxo);
+            return await this.GetAsync<List<ItemInspecaoOC>>("listar_itens_inspecao", "fluxo", fluxo, "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdOrdemCgt", cdOrdemCgt);
         }
 
-        public async Task<System.Collections.Generic.List<ItemInspecaoOC>> ListarItensInspecao(int fluxo, int cdEmpresa, int cdFilial, int cdOrdemCgt)
+        public async Task<List<EmbarqueLiberadoItemValor>> ListarValorItens(int id)
         {
-            return await this.GetAsync<System.Collections.Generic.List<ItemInspecaoOC>>("listar_itens_inspecao", "fluxo", fluxo, "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdOrdemCgt", cdOrdemCgt);
+            return await this.GetAsync<List<EmbarqueLiberadoItemValor>>("listar_valor_itens", "id", id);
         }
 
-        public async Task<System.Collections.Generic.List<EmbarqueLiberadoItemValor>> ListarValorItens(int id)
+        public async Task<List<EmbarqueLiberadoFotos>> ListarFotos(int cdEmpresa, int cdFilial, int cdOrdemCgt, int cdFluxo, int cdItem)
         {
-            return await this.GetAsync<System.Collections.Generic.List<EmbarqueLiberadoItemValor>>("listar_valor_itens", "id", id);
-        }
-
-        public async Task<System.Collections.Generic.List<EmbarqueLiberadoFotos>> ListarFotos(int cdEmpresa, int cdFilial, int cdOrdemCgt, int cdFluxo, int cdItem)
-        {
-            return await this.GetAsync<System.Collections.Generic.List<EmbarqueLiberadoFotos>>("listar_fotos", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdOrdemCgt", cdOrdemCgt, "cdFluxo", cdFluxo, "cdItem", cdItem);
+            return await this.GetAsync<List<EmbarqueLiberadoFotos>>("listar_fotos", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdOrdemCgt", cdOrdemCgt, "cdFluxo", cdFluxo, "cdItem", cdItem);
         }
 
         public async Task Salvar(int cdEmpresa, int cdFilial, int cdOrdemCgt, int cdFluxo, int idStatus, string dsObservacao, string cdUsuario, DateTime? dtInspecao = null)

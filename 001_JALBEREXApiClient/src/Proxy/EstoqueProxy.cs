@@ -74,11 +74,6 @@ namespace JALBEREX.Api.Client.Proxy
             return await this.GetAsync<List<ControleEstoque>>("listar_estoque_consolidado", "CdEmpresa", CdEmpresa, "CdFilial", CdFilial, "CdItem", CdItem, "X", X, "CdOrdem", CdOrdem, "CdLocalEstoque", CdLocalEstoque);
         }
 
-        public async Task<int> RetornaLocalEtqBloqCaixa(int cdEmpresa, int cdFilial, string cbCaixa)
-        {
-            return await this.GetAsync<int>("retorna_local_etq_bloq_caixa", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cbCaixa", cbCaixa);
-        }
-
         public async Task<Result<Palete>> TransferirLocalEstoquePalete(int cdEmpresa, int cdFilial, string cdBarraPalete, int cdMotivoDestino, int? cdMotivoSequestro, string cdUsuario, string dsObservacao, string cdPrograma, List<ControleEstoque> lstVolumeBloq = null)
         {
             return await this.PostAsync<Result<Palete>>(lstVolumeBloq, "transferir_local_estoque_palete", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdBarraPalete", cdBarraPalete, "cdMotivoDestino", cdMotivoDestino, "cdMotivoSequestro", cdMotivoSequestro, "cdUsuario", cdUsuario, "dsObservacao", dsObservacao, "cdPrograma", cdPrograma);

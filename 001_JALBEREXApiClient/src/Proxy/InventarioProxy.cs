@@ -9,8 +9,7 @@ using System.Threading.Tasks;
 namespace JALBEREX.Api.Client.Proxy
 {
     /// <summary>
-    /// Declares no members of its own; whatever IInventarioService requires must come from
-    /// ClientBase.
+    /// Proxy for the "inventario" route.
     /// </summary>
     public class InventarioProxy : ClientBase, IInventarioService
     {

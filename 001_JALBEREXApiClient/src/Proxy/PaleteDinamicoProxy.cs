@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 namespace JALBEREX.Api.Client.Proxy
 {
     /// <summary>
-    /// Declares no members of its own; IPaleteDinamicoService must be met by ClientBase.
+    /// Proxy for the "paletedinamico" route.
     /// </summary>
     public class PaleteDinamicoProxy : ClientBase, IPaleteDinamicoService
     {

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace JALBEREX.Api.Client.Proxy
 {
     /// <summary>
-    /// Receipt proxy that adds only the "recebimento" base route to ClientBase.
+    /// Receipt proxy on the "recebimento" base route.
     /// </summary>
     public class RecebimentoProxy : ClientBase , IRecebimentoService
     {
@@ -49,22 +49,22 @@ namespace JALBEREX.Api.Client.Proxy
 
         public async Task<Result<SubItemOrdemCarregamento>> RetornaSubItemOrdemPorCB(int cdOrdemCgt, string cdBarraPalete, string status, int tipoOrdem)
         {
-            return await this.GetAsync<Result<SubItemOrdemCarregamento>>("retorna_sub_item_ordem_por_c_b", "cdOrdemCgt", cdOrdemCgt, "cdBarraPalete", cdBarraPalete, "status", status, "tipoOrdem", tipoOrdem);
+            return await this.GetAsync<Result<SubItemOrdemCarregamento>>("retorna_sub_item_ordem_por_cb", "cdOrdemCgt", cdOrdemCgt, "cdBarraPalete", cdBarraPalete, "status", status, "tipoOrdem", tipoOrdem);
         }
 
         public async Task<Result<CaixaOrdemCarregamento>> RetornaCaixaOrdemPorCB(int cdOrdemCgt, string cdBarraVolume, string status, int tipoOrdem)
         {
-            return await this.GetAsync<Result<CaixaOrdemCarregamento>>("retorna_caixa_ordem_por_c_b", "cdOrdemCgt", cdOrdemCgt, "cdBarraVolume", cdBarraVolume, "status", status, "tipoOrdem", tipoOrdem);
+            return await this.GetAsync<Result<CaixaOrdemCarregamento>>("retorna_caixa_ordem_por_cb", "cdOrdemCgt", cdOrdemCgt, "cdBarraVolume", cdBarraVolume, "status", status, "tipoOrdem", tipoOrdem);
         }
 
         public async Task<List<SubItemOrdemCarregamento>> ListarSubItemOrdemPorCB(int cdOrdemCgt, int cdItemOrdemCgt, string cdBarraPalete, string status, int tipoOrdem)
         {
-            return await this.GetAsync<List<SubItemOrdemCarregamento>>("listar_sub_item_ordem_por_c_b", "cdOrdemCgt", cdOrdemCgt, "cdItemOrdemCgt", cdItemOrdemCgt, "cdBarraPalete", cdBarraPalete, "status", status, "tipoOrdem", tipoOrdem);
+            return await this.GetAsync<List<SubItemOrdemCarregamento>>("listar_sub_item_ordem_por_cb", "cdOrdemCgt", cdOrdemCgt, "cdItemOrdemCgt", cdItemOrdemCgt, "cdBarraPalete", cdBarraPalete, "status", status, "tipoOrdem", tipoOrdem);
         }
 
         public async Task<List<ControleEstoque>> ListarConferenciaFatoOC(int cdEmpresa, int cdFilial, int cdOrdemCgt)
         {
-            return await this.GetAsync<List<ControleEstoque>>("listar_conferencia_fato_o_c", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdOrdemCgt", cdOrdemCgt);
+            return await this.GetAsync<List<ControleEstoque>>("listar_conferencia_fato_oc", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdOrdemCgt", cdOrdemCgt);
         }
 
         public async Task ValidarCsnRecebimento(int ordemCgt)
@@ -129,7 +129,7 @@ namespace JALBEREX.Api.Client.Proxy
 
         public async Task CancelarRecebimentoCB(int cdEmpresa, int cdFilial, int cdOrdemCgt, int cdItemOrdemCgt, int cdSubItemOrdemCgt, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma)
         {
-            await this.PostAsync<object>(null, "cancelar_recebimento_c_b", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdOrdemCgt", cdOrdemCgt, "cdItemOrdemCgt", cdItemOrdemCgt, "cdSubItemOrdemCgt", cdSubItemOrdemCgt, "cdBarraPalete", cdBarraPalete, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma);
+            await this.PostAsync<object>(null, "cancelar_recebimento_cb", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdOrdemCgt", cdOrdemCgt, "cdItemOrdemCgt", cdItemOrdemCgt, "cdSubItemOrdemCgt", cdSubItemOrdemCgt, "cdBarraPalete", cdBarraPalete, "cdUsuario", cdUsuario, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma);
         }
 
         public async Task CancelarRecebimentoOrdem(int cdEmpresa, int cdFilial, int cdOrdemCgt, string cdUsuario, string cdPrograma, int cdPlataforma)

@@ -11,7 +11,7 @@ namespace JALBEREX.Controls.Behaviors
     public class EventToCommandBehavior : BehaviorBase<View>
     {
         public static readonly BindableProperty EventNameProperty =
-            BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior), propertyChanged: OnEventNameChanged);
+            BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior));
 
         public static readonly BindableProperty CommandProperty =
             BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
@@ -40,16 +40,6 @@ namespace JALBEREX.Controls.Behaviors
         {
             DeregisterEvent(EventName);
             base.OnDetachingFrom(bindable);
-        }
-
-        static void OnEventNameChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            var behavior = (EventToCommandBehavior)bindable;
-            if (behavior.AssociatedObject == null)
-                return;
-
-            behavior.DeregisterEvent((string)oldValue);
-            behavior.RegisterEvent((string)newValue);
         }
 
         void RegisterEvent(string name)

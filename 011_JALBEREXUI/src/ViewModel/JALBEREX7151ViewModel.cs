@@ -25,7 +25,6 @@ namespace JALBEREX.UI.ViewModel
         private int? cdItem;
         private Item item;
         private int? cdOrdemProducao;
-        private OrdemProducao ordemProducao;
         private bool ordemProducaoEnabled = true;
         private string nrMartelo;
         private bool marteloEnabled;
@@ -51,8 +50,6 @@ namespace JALBEREX.UI.ViewModel
         public Item Item { get => item; set { if (Equals(item, value)) return; item = value; RaisePropertyChanged(); } }
 
         public int? CdOrdemProducao { get => cdOrdemProducao; set { if (cdOrdemProducao == value) return; cdOrdemProducao = value; RaisePropertyChanged(); } }
-
-        public OrdemProducao OrdemProducao { get => ordemProducao; set { if (Equals(ordemProducao, value)) return; ordemProducao = value; RaisePropertyChanged(); } }
 
         public bool OrdemProducaoEnabled { get => ordemProducaoEnabled; set { if (ordemProducaoEnabled == value) return; ordemProducaoEnabled = value; RaisePropertyChanged(); } }
 
@@ -184,7 +181,6 @@ namespace JALBEREX.UI.ViewModel
                 IsProcessing = true;
                 if (CdOrdemProducao == null)
                 {
-                    OrdemProducao = null;
                     return;
                 }
 
@@ -198,7 +194,6 @@ namespace JALBEREX.UI.ViewModel
             }
             catch (Exception ex)
             {
-                OrdemProducao = null;
                 CdOrdemProducao = null;
                 DisplayError(ex);
             }
@@ -235,7 +230,6 @@ namespace JALBEREX.UI.ViewModel
         /// </summary>
         private async Task DefinirOrdemProducao(OrdemProducao ordem)
         {
-            OrdemProducao = ordem;
             CdOrdemProducao = ordem.CdOrdemProducao;
             CdItem = ordem.CdItemFinal;
             await CarregarItem();

@@ -103,11 +103,13 @@ namespace JALBEREX.UI.ViewModel
 			try
 			{
 				IsProcessing = true;
-				// The items are loaded once; returning from the photo screen keeps the answers
-				// typed so far.
-				if (IsFirstShow && ItensInspecaoOC == null)
+				// The items are loaded once, unless the caller handed them; returning from the photo
+				// screen keeps the answers typed so far.
+				if (IsFirstShow)
 				{
-					await CarregaItensInspecaoOC();
+					if (ItensInspecaoOC == null)
+						await CarregaItensInspecaoOC();
+					HasDataUpdated = ItensInspecaoOC.Count > 0;
 				}
 				await base.OnShow();
 			}
@@ -136,7 +138,6 @@ namespace JALBEREX.UI.ViewModel
 			}
 
 			ItensInspecaoOC = itens;
-			HasDataUpdated = ItensInspecaoOC.Count > 0;
 		}
 
 		private async Task AbrirFotos(ItemInspecaoOC item)

@@ -64,7 +64,7 @@ namespace JALBEREX.Tests.Business
         public async Task ValidacoesDaProducao_LevantamAMensagemDoBanco()
         {
             var repo = new FakeProducaoRepository { Mensagem = "Data de abate inválida." };
-            var business = new ProducaoBusiness(repo, null, null, null, null, null, null, null, null, null);
+            var business = new ProducaoBusiness(repo, null, null, null, null, null, null, null, null, null, null);
 
             var ex = await Assert.ThrowsAsync<JALBEREXException>(() => business.ValidarDataAbate(1, 1, DateTime.Today));
             Assert.Equal("Data de abate inválida.", ex.Message);
@@ -167,7 +167,7 @@ namespace JALBEREX.Tests.Business
             Assert.Throws<JALBEREXException>(() => business.ValidarTransferenciaRemessaArmExp(1, 1, 7, 10, "A", 1, 1, 7, 11, "A"));
             Assert.Throws<JALBEREXException>(() => business.ValidarPalete(new Palete { IdStatus = (int)StatusPaleteEnum.Cancelado }));
 
-            var caixas = new List<ControleEstoque> { new ControleEstoque { DtProducao = new DateTime(2026, 1, 2, 10, 0, 0) } };
+            var caixas = new List<ControleEstoque> { new ControleEstoque { DtInicioValidade = new DateTime(2026, 1, 2, 10, 0, 0) } };
             Assert.True(business.ValidarDataMontagemPalete(null, caixas, new DateTime(2026, 1, 2)).Success);
             Assert.False(business.ValidarDataMontagemPalete(null, caixas, new DateTime(2026, 1, 3)).Success);
         }

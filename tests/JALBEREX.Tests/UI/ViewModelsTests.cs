@@ -80,6 +80,9 @@ namespace JALBEREX.Tests.UI
                 }
             };
 
+            // The save button shows for the items the caller handed.
+            vm.OnShow().Wait();
+            Assert.True(vm.HasDataUpdated);
             vm.DefaultCommand.Execute(null);
 
             var salvos = Chamadas(servico).Where(c => c.Nome == nameof(IEmbarqueLiberadoService.SalvarItem)).Select(c => (c.Args[4], c.Args[5], c.Args[6])).ToList();

@@ -100,11 +100,6 @@ namespace JALBEREX.Core.Domain.Business
             {
                 throw new JALBEREXException("Ordem " + cdOrdemCgt + " não encontrada.");
             }
-            var msg = await CarregamentoRepository.ValidarPesoMaximoOrdem(cdEmpresa, cdFilial, cdOrdemCgt);
-            if (!string.IsNullOrEmpty(msg))
-            {
-                throw new JALBEREXException(msg);
-            }
             await CarregamentoRepository.ValidarPesoAberto(cdEmpresa, cdFilial, cdOrdemCgt);
             return ordem;
         }
@@ -228,7 +223,6 @@ namespace JALBEREX.Core.Domain.Business
             var filial = JALBEREXContext.Perfil.FilialLogada;
             var palete = await PaleteBusiness.ValidarPalete(filial.CdEmpresa, filial.Codigo, cdBarraPalete, true);
             var item = await ItemDaOrdem(ordem, palete.CdItem, filtroTipoConferencia);
-            await ValidarEmbarqueLocalAnalise(palete.Itens);
             await CarregamentoRepository.EmbarcarPalete(palete.CdEmpresa, palete.CdFilial, cdBarraPalete, ordem.CdOrdemCgt, item.CdItemOrdemCgt, cdUsuario, cdPrograma);
         }
 
@@ -241,7 +235,6 @@ namespace JALBEREX.Core.Domain.Business
                 throw new JALBEREXException("Caixa não encontrada.");
             }
             var item = await ItemDaOrdem(ordem, caixa.CdItem, filtroTipoConferencia);
-            await ValidarEmbarqueLocalAnalise(new List<ControleEstoque>() { caixa });
             await CarregamentoRepository.EmbarcarCaixa(caixa.CdEmpresa, caixa.CdFilial, cdBarraVolume, ordem.CdOrdemCgt, item.CdItemOrdemCgt, cdUsuario, cdPrograma);
         }
 
@@ -249,7 +242,6 @@ namespace JALBEREX.Core.Domain.Business
         {
             var palete = await PaleteBusiness.ValidarPalete(cdEmpresa, cdFilial, cdBarraPalete, true);
             var item = await ItemDaOrdem(ordemCgt, palete.CdItem, FiltroTipoConferencia);
-            await ValidarEmbarqueLocalAnalise(volumes);
             foreach (var volume in volumes)
             {
                 await CarregamentoRepository.EmbarcarCaixa(cdEmpresa, cdFilial, volume.CdBarraVolume, ordemCgt.CdOrdemCgt, item.CdItemOrdemCgt, cdUsuario, cdPrograma);

@@ -15,14 +15,14 @@ namespace JALBEREX.Core.Domain.Business
     public class CodigoBarraBusiness : BaseBusiness, ICodigoBarraBusiness
     {
         private readonly ICodigoBarraRepository CodigoBarraRepository;
-        private readonly IItemRepository ItemRepository;
+        private readonly IItemBusiness ItemBusiness;
         private readonly IProducaoRepository ProducaoRepository;
         private readonly IEstoqueRepository EstoqueRepository;
 
-        public CodigoBarraBusiness(ICodigoBarraRepository codigoBarraRepository, IItemRepository itemRepository, IProducaoRepository producaoRepository, IEstoqueRepository estoqueRepository)
+        public CodigoBarraBusiness(ICodigoBarraRepository codigoBarraRepository, IItemBusiness itemBusiness, IProducaoRepository producaoRepository, IEstoqueRepository estoqueRepository)
         {
             this.CodigoBarraRepository = codigoBarraRepository;
-            this.ItemRepository = itemRepository;
+            this.ItemBusiness = itemBusiness;
             this.ProducaoRepository = producaoRepository;
             this.EstoqueRepository = estoqueRepository;
         }
@@ -69,16 +69,12 @@ namespace JALBEREX.Core.Domain.Business
 
         public async Task<List<CodigoBarra>> GerarCodigoBarra(int cdEmpresa, int cdFilial, int cdItem, DateTime dtAbate, DateTime dtProducao, int cdTurno, int qtVolume, decimal qtPeso, string nrMartelo, string cdUsuario, string cdPrograma, int cdPlataforma, int? cdOrdemProducao, int nrSIF, int? nrLoteProducao)
         {
-            var item = await ItemRepository.Obter(cdEmpresa, cdFilial, cdItem, cdPlataforma);
-            if (item == null)
-            {
-                throw new JALBEREXException("Item não encontrado.");
-            }
-            var dtValidade = await ItemRepository.GerarDataValidade(cdEmpresa, cdFilial, cdItem, dtAbate, dtProducao);
+            var item = await ItemBusiness.Obter(cdEmpresa, cdFilial, cdItem, cdPlataforma);
+            var dtValidade = await ItemBusiness.GerarDataValidade(cdEmpresa, cdFilial, cdItem, dtAbate, dtProducao);
             var nrLote = await ProducaoRepository.GerarLoteInterno(cdEmpresa, cdFilial, dtAbate, dtProducao, cdItem, cdTurno, nrMartelo, cdOrdemProducao, nrSIF, nrLoteProducao);
             var lista = new List<CodigoBarra>();
             // The item's standard weights for the given packaging weight go on every box.
-            var peso = await ItemRepository.ObterPesoPadrao(cdEmpresa, cdFilial, cdItem, cdPlataforma, qtPeso);
+            var peso = await ItemBusiness.ObterPesoPadrao(cdEmpresa, cdFilial, cdItem, cdPlataforma, qtPeso);
             for (int i = 0; i < qtVolume; i++)
             {
                 var cb = new CodigoBarra()

@@ -32,7 +32,7 @@ namespace JALBEREX.Core.Domain.Business
                 CdEmpresa = cdEmpresa,
                 CdFilial = cdFilial,
                 DsLog = dsLog,
-                NmDocumento01 = dsProcesso,
+                NmDocumento01 = "Processo",
                 NrDocumento01 = dsProcesso,
                 CdPrograma = cdPrograma,
                 IdUsuario = cdUsuario

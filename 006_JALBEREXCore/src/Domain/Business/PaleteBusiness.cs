@@ -497,10 +497,10 @@ namespace JALBEREX.Core.Domain.Business
 
         public Result<object> ValidarDataMontagemPalete(Item item, List<ControleEstoque> listaCE, DateTime? dtNova)
         {
-            // A pallet holds a single production date; a null new date is accepted.
-            if (dtNova.HasValue && listaCE.Any(x => x.DtProducao.Date != dtNova.Value.Date))
+            // A pallet holds a single validity start date; a null new date is accepted.
+            if (dtNova.HasValue && listaCE.Any(x => x.DtInicioValidade.Date != dtNova.Value.Date))
             {
-                return new ErrorResult<object>("Palete com data de produção diferente.");
+                return new ErrorResult<object>("Palete com data de início de validade diferente.");
             }
             return new SuccessResult<object>(null, AcaoRetornoEnum.Nenhuma, null);
         }
@@ -525,10 +525,6 @@ namespace JALBEREX.Core.Domain.Business
             if (caixa == null)
             {
                 throw new JALBEREXException("Caixa não encontrada.");
-            }
-            if (caixa.CdBarraPalete != palete.Codigo)
-            {
-                throw new JALBEREXException("Caixa não pertence ao palete.");
             }
             if (caixa.CdItem != item.Codigo)
             {

@@ -26,8 +26,9 @@ namespace JALBEREX.Core.Domain.Business
         private readonly ICodigoBarraBusiness CodigoBarraBusiness;
         private readonly IPaleteBusiness PaleteBusiness;
         private readonly IImpressaoBusiness ImpressaoBusiness;
+        private readonly IItemBusiness ItemBusiness;
 
-        public ProducaoBusiness(IProducaoRepository producaoRepository, IItemRepository itemRepository, ICodigoBarraRepository codigoBarraRepository, IMovimentoEstoqueRepository movimentoEstoqueRepository, IMotivoMovimentoRepository motivoMovimentoRepository, IEstoqueRepository estoqueRepository, IEtiquetaRepository etiquetaRepository, ICodigoBarraBusiness codigoBarraBusiness, IPaleteBusiness paleteBusiness, IImpressaoBusiness impressaoBusiness)
+        public ProducaoBusiness(IProducaoRepository producaoRepository, IItemRepository itemRepository, ICodigoBarraRepository codigoBarraRepository, IMovimentoEstoqueRepository movimentoEstoqueRepository, IMotivoMovimentoRepository motivoMovimentoRepository, IEstoqueRepository estoqueRepository, IEtiquetaRepository etiquetaRepository, ICodigoBarraBusiness codigoBarraBusiness, IPaleteBusiness paleteBusiness, IImpressaoBusiness impressaoBusiness, IItemBusiness itemBusiness)
         {
             this.ProducaoRepository = producaoRepository;
             this.ItemRepository = itemRepository;
@@ -39,6 +40,7 @@ namespace JALBEREX.Core.Domain.Business
             this.CodigoBarraBusiness = codigoBarraBusiness;
             this.PaleteBusiness = paleteBusiness;
             this.ImpressaoBusiness = impressaoBusiness;
+            this.ItemBusiness = itemBusiness;
         }
 
         public async Task<DateTime?> ObterDataAbateMartelo(int cdEmpresa, int cdFilial, string nrMartelo)
@@ -153,7 +155,7 @@ namespace JALBEREX.Core.Domain.Business
             {
                 return new ErrorResult<Palete>("Motivo de movimento não encontrado.");
             }
-            var item = await ItemRepository.Obter(cdEmpresa, cdFilial, cdItem, cdPlataforma);
+            var item = await ItemBusiness.Obter(cdEmpresa, cdFilial, cdItem, cdPlataforma);
             Palete palete = null;
             foreach (var ce in listaCE)
             {
@@ -230,8 +232,7 @@ namespace JALBEREX.Core.Domain.Business
             {
                 throw new JALBEREXException("Peso líquido do volume não informado.");
             }
-            // Weight range of the item widened by its tolerances, as ItemBusiness.ValidarPesoMedio.
-            if (item.QtMaximo > 0 && (ce.QtPesoLiquido < item.QtMinimo - item.QtToleranciaInferior || ce.QtPesoLiquido > item.QtMaximo + item.QtToleranciaSuperior))
+            if (item.QtMaximo > 0 && !ItemBusiness.ValidarPesoMedio(item, ce.QtPesoLiquido))
             {
                 throw new JALBEREXException("Peso líquido fora da faixa do item.");
             }

@@ -17,15 +17,13 @@ namespace JALBEREX.Core.Domain.Business
     {
         private readonly IRecebimentoRepository RecebimentoRepository;
         private readonly IPaleteBusiness PaleteBusiness;
-        private readonly IEstoqueRepository EstoqueRepository;
         private readonly IMotivoMovimentoRepository MotivoMovimentoRepository;
         private readonly ICodigoBarraRepository CodigoBarraRepository;
 
-        public RecebimentoBusiness(IRecebimentoRepository recebimentoRepository, IPaleteBusiness paleteBusiness, IEstoqueRepository estoqueRepository, IMotivoMovimentoRepository motivoMovimentoRepository, ICodigoBarraRepository codigoBarraRepository)
+        public RecebimentoBusiness(IRecebimentoRepository recebimentoRepository, IPaleteBusiness paleteBusiness, IMotivoMovimentoRepository motivoMovimentoRepository, ICodigoBarraRepository codigoBarraRepository)
         {
             this.RecebimentoRepository = recebimentoRepository;
             this.PaleteBusiness = paleteBusiness;
-            this.EstoqueRepository = estoqueRepository;
             this.MotivoMovimentoRepository = motivoMovimentoRepository;
             this.CodigoBarraRepository = codigoBarraRepository;
         }
@@ -164,12 +162,7 @@ namespace JALBEREX.Core.Domain.Business
 
         public async Task<Palete> ValidarPaletizacaoCaixa(int cdEmpresa, int cdFilial, string cdBarraPalete)
         {
-            var palete = await PaleteBusiness.ValidarPalete(cdEmpresa, cdFilial, cdBarraPalete, true);
-            if (palete.IdStatus != (int)StatusPaleteEnum.Aberto)
-            {
-                throw new JALBEREXException("Palete não está aberto.");
-            }
-            return palete;
+            return await PaleteBusiness.ValidarPaletizacao(cdEmpresa, cdFilial, cdBarraPalete, null);
         }
 
         public async Task<Result<object>> ConferirRecebimento(int cdOrdemCgt)

@@ -4,7 +4,7 @@ namespace JALBEREX.Core.Domain.Enum
 {
     /// <summary>
     /// Restricted actions. Most names carry a program code prefix. Values are explicit from 0 to
-    /// 10.
+    /// 11, then implicit.
     /// </summary>
     public enum Acoes
     {

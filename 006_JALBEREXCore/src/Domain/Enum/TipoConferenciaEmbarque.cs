@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace JALBEREX.Core.Domain.Enum
 {
     /// <summary>
-    /// Values 1 to 7. This is distinct from TipoConferenciaEmbarqueEnum.
+    /// Values 0 to 9. This is distinct from TipoConferenciaEmbarqueEnum.
     /// </summary>
     public enum TipoConferenciaEmbarque
     {

@@ -1,7 +1,7 @@
 namespace JALBEREX.Core.Domain.Enum
 {
     /// <summary>
-    /// Explicit codes run from 0 to 21 with no gaps. Misto = 0 is the default.
+    /// Explicit codes run from 0 to 24 with no gaps. Misto = 0 is the default.
     /// </summary>
     public enum TipoPosicaoEnum
     {
