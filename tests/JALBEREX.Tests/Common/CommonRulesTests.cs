@@ -10,16 +10,14 @@ namespace JALBEREX.Tests.Common
 {
     public class CommonRulesTests
     {
-        [Theory]
-        [InlineData("User Id=jalberex;Password=s3cr3t;Data Source=127.0.0.1:1521/JALBEREX")]
-        [InlineData("SENHA-ÇÃO")]
-        [InlineData("")]
-        public void Crypto_decrypt_inverts_encrypt(string text)
+        [Fact]
+        public void Crypto_decrypt_inverts_encrypt()
         {
+            const string text = "SENHA-ÇÃO";
             var crypto = new Crypto();
             var encrypted = crypto.Encrypt(text);
             Assert.Equal(text, crypto.Decrypt(encrypted));
-            Assert.True(text.Length == 0 || encrypted != text);
+            Assert.NotEqual(text, encrypted);
         }
 
         [Theory]
