@@ -47,6 +47,10 @@ namespace JALBEREX.Api.Client
             DependencyContainer.Register<IAvaliacaoPremioDesossaService, AvaliacaoPremioDesossaProxy>(InstanceType.Singleton);
             DependencyContainer.Register<IAutenticacaoService, AutenticacaoProxy>(InstanceType.Singleton);
             DependencyContainer.Register<IRemoteFileService, RemoteFileProxy>(InstanceType.Singleton);
+            DependencyContainer.Register<IMotivoSequestroService, MotivoSequestroProxy>(InstanceType.Singleton);
+            DependencyContainer.Register<IGeracaoOcService, GeracaoOcProxy>(InstanceType.Singleton);
+            DependencyContainer.Register<IBemEstarAnimalService, BemEstarAnimalProxy>(InstanceType.Singleton);
+            DependencyContainer.Register<IModeloService, ModeloProxy>(InstanceType.Singleton);
         }
     }
 }
