@@ -1,7 +1,9 @@
 // Stand-in for the plant's web API (the server behind the proxies of 001_JALBEREXApiClient).
 // Usage: JALBEREX.WebApi.Stub <port> <data folder>
 // Listens on http://127.0.0.1:<port>/. A request "METHOD /a/b?x=1" is answered with the file
-// <data folder>/METHOD/a/b.json (status 200, its text as the body); with no such file it answers
+// <data folder>/METHOD/a/b.json (status 200, its text as the body); a more specific file
+// <data folder>/METHOD/a/b@x=1.json, named after one of the query's pairs, is tried first (the
+// pairs in the query's order), so that one route can answer different queries differently. With no such file it answers
 // 404 and {"Message": "..."}, the error form that ClientBase reads as the API's. No answer is
 // built in. Every request is appended to <data folder>/requests.jsonl as one JSON line:
 // {"method", "route", "query", "body"}.
@@ -60,7 +62,7 @@ namespace JALBEREX.WebApi.Stub
 
             int status = 200;
             string answer;
-            string file = AnswerFile(dataFolder, method, route);
+            string file = AnswerFile(dataFolder, method, route, request.QueryString);
             if (file != null && File.Exists(file))
             {
                 answer = File.ReadAllText(file);
@@ -80,14 +82,19 @@ namespace JALBEREX.WebApi.Stub
         }
 
         /// <summary>
-        /// Null when the route would leave the data folder.
+        /// The first file that exists of METHOD/a/b@name=value.json (for each of the query's pairs) and
+        /// METHOD/a/b.json. Null when the route would leave the data folder.
         /// </summary>
-        private static string AnswerFile(string dataFolder, string method, string route)
+        private static string AnswerFile(string dataFolder, string method, string route, System.Collections.Specialized.NameValueCollection query)
         {
             var segments = route.Split('/', StringSplitOptions.RemoveEmptyEntries);
             if (segments.Length == 0 || segments.Any(s => s == ".." || s == "." || s.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0))
                 return null;
-            return Path.Combine(dataFolder, method, Path.Combine(segments) + ".json");
+            string path = Path.Combine(dataFolder, method, Path.Combine(segments));
+            var specific = query.AllKeys.Where(name => name != null)
+                .Select(name => $"{path}@{name}={query[name]}.json")
+                .FirstOrDefault(file => Path.GetFileName(file).IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && File.Exists(file));
+            return specific ?? path + ".json";
         }
 
         private static void Record(string dataFolder, string method, string route, string query, string body)
