@@ -143,10 +143,10 @@ namespace JALBEREX.Common
         public string ViewModelName => viewModelName ?? (viewModelName = GetType().FullName);
 
         /// <summary>
-        /// Requires the concrete type name to have at least 8 characters, otherwise Substring
-        /// throws.
+        /// The program's code that starts the concrete type name ("JALBEREX7409" for
+        /// JALBEREX7409ViewModel); a name shorter than 12 characters makes Substring throw.
         /// </summary>
-        public string CdProgramaAtual => cdProgramaAtual ?? (cdProgramaAtual = GetType().Name.Substring(0, 8));
+        public string CdProgramaAtual => cdProgramaAtual ?? (cdProgramaAtual = GetType().Name.Substring(0, 12));
 
         /// <summary>
         /// Resolved lazily from the container and cached. Assigning null makes the next read

@@ -116,11 +116,11 @@ namespace JALBEREX.Mobile
 
         public string GetProgramName(IPrograma prg)
         {
-            // The first four characters of the code are removed, so a code shorter than four
+            // The code's "JALBEREX" prefix (eight characters) is removed, so a code shorter than eight
             // characters throws, and a "COL-" marker is dropped from the description; for example,
-            // code "ABCD7409" with description "COL-PALETE" gives "7409 - PALETE" before
+            // code "JALBEREX7409" with description "COL-PALETE" gives "7409 - PALETE" before
             // Capitalize.
-            return (prg.Codigo.Remove(0, 4) + " - " + prg.Descricao.Replace("COL-", string.Empty)).Capitalize();
+            return (prg.Codigo.Remove(0, 8) + " - " + prg.Descricao.Replace("COL-", string.Empty)).Capitalize();
         }
 
         public async Task<List<IMasterPageItem>> GetAllPagesItems()

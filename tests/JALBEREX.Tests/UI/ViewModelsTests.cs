@@ -166,7 +166,7 @@ namespace JALBEREX.Tests.UI
             var chamada = Chamadas(palete).SingleOrDefault(c => c.Nome == nameof(IPaleteService.ProduzirPaletizarVolume));
             Assert.Equal(produz, chamada.Args != null);
             if (produz)
-                Assert.Equal(((object)new DateTime(2026, 2, 1), (object)6m, (object)55, (object)99), (chamada.Args[3], chamada.Args[7], chamada.Args[13], chamada.Args[15]));
+                Assert.Equal(((object)new DateTime(2026, 2, 1), (object)6m, (object)"JALBEREX7160", (object)55, (object)99), (chamada.Args[3], chamada.Args[7], chamada.Args[11], chamada.Args[13], chamada.Args[15]));
             else
                 Assert.Contains("Lote de produção inválido.", mensagens);
         }

@@ -64,6 +64,7 @@ namespace JALBEREX.Tests.WebApi
                 host.Handle("@menu");
                 host.Handle(Regex.Match(output.ToString().Split('\n').Last(l => l.Contains("@menu") && l.Contains("Paletizacao")), @"@menu \d+").Value);
                 Until(host, () => DroidHost.CurrentPage is ModuloPage, output);
+                Assert.Contains("7409 - Paletizacao Mista", host.Screen());
                 Tap(host, "7409", output);
                 Until(host, () => DroidHost.CurrentPage is JALBEREX7409, output);
                 Tap(host, "Consulta", output);

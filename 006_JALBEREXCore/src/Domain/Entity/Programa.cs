@@ -15,10 +15,10 @@ namespace JALBEREX.Core.Domain.Entity
         [Description("ds_programa")]
         public string Descricao { get; set; }
         /// <summary>
-        /// Drops the first four characters of Codigo and strips "COL-" from Descricao; Codigo
-        /// shorter than four characters throws, and a null Codigo or Descricao throws.
+        /// Drops the code's "JALBEREX" prefix (eight characters) and strips "COL-" from Descricao;
+        /// Codigo shorter than eight characters throws, and a null Codigo or Descricao throws.
         /// </summary>
-        public string NmProgramaLabel { get => Codigo.Remove(0, 4)+ " - " + Descricao.Replace("COL-", string.Empty).Capitalize(); }
+        public string NmProgramaLabel { get => Codigo.Remove(0, 8)+ " - " + Descricao.Replace("COL-", string.Empty).Capitalize(); }
         public string ViewType { get; set; }
         public string ViewModelType { get; set; }
         #endregion
