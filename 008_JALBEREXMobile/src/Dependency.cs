@@ -11,11 +11,13 @@ namespace JALBEREX.Mobile
         /// <summary>
         /// Both LoadingPage startup paths call this first, before any DependencyContainer.Get of
         /// these interfaces. PerfilService, the timers and JALBEREXEnvironment use
-        /// InstanceType.Default; the rest use Singleton.
+        /// InstanceType.Default; the rest use Singleton. A platform's own dialog service, registered
+        /// before (DependencyDroid), is kept.
         /// </summary>
         public static void RegisterDependencies()
         {
-            DependencyContainer.Register<IDialogService, DialogService>(InstanceType.Singleton);
+            if (DependencyContainer.Get<IDialogService>() == null)
+                DependencyContainer.Register<IDialogService, DialogService>(InstanceType.Singleton);
 
             DependencyContainer.Register<INavigationService, NavigationShell>(InstanceType.Singleton);
 

@@ -4,6 +4,7 @@ using JALBEREX.Controls;
 using JALBEREX.UI.View;
 using JALBEREX.UI.ViewModel;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -58,6 +59,12 @@ namespace JALBEREX.Mobile
             }
             catch (Exception ex)
             {
+                // The pages and their routes are only loaded at sign-in: the error page and server
+                // setup (not menu pages) are loaded here.
+                await LoadNavigationService();
+                var navigation = (NavigationShell)JALBEREXContext.Navigation;
+                navigation._allPagesItems = (await navigation.GetStaticPagesItems()).Where(p => !p.IsMenuVisible).ToList();
+                await navigation.BuildMenu();
                 await ErroViewModel.Open(ex);
             }
         }

@@ -305,6 +305,39 @@ namespace JALBEREX.Mobile
                         GroupName = groupShell,
                         Order = "999",
                     },
+                    new MasterPageItem
+                    {
+                        Title = "Atenção",
+                        IconSource = IconFA.Cogs,
+                        ViewTypeName = typeof(ErroPage).AssemblyQualifiedName,
+                        ViewModelName = typeof(ErroViewModel).AssemblyQualifiedName,
+                        IsMenuVisible = false,
+                        EnableDefaultCommand = false,
+                        GroupName = groupShell,
+                        Order = "999",
+                    },
+                    new MasterPageItem
+                    {
+                        Title = "Configuração",
+                        IconSource = IconFA.Cogs,
+                        ViewTypeName = typeof(ConfiguracaoPage).AssemblyQualifiedName,
+                        ViewModelName = typeof(ConfiguracaoViewModel).AssemblyQualifiedName,
+                        IsMenuVisible = false,
+                        EnableDefaultCommand = false,
+                        GroupName = groupShell,
+                        Order = "999",
+                    },
+                    new MasterPageItem
+                    {
+                        Title = "Confirmação",
+                        IconSource = IconFA.Cogs,
+                        ViewTypeName = typeof(frmDialog).AssemblyQualifiedName,
+                        ViewModelName = typeof(frmDialogViewModel).AssemblyQualifiedName,
+                        IsMenuVisible = false,
+                        EnableDefaultCommand = true,
+                        GroupName = groupRota,
+                        Order = "999",
+                    },
                     //================================================================================
                     // TESTE
                     //================================================================================
@@ -1355,8 +1388,13 @@ namespace JALBEREX.Mobile
             item.LastAcess = DateTime.Now;
             SaveRecentList();
             // The route is the item's assembly-qualified view type name with a leading "//", so
-            // the shell route has to be registered under that same string.
-            Shell.Current.GoToAsync("//" + item.ViewTypeName);
+            // the shell route has to be registered under that same string. The Shell shows a page of
+            // its own template, so a view model given is handed on to that page.
+            Shell.Current.GoToAsync("//" + item.ViewTypeName).ContinueWith(t => Device.BeginInvokeOnMainThread(() =>
+            {
+                if (viewModel != null)
+                    Shell.Current.CurrentPage.BindingContext = viewModel;
+            }));
         }
 
         public async Task OpenPage(string pageName)

@@ -20,6 +20,7 @@ public static class DependencyDroid
         // through it.
         JALBEREX.Common.DependencyContainer.DependencyService = new UnityDependencyService();
 
+        JALBEREX.Common.DependencyContainer.Register<JALBEREX.Common.IDialogService, DialogServiceDroid>(JALBEREX.Common.InstanceType.Singleton);
         JALBEREX.Common.DependencyContainer.Register<JALBEREX.Common.IMediaService, MediaService>(JALBEREX.Common.InstanceType.Transient);
         JALBEREX.Common.DependencyContainer.Register<JALBEREX.Common.IAudioService, AudioServiceDroid>(JALBEREX.Common.InstanceType.Transient);
         JALBEREX.Common.DependencyContainer.Register<JALBEREX.Common.IKeyboardInteractionsService, KeyboardInteractionsService>(JALBEREX.Common.InstanceType.Transient);

@@ -58,14 +58,22 @@ namespace JALBEREX.Common.XML
 
         /// <summary>
         /// The configuration for the plant whose three-letter code is given: the settings file when
-        /// there is one, else an empty configuration to fill in, with FilialXML set to the first
+        /// it can be read, else an empty configuration to fill in, with FilialXML set to the first
         /// branch whose application server starts with that code.
         /// </summary>
         public static async Task<Configuration> Load(string sigla)
         {
             return await Task.Run(() =>
             {
-                var configuration = File.Exists(CFG_FILE_NAME) ? Read(CFG_FILE_NAME) : new Configuration();
+                Configuration configuration;
+                try
+                {
+                    configuration = Read(CFG_FILE_NAME);
+                }
+                catch (global::System.Exception)
+                {
+                    configuration = new Configuration();
+                }
                 configuration.Dataconnection = configuration.Dataconnection ?? new Dataconnection();
                 configuration.Dataconnection.Keyprovider = configuration.Dataconnection.Keyprovider ?? new Keyprovider();
                 configuration.Application = configuration.Application ?? new Application();

@@ -112,7 +112,8 @@ namespace JALBEREX.Tests.Droid
             page.BindingContext = reader;
             try
             {
-                var alert = new DialogServiceDroid().DisplayAlert("Aviso", "Leia o palete", "OK");
+                // The program's dialog service, as a page's call reaches it.
+                var alert = DependencyContainer.Get<IDialogService>().DisplayAlert("Aviso", "Leia o palete", "OK");
                 Assert.True(DialogServiceDroid.HasOpenDialog);
 
                 start.Host.Scan("7891234");

@@ -107,7 +107,7 @@ namespace JALBEREX.Tests.WebApi
             File.Delete(settings);
         }
 
-        private static void Until(DroidHost host, Func<bool> condition, StringWriter output)
+        internal static void Until(DroidHost host, Func<bool> condition, StringWriter output)
         {
             var i = 0;
             do
@@ -119,7 +119,7 @@ namespace JALBEREX.Tests.WebApi
         }
 
         /// <summary>Taps the page's button whose text holds the given text, as the host's "@N" does.</summary>
-        private static void Tap(DroidHost host, string text, StringWriter output)
+        internal static void Tap(DroidHost host, string text, StringWriter output)
         {
             var line = host.Screen().Split('\n').FirstOrDefault(l => l.TrimStart().StartsWith("@") && l.Contains("<") && l.Contains(text));
             Assert.True(line != null, output.ToString());
