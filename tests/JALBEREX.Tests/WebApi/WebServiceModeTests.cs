@@ -106,7 +106,7 @@ namespace JALBEREX.Tests.WebApi
             File.Delete(settings);
         }
 
-        private static void Until(DroidHost host, Func<bool> condition, StringWriter output)
+        internal static void Until(DroidHost host, Func<bool> condition, StringWriter output)
         {
             var i = 0;
             do
