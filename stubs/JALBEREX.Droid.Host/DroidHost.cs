@@ -6,9 +6,13 @@
 //   BarCodeBroadcastReceiver listens for;
 // - while a dialog is open, takes the next line as the button tapped (its text, or an item's number;
 //   for a prompt, the text typed, then OK); a line that names no button is a scanner read;
-// - a line "@N" taps the N-th field or button listed on the page (focuses a field, clicks a button),
-//   "@L2" presses the scanner's L2 key; "@menu" lists the side menu's items, "@menu N" taps the N-th;
-// - prints the current page and its texts (and any dialog or toast) whenever they change.
+// - a line "@N" taps the N-th target listed on the page: focuses a field (a picker or a date opens its
+//   dialog), clicks a button, toggles a switch, taps a list's row, a tab or a toolbar item; "@N text"
+//   taps it and then takes the text as the next line (a field's scan, a date or a list's item);
+//   "@back" taps the navigation bar's back arrow, "@L2" presses the scanner's L2 key; "@menu" lists the
+//   side menu's items and its footer's, "@menu N" taps the N-th;
+// - lays the device's standard folders (Download, ...) beside the settings;
+// - prints the current page and its texts (and any dialog, toast or intent started) whenever they change.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -23,6 +27,7 @@ using Android.Views;
 using Android.Widget;
 using JALBEREX.Mobile.Droid;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using View = Xamarin.Forms.View;
 using XPlatform = Xamarin.Forms.Platform.Android.Platform;
 
@@ -36,6 +41,7 @@ namespace JALBEREX.Droid.Host
         private readonly TextWriter output;
         private readonly TimeSpan quiet;
         private readonly List<Element> targets = new List<Element>();
+        private readonly ToolbarTracker toolbar = new ToolbarTracker();
         private string lastScreen;
         private DateTime lastActivity = DateTime.UtcNow;
 
@@ -129,7 +135,12 @@ namespace JALBEREX.Droid.Host
                 output.WriteLine("(process killed)");
             };
             Toast.Shown += toast => output.WriteLine("(toast) " + toast.Text);
+            Context.ActivityStarting += intent => output.WriteLine($"(intent) {intent.Action} {intent.DataString} {intent.Type}");
             Directory.CreateDirectory(Path.GetDirectoryName(SettingsPath));
+            foreach (var folder in new[] { "Alarms", "DCIM", "Documents", Android.OS.Environment.DirectoryDownloads, "Movies", "Music", "Notifications", "Pictures", "Podcasts", "Ringtones" })
+            {
+                Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SettingsPath)), folder));
+            }
             File.Copy(SettingsFile, SettingsPath, true);
 
             Activity = new JALBEREXActivity();
@@ -176,7 +187,14 @@ namespace JALBEREX.Droid.Host
             {
                 Menu(line.Substring(5).Trim());
             }
-            else if (line.StartsWith("@") && int.TryParse(line.Substring(1), out var number))
+            else if (dialog == null && line.Equals("@back", StringComparison.OrdinalIgnoreCase))
+            {
+                if (CurrentPage?.Navigation.NavigationStack.Count > 1)
+                {
+                    CurrentPage.Navigation.PopAsync();
+                }
+            }
+            else if (line.StartsWith("@") && int.TryParse(line.Split(' ')[0].Substring(1), out var number))
             {
                 if (dialog != null)
                 {
@@ -185,6 +203,10 @@ namespace JALBEREX.Droid.Host
                 else
                 {
                     Tap(number);
+                    if (line.Contains(' '))
+                    {
+                        Handle(line.Substring(line.IndexOf(' ') + 1));
+                    }
                 }
             }
             else if (dialog != null)
@@ -233,14 +255,25 @@ namespace JALBEREX.Droid.Host
         {
             var shell = Xamarin.Forms.Application.Current?.MainPage as Shell;
             var items = shell == null ? new List<Element>() : ((IShellController)shell).GenerateFlyoutGrouping().SelectMany(group => group).ToList();
+            // Then what can be tapped in its footer (the logout).
+            var footer = shell == null ? null : ((IShellController)shell).FlyoutFooter;
+            items.AddRange(footer == null ? new Element[0] : new[] { footer }.Concat(((IElementController)footer).Descendants()).Where(IsTappable));
             if (int.TryParse(number, out var item) && item >= 1 && item <= items.Count)
             {
-                ((IShellController)shell).OnFlyoutItemSelected(items[item - 1]);
+                if (items[item - 1] is View view)
+                {
+                    Activate(view);
+                }
+                else
+                {
+                    ((IShellController)shell).OnFlyoutItemSelected(items[item - 1]);
+                }
                 return;
             }
             for (var i = 0; i < items.Count; i++)
             {
-                output.WriteLine($"   @menu {i + 1} {(items[i] as BaseShellItem)?.Title ?? (items[i] as MenuItem)?.Text}");
+                var texts = ((IElementController)items[i]).Descendants().OfType<Label>().Select(label => label.Text).Where(IsText);
+                output.WriteLine($"   @menu {i + 1} {(items[i] as BaseShellItem)?.Title ?? (items[i] as MenuItem)?.Text ?? string.Join(" ", texts)}");
             }
         }
 
@@ -251,10 +284,40 @@ namespace JALBEREX.Droid.Host
                 output.WriteLine("(nothing numbered " + number + " on the page)");
                 return;
             }
-            var target = targets[number - 1];
+            Activate(targets[number - 1]);
+        }
+
+        /// <summary>A finger on the target: what Android's view raises for it, and Forms' renderer passes on.</summary>
+        private static void Activate(Element target)
+        {
             if (target is Button button)
             {
                 ((IButtonController)button).SendClicked();
+            }
+            else if (target is Switch toggle)
+            {
+                if (toggle.IsEnabled)
+                {
+                    ((IElementController)toggle).SetValueFromRenderer(Switch.IsToggledProperty, !toggle.IsToggled);
+                }
+            }
+            else if (target is ToolbarItem item)
+            {
+                if (item.IsEnabled)
+                {
+                    ((IMenuItemController)item).Activate();
+                }
+            }
+            else if (target is Cell cell && cell.Parent is ListView list)
+            {
+                if (cell.IsEnabled && list.IsEnabled)
+                {
+                    list.NotifyRowTapped(((ITemplatedItemsView<Cell>)list).TemplatedItems.IndexOf(cell), cell);
+                }
+            }
+            else if (target is Page tab && tab.Parent is TabbedPage tabs)
+            {
+                tabs.CurrentPage = tab;
             }
             else if (target is View view && XPlatform.GetRenderer(view)?.View is Android.Views.View native)
             {
@@ -267,6 +330,17 @@ namespace JALBEREX.Droid.Host
                     gesture.SendTapped(tapped);
                 }
             }
+        }
+
+        private static bool IsTappable(Element element)
+        {
+            return element is View view && !(element is Button) && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+        }
+
+        /// <summary>Text, not an icon font's glyphs.</summary>
+        private static bool IsText(string value)
+        {
+            return !string.IsNullOrWhiteSpace(value) && !value.All(c => c >= '\uE000' && c <= '\uF8FF');
         }
 
         public static Page CurrentPage
@@ -284,10 +358,24 @@ namespace JALBEREX.Droid.Host
             var text = new StringBuilder();
             targets.Clear();
             var page = CurrentPage;
-            text.AppendLine("== " + (page == null ? "(no page)" : page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? string.Empty : " \"" + page.Title + "\"")));
+            text.AppendLine("== " + (page == null ? "(no page)" : page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? string.Empty : " \"" + page.Title + "\"")
+                + (page.Navigation.NavigationStack.Count > 1 ? " @back" : string.Empty)));
             if (page != null)
             {
                 Write(page, text);
+                // The bars, after the page's own targets: a TabbedPage's tabs, then the toolbar's items
+                // (the bar's own and those under its overflow menu).
+                foreach (var tab in (page as TabbedPage)?.Children ?? Enumerable.Empty<Page>())
+                {
+                    targets.Add(tab);
+                    text.AppendLine($"   @{targets.Count} tab: {tab.Title}{(tab == ((TabbedPage)page).CurrentPage ? " <current>" : string.Empty)}");
+                }
+                toolbar.Target = page;
+                foreach (var item in toolbar.ToolbarItems)
+                {
+                    targets.Add(item);
+                    text.AppendLine($"   @{targets.Count} toolbar: {item.Text}{(item.IsEnabled ? string.Empty : " (disabled)")}");
+                }
             }
             var dialog = AlertDialog.Current;
             if (dialog != null)
@@ -313,21 +401,22 @@ namespace JALBEREX.Droid.Host
 
         private void Write(Element element, StringBuilder text)
         {
-            if (element is VisualElement visual && !visual.IsVisible)
+            if (element == null || element is VisualElement visual && !visual.IsVisible)
             {
                 return;
             }
             var tap = string.Empty;
-            if (element is View tappable && !(element is Button) && tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+            if (IsTappable(element))
             {
-                targets.Add(tappable);
+                targets.Add(element);
                 tap = $"@{targets.Count} ";
             }
+            var disabled = element is VisualElement enabled && !enabled.IsEnabled ? " (disabled)" : string.Empty;
             switch (element)
             {
                 case Label label:
                     var value = label.FormattedText?.ToString() ?? label.Text;
-                    if (!string.IsNullOrWhiteSpace(value) && !value.All(c => c >= '\uE000' && c <= '\uF8FF'))
+                    if (IsText(value))
                     {
                         text.AppendLine("   " + tap + value);
                     }
@@ -339,23 +428,48 @@ namespace JALBEREX.Droid.Host
                 case Entry entry:
                     targets.Add(entry);
                     var shown = entry.IsPassword ? new string('*', (entry.Text ?? string.Empty).Length) : entry.Text;
-                    text.AppendLine($"   @{targets.Count} {entry.Placeholder}[{shown}]{(entry.IsFocused ? " <focus>" : string.Empty)}");
+                    text.AppendLine($"   @{targets.Count} {entry.Placeholder}[{shown}]{(entry.IsFocused ? " <focus>" : string.Empty)}{disabled}");
                     break;
                 case Picker picker:
                     targets.Add(picker);
-                    text.AppendLine($"   @{targets.Count} {picker.Title}[{picker.SelectedItem}]");
+                    text.AppendLine($"   @{targets.Count} {picker.Title}[{picker.SelectedItem}]{disabled}");
+                    break;
+                case DatePicker date:
+                    targets.Add(date);
+                    text.AppendLine($"   @{targets.Count} [{date.Date.ToString(date.Format)}]{disabled}");
+                    break;
+                case Switch toggle:
+                    targets.Add(toggle);
+                    text.AppendLine($"   @{targets.Count} switch [{(toggle.IsToggled ? "on" : "off")}]{disabled}");
                     break;
                 case Button button:
                     targets.Add(button);
-                    text.AppendLine($"   @{targets.Count} <{button.Text}>{(button.IsEnabled ? string.Empty : " (disabled)")}");
+                    text.AppendLine($"   @{targets.Count} <{button.Text}>{disabled}");
                     break;
+                case TabbedPage tabs:
+                    // Only the current tab is on the screen; the tabs themselves are listed with the bars.
+                    Write(tabs.CurrentPage, text);
+                    return;
                 case ListView list:
-                    // Its rows are not logical children: Android's list shows the rows its template
-                    // makes (the module menu's programs, 7409 Consulta's boxes).
+                    // Its rows are not logical children: Android's list shows its header, the rows its
+                    // template makes (the module menu's programs, 7409 Consulta's boxes) and its footer.
+                    // A row with no target of its own is one: a tap on it selects it.
+                    Write(list.HeaderElement, text);
                     foreach (var cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems)
                     {
-                        Write(cell, text);
+                        var count = targets.Count;
+                        var row = new StringBuilder();
+                        Write(cell, row);
+                        if (targets.Count == count)
+                        {
+                            targets.Add(cell);
+                            var lines = row.Length == 0 ? "   (row)" + System.Environment.NewLine : row.ToString();
+                            var selected = list.SelectedItem != null && list.SelectedItem.Equals(cell.BindingContext) ? " <selected>" : string.Empty;
+                            row.Clear().Append($"   @{targets.Count} ").Append(lines.Substring(3).Insert(lines.IndexOf(System.Environment.NewLine) - 3, selected));
+                        }
+                        text.Append(row);
                     }
+                    Write(list.FooterElement, text);
                     break;
                 default:
                     if (tap.Length > 0)

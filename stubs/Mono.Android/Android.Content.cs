@@ -101,9 +101,13 @@ namespace Android.Content
             }
         }
 
-        // The host runs this one app's activity: no other activity (installer, browser) is there to start.
+        /// <summary>The host runs this one app's activity: no other activity (installer, browser) is there to
+        /// start, so the intent goes to whoever listens (the host prints it).</summary>
+        public static event Action<Intent> ActivityStarting;
+
         public void StartActivity(Intent intent)
         {
+            ActivityStarting?.Invoke(intent);
         }
 
         public void StartActivity(Type type)
@@ -125,6 +129,7 @@ namespace Android.Content
         public string Action { get; set; }
         public Bundle Extras { get; private set; }
         public Android.Net.Uri Data { get; private set; }
+        public string Type { get; private set; }
         public string DataString => Data?.ToString();
 
         public Intent PutExtra(string name, string value)
@@ -148,6 +153,7 @@ namespace Android.Content
         public Intent SetDataAndType(Android.Net.Uri data, string type)
         {
             Data = data;
+            Type = type;
             return this;
         }
     }

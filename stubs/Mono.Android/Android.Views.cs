@@ -9,6 +9,7 @@ namespace Android.Views
     public class View : Java.Lang.Object
     {
         private readonly IBinder windowToken = new Binder();
+        private bool enabled = true;
 
         public View(Context context)
         {
@@ -18,12 +19,26 @@ namespace Android.Views
         public Context Context { get; }
         public IBinder WindowToken => windowToken;
 
+        /// <summary>A disabled view takes no focus, and a focused one that is disabled loses it.</summary>
+        public bool Enabled
+        {
+            get => enabled;
+            set
+            {
+                enabled = value;
+                if (!value)
+                {
+                    ClearFocus();
+                }
+            }
+        }
+
         public event EventHandler<FocusChangeEventArgs> FocusChange;
 
         /// <summary>Makes this view the activity's focused view (the one a tap would focus).</summary>
         public bool RequestFocus()
         {
-            if (!(Context is Android.App.Activity activity))
+            if (!(Context is Android.App.Activity activity) || !enabled)
             {
                 return false;
             }

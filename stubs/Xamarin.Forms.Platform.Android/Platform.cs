@@ -1,7 +1,7 @@
 // Stands in for Xamarin.Forms.Platform.Android: the platform that shows an activity's pages. Headless:
 // it draws nothing, but does for the pages what the Android renderers do (makes them platform-enabled,
-// creates the Shell's current page, gives text fields and pickers native views that take focus and
-// text) and answers DisplayAlert, DisplayActionSheet and DisplayPromptAsync with Android dialogs.
+// creates the Shell's current page, gives text fields, pickers and date pickers, in a list's rows too,
+// native views that take focus and text) and answers DisplayAlert, DisplayActionSheet and DisplayPromptAsync with Android dialogs.
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -137,6 +137,14 @@ namespace Xamarin.Forms.Platform.Android
                     else if (visual is Picker picker)
                     {
                         new PickerRenderer(activity).SetElement(picker);
+                    }
+                    else if (visual is DatePicker date)
+                    {
+                        new DatePickerRenderer(activity).SetElement(date);
+                    }
+                    else if (visual is ListView list)
+                    {
+                        new ListViewRenderer(activity, Render).SetElement(list);
                     }
                 }
             }

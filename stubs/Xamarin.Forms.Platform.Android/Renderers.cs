@@ -1,5 +1,5 @@
 // Stands in for Xamarin.Forms.Platform.Android: the renderers that give Forms views native Android views
-// (text fields and pickers: the views that take focus and text).
+// (text fields, pickers and date pickers: the views that take focus and text; a list's rows).
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -54,6 +54,14 @@ namespace Xamarin.Forms.Platform.Android
         protected void SetNativeControl(TNativeView control)
         {
             Control = control;
+            Control.Enabled = Element.IsEnabled;
+            Element.PropertyChanged += (sender, args) =>
+            {
+                if (args.PropertyName == VisualElement.IsEnabledProperty.PropertyName)
+                {
+                    Control.Enabled = Element.IsEnabled;
+                }
+            };
             Control.FocusChange += (sender, args) =>
                 ((IElementController)Element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, args.HasFocus);
             Element.FocusChangeRequested += (sender, args) =>
@@ -185,6 +193,105 @@ namespace Xamarin.Forms.Platform.Android
             builder.SetNegativeButton("Cancel", (sender, args) => { });
             builder.SetOnDismissListener(new Platform.DismissListener(Control.ClearFocus));
             builder.Create().Show();
+        }
+    }
+
+    /// <summary>
+    /// A DatePicker's field: when it takes the focus it opens the date dialog, where the date is typed in
+    /// place of Android's calendar; OK sets the picker's date.
+    /// </summary>
+    public class DatePickerRenderer : ViewRenderer<DatePicker, PickerEditText>
+    {
+        public DatePickerRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<DatePicker> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement == null)
+            {
+                return;
+            }
+            if (Control == null)
+            {
+                SetNativeControl(new PickerEditText(Context));
+                Control.FocusChange += (sender, args) =>
+                {
+                    if (args.HasFocus)
+                    {
+                        ShowDialog();
+                    }
+                };
+            }
+            UpdateText();
+            Element.PropertyChanged += (sender, args) =>
+            {
+                if (args.PropertyName == DatePicker.DateProperty.PropertyName)
+                {
+                    UpdateText();
+                }
+            };
+        }
+
+        private void UpdateText()
+        {
+            Control.Text = Element.Date.ToString(Element.Format);
+        }
+
+        private void ShowDialog()
+        {
+            var input = new FormsEditText(Context) { Text = Control.Text };
+            var builder = new AlertDialog.Builder(Context);
+            builder.SetView(input);
+            builder.SetPositiveButton("OK", (sender, args) =>
+            {
+                if (DateTime.TryParse(input.Text, out var date))
+                {
+                    Element.Date = date;
+                }
+            });
+            builder.SetNegativeButton("Cancel", (sender, args) => { });
+            builder.SetOnDismissListener(new Platform.DismissListener(Control.ClearFocus));
+            builder.Create().Show();
+        }
+    }
+
+    /// <summary>
+    /// A ListView's rows, as Android's list adapter makes them: its header, a cell for each item and its
+    /// footer, each drawn (so the fields in a row get their native views) whenever the items change.
+    /// </summary>
+    public class ListViewRenderer : ViewRenderer<ListView, global::Android.Views.View>
+    {
+        private readonly Action<Element> render;
+
+        public ListViewRenderer(Context context, Action<Element> render) : base(context)
+        {
+            this.render = render;
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<ListView> e)
+        {
+            base.OnElementChanged(e);
+            ((ITemplatedItemsView<Cell>)e.NewElement).TemplatedItems.CollectionChanged += (sender, args) => RenderRows();
+            e.NewElement.PropertyChanged += (sender, args) =>
+            {
+                if (args.PropertyName == nameof(ListView.HeaderElement) || args.PropertyName == nameof(ListView.FooterElement))
+                {
+                    RenderRows();
+                }
+            };
+            RenderRows();
+        }
+
+        private void RenderRows()
+        {
+            render(Element.HeaderElement);
+            foreach (var cell in ((ITemplatedItemsView<Cell>)Element).TemplatedItems)
+            {
+                render(cell);
+            }
+            render(Element.FooterElement);
         }
     }
 }
