@@ -18,7 +18,7 @@ namespace JALBEREX.Tests.Droid
     /// jalberex holding App_Android/settings.xml laid from 003_JALBEREXCommon/settings.xml); without
     /// it the download fails and so does this test.
     /// </summary>
-    public class Issue22FileServerTests
+    public class FileServerTests
     {
         [Fact]
         public void StartWithoutSettingsDownloadsThemFromTheServerTheOperatorNames()
