@@ -130,6 +130,31 @@ namespace JALBEREX.Tests.Droid
             }
         }
 
+        [Fact]
+        public void ConfirmationPageOpensOverThePageAndL2ConfirmsIt()
+        {
+            CloseDialogs();
+            // The static pages, as sign-in loads them (with the modules of the user's profile).
+            BaseViewModel.NavigationService = null;
+            var navigation = (JALBEREX.Mobile.NavigationShell)JALBEREXContext.Navigation;
+            var itens = navigation.GetStaticPagesItems();
+            while (!itens.Wait(100))
+                start.Host.Settle();
+            navigation._allPagesItems = itens.Result;
+            var page = Page;
+
+            var confirmado = JALBEREX.UI.ViewModel.frmDialogViewModel.Open("Os paletes estão pendente de conferência.");
+            start.Host.Settle();
+            Assert.IsType<JALBEREX.UI.View.frmDialog>(Page);
+            Assert.Contains("Os paletes estão pendente de conferência.", start.Host.Screen());
+
+            start.Host.Handle("@L2");
+            for (var i = 0; i < 10 && !confirmado.IsCompleted; i++)
+                start.Host.Settle();
+            Assert.True(confirmado.IsCompleted && confirmado.Result);
+            Assert.Same(page, Page);
+        }
+
         private sealed class Leitor : BaseViewModel, IBarCodeReader
         {
             public string Lido { get; private set; }
