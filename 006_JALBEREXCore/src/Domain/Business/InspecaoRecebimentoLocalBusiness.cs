@@ -10,7 +10,8 @@ using JALBEREX.Data;
 namespace JALBEREX.Core.Domain.Business
 {
     /// <summary>
-    /// Received-goods inspection kept in the device's local store; every member hands over to the repository.
+    /// Received-goods inspection kept in the device's local store; every member hands over to the repository,
+    /// Obter also filling each criterion's results and samples.
     /// </summary>
     public class InspecaoRecebimentoLocalBusiness : BaseBusiness, IInspecaoRecebimentoLocalBusiness
     {
@@ -58,7 +59,13 @@ namespace JALBEREX.Core.Domain.Business
 
         public async Task<InspecaoRecebimento> Obter(int cdEmpresa, int cdFilial, int? nrSeqInspecao)
         {
-            return await InspecaoRecebimentoLocalRepository.Obter(cdEmpresa, cdFilial, nrSeqInspecao);
+            InspecaoRecebimento inspecao = await InspecaoRecebimentoLocalRepository.Obter(cdEmpresa, cdFilial, nrSeqInspecao);
+            foreach (var criterio in inspecao.Criterios)
+            {
+                criterio.Resultados = await ListarResultadoCriterio(criterio.CdItemCriterio, criterio.IdRptInspecao, criterio.CdItem, cdEmpresa, cdFilial);
+                criterio.Amostras = await ListarCriterioAmostras(criterio.NrSeqInspecao, criterio.CdItemCriterio, criterio.CdItem);
+            }
+            return inspecao;
         }
 
         public async Task<List<InspecaoRecebimento>> ListarInspecoesLocal(int cdEmpresa, int cdFilial, int? filtro)

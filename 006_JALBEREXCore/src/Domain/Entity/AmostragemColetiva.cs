@@ -66,5 +66,11 @@ namespace JALBEREX.Core.Domain.Entity
 
         [Description("dt_lancamento")]
         public DateTime? DtLancamento { get; set; }
+
+        [Description("id_status_aprovado")]
+        public int IdAprovada { get; set; }
+
+        [Description("dt_aprovacao")]
+        public DateTime? DtAprovacao { get; set; }
     }
 }

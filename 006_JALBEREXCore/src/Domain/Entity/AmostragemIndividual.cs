@@ -76,6 +76,18 @@ namespace JALBEREX.Core.Domain.Entity
         [Description("dt_lancamento")]
         public DateTime? DtLancamento { get; set; }
 
+        [Description("id_status_aprovado")]
+        public int IdAprovada { get; set; }
+
+        [Description("dt_aprovacao")]
+        public DateTime? DtAprovacao { get; set; }
+
+        [Description("cd_matricula_aprovador")]
+        public string CdGestorAprovador { get; set; }
+
+        [Description("nm_gestor_aprovador")]
+        public string NmGestorAprovador { get; set; }
+
         public bool WasDataUpdated { get; set; }
     }
 }

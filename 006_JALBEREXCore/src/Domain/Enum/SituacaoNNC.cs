@@ -15,7 +15,7 @@ namespace JALBEREX.Core.Domain.Enum
 
         [Display(Description = "Aguardando Resposta Fornecedor")]
         AguardandoResposta = 5,
-        NAO_ENVIADA = PreenchendoNNC,
+        NAO_ENVIADA = NaoIniciada,
         [Display(Description = "Recusada")]
         RECUSADA = 6
     }
