@@ -17,7 +17,7 @@ namespace JALBEREX.Tests.UI
     /// The offline jobs of 7233 and 7248 through their view models and the real local service, business and
     /// repository on SQLite; the plant's API (the remote services) answers through recording fakes.
     /// </summary>
-    public class Issue21LocalTests : EstadoGlobal
+    public class OfflineScreensTests : EstadoGlobal
     {
         class BaseLocal : LocalDbTest { }
 
@@ -28,7 +28,7 @@ namespace JALBEREX.Tests.UI
         readonly List<string> mensagens = new List<string>();
         readonly INavigationService navegacao;
 
-        public Issue21LocalTests()
+        public OfflineScreensTests()
         {
             // Made after EstadoGlobal has kept the process-wide state, so both put back the original.
             baseLocal = new BaseLocal();
