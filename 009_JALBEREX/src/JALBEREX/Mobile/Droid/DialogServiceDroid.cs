@@ -30,8 +30,9 @@ namespace JALBEREX.Mobile.Droid
             activity?.RunOnUiThread(() =>
             {
                 // Cancelling the previous toast first means only the latest message is shown,
-                // instead of messages queueing up.
+                // instead of messages queueing up; no message (BaseViewModel's hide) shows none.
                 _toast?.Cancel();
+                if (string.IsNullOrEmpty(message)) return;
 
                 _toast = Android.Widget.Toast.MakeText(activity, message, Android.Widget.ToastLength.Long);
                 _toast.Show();
