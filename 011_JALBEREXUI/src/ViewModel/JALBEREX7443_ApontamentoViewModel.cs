@@ -16,7 +16,7 @@ namespace JALBEREX.UI.ViewModel
     public class JALBEREX7443_ApontamentoViewModel : BaseViewModel, IBarCodeReader
     {
         private readonly IInventarioService InventarioService = DependencyContainer.Get<IInventarioService>();
-        private readonly ICodigoBarraBusiness CbService = DependencyContainer.Get<ICodigoBarraBusiness>();
+        private readonly ICodigoBarraService CbService = DependencyContainer.Get<ICodigoBarraService>();
         private readonly IEnderecoService EnderecoService = DependencyContainer.Get<IEnderecoService>();
         private readonly IImpressaoService ImpressaoService = DependencyContainer.Get<IImpressaoService>();
         private readonly IProducaoService ProducaoService = DependencyContainer.Get<IProducaoService>();

@@ -18,7 +18,7 @@ namespace JALBEREX.UI.ViewModel
     public class JALBEREX7443_CancelGanhoViewModel : BaseViewModel, IBarCodeReader
     {
         private readonly IInventarioService InventarioService = DependencyContainer.Get<IInventarioService>();
-        private readonly ICodigoBarraBusiness CbService = DependencyContainer.Get<ICodigoBarraBusiness>();
+        private readonly ICodigoBarraService CbService = DependencyContainer.Get<ICodigoBarraService>();
         private BarCodeParser cb = new BarCodeParser();
 
         public JALBEREX7443_CancelGanhoViewModel()
@@ -179,7 +179,7 @@ namespace JALBEREX.UI.ViewModel
 
         private async Task ValidarPermissaoGanho()
         {
-            await this.InventarioService.ValidarPermissaoGanhoPorUsuario(this.Inventario.CdEmpresa, this.Inventario.Codigo, this.Inventario.Codigo, UsuarioAtual.CdUsuario);
+            await this.InventarioService.ValidarPermissaoGanhoPorUsuario(this.Inventario.CdEmpresa, this.Inventario.CdFilial, this.Inventario.Codigo, UsuarioAtual.CdUsuario);
         }
 
         private async Task ExcluirPalete()

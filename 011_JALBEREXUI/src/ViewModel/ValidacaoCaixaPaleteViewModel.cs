@@ -41,14 +41,22 @@ namespace JALBEREX.UI.ViewModel
 
         #region View
 
-        public int? QtVolume { get; set; }
-        public int QtConferida { get; set; }
-        public string DsAviso { get; set; }
+        private int? qtVolume;
+        private int qtConferida;
+        private string dsAviso;
+        private bool volumeEnabled = true;
+        private bool caixaEnabled = true;
+        private bool pendenciaVisible;
+        private bool confirmarVisible;
+
+        public int? QtVolume { get => qtVolume; set { if (Equals(qtVolume, value)) return; qtVolume = value; RaisePropertyChanged(nameof(QtVolume)); } }
+        public int QtConferida { get => qtConferida; set { if (qtConferida == value) return; qtConferida = value; RaisePropertyChanged(nameof(QtConferida)); } }
+        public string DsAviso { get => dsAviso; set { if (string.Equals(dsAviso, value)) return; dsAviso = value; RaisePropertyChanged(nameof(DsAviso)); } }
         public string CodigoBarras { get; set; }
-        public bool VolumeEnabled { get; set; } = true;
-        public bool CaixaEnabled { get; set; } = true;
-        public bool PendenciaVisible { get; set; }
-        public bool ConfirmarVisible { get; set; }
+        public bool VolumeEnabled { get => volumeEnabled; set { if (volumeEnabled == value) return; volumeEnabled = value; RaisePropertyChanged(nameof(VolumeEnabled)); } }
+        public bool CaixaEnabled { get => caixaEnabled; set { if (caixaEnabled == value) return; caixaEnabled = value; RaisePropertyChanged(nameof(CaixaEnabled)); } }
+        public bool PendenciaVisible { get => pendenciaVisible; set { if (pendenciaVisible == value) return; pendenciaVisible = value; RaisePropertyChanged(nameof(PendenciaVisible)); } }
+        public bool ConfirmarVisible { get => confirmarVisible; set { if (confirmarVisible == value) return; confirmarVisible = value; RaisePropertyChanged(nameof(ConfirmarVisible)); } }
 
         #endregion
 

@@ -17,6 +17,9 @@ namespace JALBEREX.Core.Domain.Entity
         [Description("ds_endereco")]
         public string DsEndereco { get; set; }
 
+        [Description("cd_barra_posicao")]
+        public string CdBarraPosicao { get; set; }
+
         [Description("cd_local_estocagem")]
         public int CdLocalEstocagem { get; set; }
 
