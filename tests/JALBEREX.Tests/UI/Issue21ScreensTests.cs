@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using JALBEREX.Api.Client;
+using JALBEREX.Api.Client.Proxy;
+using JALBEREX.Common;
+using JALBEREX.Controls;
+using JALBEREX.Core.Domain.Entity;
+using JALBEREX.Core.Domain.Enum;
+using JALBEREX.Mobile;
+using JALBEREX.Services;
+using JALBEREX.UI.View;
+using JALBEREX.UI.ViewModel;
+using Microsoft.Extensions.Caching.Memory;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace JALBEREX.Tests.UI
+{
+    /// <summary>
+    /// Issue 21, items 4 to 9: 7259's trips and RFID tags, 7426's pallet of a returned box, 7443's gain cancelled and
+    /// 7452's pallet check, each screen with its view model and its services replaced by recording fakes (7426's by the
+    /// proxy web-service mode registers).
+    /// </summary>
+    public class Issue21ScreensTests : EstadoGlobal
+    {
+        const string Palete = "00178912340000088002";
+        readonly Servicos servicos = new Servicos();
+        readonly List<string> mensagens = new List<string>();
+        readonly Queue<bool> respostas = new Queue<bool>();
+        readonly CacheManager cache = JALBEREXContext.CacheManager;
+
+        public Issue21ScreensTests()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            DependencyContainer.DependencyService = servicos;
+            JALBEREXContext.CacheManager = new CacheManager(new MemoryCache(new MemoryCacheOptions()));
+            JALBEREXContext.CacheManager.Set(nameof(PrefixoCodigoBarra), new List<PrefixoCodigoBarra> {
+                new PrefixoCodigoBarra { IdPrefixoCb = "00", QtTamanhoCb = 20, IdTipoCb = 1 },
+                new PrefixoCodigoBarra { IdPrefixoCb = "90", QtTamanhoCb = 20, IdTipoCb = 2 } });
+            JALBEREXContext.Perfil = Falso.Criar<IPerfilService>((m, a) => m.Name switch
+            {
+                "get_FilialLogada" => new Filial { CdEmpresa = 1, Codigo = 10 },
+                "get_Usuario" => new Usuario { CdUsuario = "OPER" },
+                "get_Plataforma" => new Plataforma { Codigo = 3 },
+                _ => null
+            });
+            JALBEREXContext.Navigation = BaseViewModel.NavigationService = Falso.Criar<INavigationService>((m, a) =>
+                m.Name == nameof(INavigationService.PushModalAsync) && a[0] is JALBEREX7426_ConferirPaleteRcbViewModel ? new Palete { QtTemperatura = 2.5m }
+                : m.IsGenericMethod ? Activator.CreateInstance(m.GetGenericArguments()[0]) : null);
+            BaseViewModel.DialogService = Falso.Criar<IDialogService>((m, a) =>
+            {
+                // Going busy hides the message with a null one.
+                if ((m.Name == nameof(IDialogService.DisplayAlert) ? a[1] : a[0]) is string texto)
+                    mensagens.Add(texto);
+                return a.Length == 4 ? (object)respostas.Dequeue() : null;
+            });
+            BaseViewModel.AudioService = Falso.Criar<IAudioService>();
+        }
+
+        public override void Dispose()
+        {
+            JALBEREXContext.CacheManager = cache;
+            base.Dispose();
+        }
+
+        /// <summary>Pages are built on the Forms stand-in with the App's resources, as PaginasTests does.</summary>
+        void FormsComApp()
+        {
+            Android.OS.Looper.PrepareMainLooper();
+            SynchronizationContext.SetSynchronizationContext(null);
+            Forms.Init(new Android.App.Activity(), null);
+            JALBEREXContext.ConfiguracaoLeitor = new ConfiguracaoLeitor();
+            servicos.Com(new JALBEREXEnvironment { ClientVersion = "1.0" });
+            if (!(Application.Current is App))
+                Application.Current = new App();
+        }
+
+        /// <summary>The entry of the page's first field (an EntryControl).</summary>
+        static Entry Campo(Page pagina) =>
+            ((IElementController)((IElementController)pagina).Descendants().OfType<EntryControl>().First()).Descendants().OfType<Entry>().Single();
+
+        /// <summary>A read into a focused field: the activity sets its text and sends Done.</summary>
+        static void Ler(Entry campo, string texto)
+        {
+            campo.Text = texto;
+            ((IEntryController)campo).SendCompleted();
+        }
+
+        [Fact]
+        public void Viagens7259_lists_the_trip_read_into_its_code_and_its_RFID_field_adds_each_tag_read()
+        {
+            FormsComApp();
+            var viagem = new RecebimentoViagemAves { CodigoEmpresa = 1, CodigoFilial = 10, CodigoViagemTransporte = 5502 };
+            var bea = Falso.Criar<IBemEstarAnimalService>((m, a) => m.Name switch
+            {
+                nameof(IBemEstarAnimalService.ListarViagemAves) => new List<RecebimentoViagemAves> { viagem },
+                nameof(IBemEstarAnimalService.ValidaRFID) => (object)true,
+                _ => null
+            });
+            servicos.Com(bea);
+            var viagens = new JALBEREX7259_ViagensPage { BindingContext = new JALBEREX7259_ViagensViewModel() };
+
+            Ler(Campo(viagens), "5502");
+            Assert.Equal(5502, Falso.De(bea).Chamadas.Single(c => c.Nome == nameof(IBemEstarAnimalService.ListarViagemAves)).Args[2]);
+
+            var vm = new JALBEREX7259_AssociacaoRFIDViewModel { RecebimentoViagemAves = viagem };
+            vm.CarregarDescargaBea().Wait();
+            var pagina = new JALBEREX7259_AssociacaoRFIDPage { BindingContext = vm };
+            var campo = ((IElementController)((IElementController)pagina).Descendants().OfType<BarCodeFrame>().Single()).Descendants().OfType<Entry>().Single();
+            Ler(campo, "E28011606000020A4C3F1A01");
+            Ler(campo, "E28011606000020A4C3F1A02");
+
+            Assert.Equal(new[] { "E28011606000020A4C3F1A01", "E28011606000020A4C3F1A02" }, vm.BeaDescargaSelecionada.Rfids.Select(r => r.CdRFID));
+            Assert.Equal(5502, vm.BeaDescargaSelecionada.Rfids[1].CodigoViagemTransporte);
+            Assert.Empty(mensagens);
+        }
+
+        [Fact]
+        public void PaletizarCaixa7426_creates_the_pallet_of_the_returned_boxes_through_the_receiving_proxy()
+        {
+            var socket = new TcpListener(IPAddress.Loopback, 0);
+            socket.Start();
+            var url = $"http://127.0.0.1:{((IPEndPoint)socket.LocalEndpoint).Port}/";
+            socket.Stop();
+            using var api = new HttpListener();
+            api.Prefixes.Add(url);
+            api.Start();
+            var pedidos = new List<(string Rota, string Corpo)>();
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                while (api.IsListening)
+                {
+                    HttpListenerContext contexto;
+                    try { contexto = await api.GetContextAsync(); } catch { return; }
+                    lock (pedidos) pedidos.Add((contexto.Request.Url.AbsolutePath, new StreamReader(contexto.Request.InputStream).ReadToEnd()));
+                    var resposta = Encoding.UTF8.GetBytes(contexto.Request.Url.AbsolutePath.EndsWith("receber_devolucao") ? "{\"Codigo\":\"00178912340000061900\",\"IdStatus\":1}" : "null");
+                    contexto.Response.OutputStream.Write(resposta, 0, resposta.Length);
+                    contexto.Response.Close();
+                }
+            });
+            ClientConfig.SetServiceUrl(url);
+            ClientConfig.AccessToken = "T";
+            try
+            {
+                servicos.Com<IRecebimentoService>(new RecebimentoProxy())
+                    .Com(Falso.Criar<IEnderecoService>((m, a) => new Posicao { Codigo = 9021 }))
+                    .Com(Falso.Criar<IPaleteService>()).Com(Falso.Criar<ISystemService>());
+                var vm = new JALBEREX7426_PaletizarCaixaViewModel
+                {
+                    OrdemSelecionada = new OrdemCarregamento { CdOrdemCgt = 61200, NrRegistroPortaria = 8801, TipoEntrada = TipoEntradaPortariaEnum.DevolucaoClientes },
+                    ItemSelecionado = new ItemOrdemCarregamento { CdItem = 3310 },
+                    SKU = new Item { NrSIF = 1234 },
+                    Caixas = new List<CaixaOrdemCarregamento>
+                    {
+                        new CaixaOrdemCarregamento { CdBarraCaixa = "90178912340000061001", CdLocalEstoque = 1, DtValidade = DateTime.Today.AddDays(90) },
+                        new CaixaOrdemCarregamento { CdBarraCaixa = "90178912340000061002", CdLocalEstoque = 1, DtValidade = DateTime.Today.AddDays(90) },
+                    }
+                };
+                // Create the pallet: yes; close it: not now.
+                respostas.Enqueue(true);
+                respostas.Enqueue(false);
+
+                vm.CriarPaleteCommand.Execute(null);
+
+                Assert.True(SpinWait.SpinUntil(() => mensagens.Contains("Deseja fechar o palete?"), 10000), string.Join("; ", mensagens));
+                Assert.Equal(new[] { "/recebimento/validar_csn_recebimento", "/recebimento/receber_devolucao" }, pedidos.Select(p => p.Rota));
+                var enviado = JObject.Parse(pedidos[1].Corpo);
+                Assert.Equal(new[] { "90178912340000061001", "90178912340000061002" }, enviado["listaCaixa"].Select(c => (string)c["CdBarraCaixa"]));
+                Assert.Equal(2.5m, (decimal)enviado["paleteDestino"]["QtTemperatura"]);
+                Assert.Equal("00178912340000061900", vm.PaleteDestino.Codigo);
+            }
+            finally
+            {
+                ClientConfig.SetServiceUrl(null);
+                ClientConfig.AccessToken = null;
+            }
+        }
+
+        [Fact]
+        public void CancelGanho7443_deletes_the_gain_pallet_read_after_checking_permission_on_the_inventory_branch()
+        {
+            var inventario = Falso.Criar<IInventarioService>((m, a) => m.Name switch
+            {
+                nameof(IInventarioService.ConsultarDetalhePalete) => new InventarioDetalhe { CdEmpresa = 1, CdFilial = 10, CdInventario = 42, CdBarraPalete = Palete, IdOrigem = (int)InventarioDetalheOrigemEnum.Ganho },
+                nameof(IInventarioService.ValidarPermissaoGanhoPorUsuario) => (object)true,
+                _ => null
+            });
+            servicos.Com(inventario).Com(Falso.Criar<ICodigoBarraService>((m, a) => a[3]));
+            var vm = new JALBEREX7443_CancelGanhoViewModel { Inventario = new Inventario { CdEmpresa = 1, CdFilial = 10, Codigo = 42 } };
+            respostas.Enqueue(true);
+
+            vm.OnReadBarCode(Palete);
+            vm.DefaultCommand.Execute(null);
+
+            var chamadas = Falso.De(inventario).Chamadas;
+            Assert.Equal(new object[] { 1, 10, 42, "OPER" }, chamadas.Single(c => c.Nome == nameof(IInventarioService.ValidarPermissaoGanhoPorUsuario)).Args);
+            Assert.Equal(new object[] { 1, 10, 42, Palete }, chamadas.Single(c => c.Nome == nameof(IInventarioService.ExcluirPalete)).Args);
+            Assert.Null(vm.Palete);
+        }
+
+        [Fact]
+        public void PalletCheck7452_shows_the_warning_the_count_and_Confirmar_as_the_boxes_are_read()
+        {
+            FormsComApp();
+            var palete = new Palete
+            {
+                CdEmpresa = 1, CdFilial = 10, Codigo = "00178912340000073555", CdItem = 5120, IdTipoPalete = (int)TipoPaleteEnum.Completo, QtPecasVolume = 2, QtCaixaConsisteEmbarque = 2,
+                Itens = new List<ControleEstoque> { new ControleEstoque { QtPesoLiquido = 20 } }
+            };
+            servicos.Com(Falso.Criar<ICodigoBarraService>((m, a) => a[3]))
+                .Com(Falso.Criar<IItemService>((m, a) => new Item { Codigo = 5120 }))
+                .Com(Falso.Criar<IRecebimentoService>((m, a) => new List<ControleEstoque>()))
+                .Com(Falso.Criar<IPaleteService>((m, a) => new ControleEstoque { CdBarraVolume = (string)a[1], CdBarraPalete = palete.Codigo }));
+            var vm = new ValidacaoCaixaPaleteViewModel { Ordem = new OrdemCarregamento { CdOrdemCgt = 73100 }, TipoOrdem = TipoOrdemEnum.Carregamento, Palete = palete };
+            var pagina = new ValidacaoCaixaPaletePage { BindingContext = vm };
+            vm.OnShow().Wait();
+            IEnumerable<string> Textos() => ((IElementController)pagina).Descendants().OfType<Label>().Select(l => l.Text);
+
+            Ler(Campo(pagina), "2");
+            Assert.Contains("Quantidade correta." + Environment.NewLine + "Confira todas as caixas.", Textos());
+
+            vm.OnReadBarCode("90178912340000073561");
+            Assert.Contains("1", Textos());
+            Assert.Null(pagina.Buttons.LastOrDefault()?.Command);
+            vm.OnReadBarCode("90178912340000073562");
+
+            Assert.Contains("2", Textos());
+            Assert.Empty(mensagens);
+            // The float button is Confirmar: it asks to confirm the check.
+            respostas.Enqueue(false);
+            pagina.Buttons.Last().Command.Execute(null);
+            Assert.Equal(new[] { "Confirma a conferência do palete?" }, mensagens);
+        }
+    }
+}
