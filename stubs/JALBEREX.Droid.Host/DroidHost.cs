@@ -29,6 +29,7 @@ using JALBEREX.Mobile.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using View = Xamarin.Forms.View;
+using Xamarin.Forms.Platform.Android;
 using XPlatform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace JALBEREX.Droid.Host
@@ -139,7 +140,7 @@ namespace JALBEREX.Droid.Host
             Directory.CreateDirectory(Path.GetDirectoryName(SettingsPath));
             foreach (var folder in new[] { "Alarms", "DCIM", "Documents", Android.OS.Environment.DirectoryDownloads, "Movies", "Music", "Notifications", "Pictures", "Podcasts", "Ringtones" })
             {
-                Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(SettingsPath)), folder));
+                Directory.CreateDirectory(Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, folder));
             }
             File.Copy(SettingsFile, SettingsPath, true);
 
@@ -455,7 +456,7 @@ namespace JALBEREX.Droid.Host
                     // template makes (the module menu's programs, 7409 Consulta's boxes) and its footer.
                     // A row with no target of its own is one: a tap on it selects it.
                     Write(list.HeaderElement, text);
-                    foreach (var cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems)
+                    foreach (var cell in (XPlatform.GetRenderer(list) as ListViewRenderer)?.Cells ?? new List<Cell>())
                     {
                         var count = targets.Count;
                         var row = new StringBuilder();

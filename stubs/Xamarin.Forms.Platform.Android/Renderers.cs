@@ -1,6 +1,7 @@
 // Stands in for Xamarin.Forms.Platform.Android: the renderers that give Forms views native Android views
 // (text fields, pickers and date pickers: the views that take focus and text; a list's rows).
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Android.Content;
@@ -265,6 +266,9 @@ namespace Xamarin.Forms.Platform.Android
     {
         private readonly Action<Element> render;
 
+        /// <summary>The rows' cells, kept: with RecycleElement the list makes a new cell each time it is asked.</summary>
+        public List<Cell> Cells { get; private set; } = new List<Cell>();
+
         public ListViewRenderer(Context context, Action<Element> render) : base(context)
         {
             this.render = render;
@@ -286,8 +290,9 @@ namespace Xamarin.Forms.Platform.Android
 
         private void RenderRows()
         {
+            Cells = ((ITemplatedItemsView<Cell>)Element).TemplatedItems.ToList();
             render(Element.HeaderElement);
-            foreach (var cell in ((ITemplatedItemsView<Cell>)Element).TemplatedItems)
+            foreach (var cell in Cells)
             {
                 render(cell);
             }
