@@ -28,7 +28,7 @@ namespace JALBEREX.Tests.UI
     /// 7452's pallet check, each screen with its view model and its services replaced by recording fakes (7426's by the
     /// proxy web-service mode registers).
     /// </summary>
-    public class Issue21ScreensTests : EstadoGlobal
+    public class ScreenJobsTests : EstadoGlobal
     {
         const string Palete = "00178912340000088002";
         readonly Servicos servicos = new Servicos();
@@ -36,7 +36,7 @@ namespace JALBEREX.Tests.UI
         readonly Queue<bool> respostas = new Queue<bool>();
         readonly CacheManager cache = JALBEREXContext.CacheManager;
 
-        public Issue21ScreensTests()
+        public ScreenJobsTests()
         {
             SynchronizationContext.SetSynchronizationContext(null);
             DependencyContainer.DependencyService = servicos;
