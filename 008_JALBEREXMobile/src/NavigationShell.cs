@@ -116,11 +116,11 @@ namespace JALBEREX.Mobile
 
         public string GetProgramName(IPrograma prg)
         {
-            // The first four characters of the code are removed, so a code shorter than four
+            // The code's "JALBEREX" prefix (eight characters) is removed, so a code shorter than eight
             // characters throws, and a "COL-" marker is dropped from the description; for example,
-            // code "ABCD7409" with description "COL-PALETE" gives "7409 - PALETE" before
+            // code "JALBEREX7409" with description "COL-PALETE" gives "7409 - PALETE" before
             // Capitalize.
-            return (prg.Codigo.Remove(0, 4) + " - " + prg.Descricao.Replace("COL-", string.Empty)).Capitalize();
+            return (prg.Codigo.Remove(0, 8) + " - " + prg.Descricao.Replace("COL-", string.Empty)).Capitalize();
         }
 
         public async Task<List<IMasterPageItem>> GetAllPagesItems()
@@ -303,6 +303,39 @@ namespace JALBEREX.Mobile
                         ViewModelName = typeof(AutenticacaoViewModel).AssemblyQualifiedName,
                         IsMenuVisible = false,
                         GroupName = groupShell,
+                        Order = "999",
+                    },
+                    new MasterPageItem
+                    {
+                        Title = "Atenção",
+                        IconSource = IconFA.Cogs,
+                        ViewTypeName = typeof(ErroPage).AssemblyQualifiedName,
+                        ViewModelName = typeof(ErroViewModel).AssemblyQualifiedName,
+                        IsMenuVisible = false,
+                        EnableDefaultCommand = false,
+                        GroupName = groupShell,
+                        Order = "999",
+                    },
+                    new MasterPageItem
+                    {
+                        Title = "Configuração",
+                        IconSource = IconFA.Cogs,
+                        ViewTypeName = typeof(ConfiguracaoPage).AssemblyQualifiedName,
+                        ViewModelName = typeof(ConfiguracaoViewModel).AssemblyQualifiedName,
+                        IsMenuVisible = false,
+                        EnableDefaultCommand = false,
+                        GroupName = groupShell,
+                        Order = "999",
+                    },
+                    new MasterPageItem
+                    {
+                        Title = "Confirmação",
+                        IconSource = IconFA.Cogs,
+                        ViewTypeName = typeof(frmDialog).AssemblyQualifiedName,
+                        ViewModelName = typeof(frmDialogViewModel).AssemblyQualifiedName,
+                        IsMenuVisible = false,
+                        EnableDefaultCommand = true,
+                        GroupName = groupRota,
                         Order = "999",
                     },
                     //================================================================================
@@ -1355,8 +1388,13 @@ namespace JALBEREX.Mobile
             item.LastAcess = DateTime.Now;
             SaveRecentList();
             // The route is the item's assembly-qualified view type name with a leading "//", so
-            // the shell route has to be registered under that same string.
-            Shell.Current.GoToAsync("//" + item.ViewTypeName);
+            // the shell route has to be registered under that same string. The Shell shows a page of
+            // its own template, so a view model given is handed on to that page.
+            Shell.Current.GoToAsync("//" + item.ViewTypeName).ContinueWith(t => Device.BeginInvokeOnMainThread(() =>
+            {
+                if (viewModel != null)
+                    Shell.Current.CurrentPage.BindingContext = viewModel;
+            }));
         }
 
         public async Task OpenPage(string pageName)

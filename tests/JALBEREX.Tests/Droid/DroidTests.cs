@@ -112,7 +112,8 @@ namespace JALBEREX.Tests.Droid
             page.BindingContext = reader;
             try
             {
-                var alert = new DialogServiceDroid().DisplayAlert("Aviso", "Leia o palete", "OK");
+                // The program's dialog service, as a page's call reaches it.
+                var alert = DependencyContainer.Get<IDialogService>().DisplayAlert("Aviso", "Leia o palete", "OK");
                 Assert.True(DialogServiceDroid.HasOpenDialog);
 
                 start.Host.Scan("7891234");
@@ -127,6 +128,31 @@ namespace JALBEREX.Tests.Droid
             {
                 page.BindingContext = context;
             }
+        }
+
+        [Fact]
+        public void ConfirmationPageOpensOverThePageAndL2ConfirmsIt()
+        {
+            CloseDialogs();
+            // The static pages, as sign-in loads them (with the modules of the user's profile).
+            BaseViewModel.NavigationService = null;
+            var navigation = (JALBEREX.Mobile.NavigationShell)JALBEREXContext.Navigation;
+            var itens = navigation.GetStaticPagesItems();
+            while (!itens.Wait(100))
+                start.Host.Settle();
+            navigation._allPagesItems = itens.Result;
+            var page = Page;
+
+            var confirmado = JALBEREX.UI.ViewModel.frmDialogViewModel.Open("Os paletes estão pendente de conferência.");
+            start.Host.Settle();
+            Assert.IsType<JALBEREX.UI.View.frmDialog>(Page);
+            Assert.Contains("Os paletes estão pendente de conferência.", start.Host.Screen());
+
+            start.Host.Handle("@L2");
+            for (var i = 0; i < 10 && !confirmado.IsCompleted; i++)
+                start.Host.Settle();
+            Assert.True(confirmado.IsCompleted && confirmado.Result);
+            Assert.Same(page, Page);
         }
 
         private sealed class Leitor : BaseViewModel, IBarCodeReader

@@ -64,6 +64,7 @@ namespace JALBEREX.Tests.WebApi
                 host.Handle("@menu");
                 host.Handle(Regex.Match(output.ToString().Split('\n').Last(l => l.Contains("@menu") && l.Contains("Paletizacao")), @"@menu \d+").Value);
                 Until(host, () => DroidHost.CurrentPage is ModuloPage, output);
+                Assert.Contains("7409 - Paletizacao Mista", host.Screen());
                 Tap(host, "7409", output);
                 Until(host, () => DroidHost.CurrentPage is JALBEREX7409, output);
                 Tap(host, "Consulta", output);
@@ -106,7 +107,7 @@ namespace JALBEREX.Tests.WebApi
             File.Delete(settings);
         }
 
-        private static void Until(DroidHost host, Func<bool> condition, StringWriter output)
+        internal static void Until(DroidHost host, Func<bool> condition, StringWriter output)
         {
             var i = 0;
             do
@@ -118,7 +119,7 @@ namespace JALBEREX.Tests.WebApi
         }
 
         /// <summary>Taps the page's button whose text holds the given text, as the host's "@N" does.</summary>
-        private static void Tap(DroidHost host, string text, StringWriter output)
+        internal static void Tap(DroidHost host, string text, StringWriter output)
         {
             var line = host.Screen().Split('\n').FirstOrDefault(l => l.TrimStart().StartsWith("@") && l.Contains("<") && l.Contains(text));
             Assert.True(line != null, output.ToString());
