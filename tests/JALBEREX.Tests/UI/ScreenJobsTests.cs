@@ -24,7 +24,7 @@ using Xunit;
 namespace JALBEREX.Tests.UI
 {
     /// <summary>
-    /// Issue 21, items 4 to 9: 7259's trips and RFID tags, 7426's pallet of a returned box, 7443's gain cancelled and
+    /// 7259's trips and RFID tags, 7426's pallet of a returned box, 7443's gain cancelled and
     /// 7452's pallet check, each screen with its view model and its services replaced by recording fakes (7426's by the
     /// proxy web-service mode registers).
     /// </summary>
