@@ -119,17 +119,20 @@ namespace JALBEREX.Api.Client.Proxy
             await this.PostAsync<object>(caixaCE, "validar_devolucao_caixa", "cdOrdemCgt", cdOrdemCgt);
         }
 
+        /// <summary>
+        /// A new pallet has no status yet: its Status reads IdStatus, which carries the value, so a Status
+        /// that cannot be read is left out.
+        /// </summary>
+        private static JObject PaleteNovo(Palete palete) => JObject.FromObject(palete, JsonSerializer.Create(new JsonSerializerSettings { Error = (s, e) => e.ErrorContext.Handled = e.ErrorContext.Member as string == nameof(Palete.Status) }));
+
         public async Task<Palete> ReceberTransfCaixasAvulsas(int cdEmpresa, int cdFilial, int cdItem, int sifFornecedor, int registroPortaria, int cdOrdemCgt, List<CaixaOrdemCarregamento> listaCaixa, string cdUsuario, int cdLocalEstoque, Palete paleteDestino, string cdPrograma, int cdPlataforma, int? cdLocalEstocagem, string cdPaleteAgrupador)
         {
-            return await this.PostAsync<Palete>(new { listaCaixa, paleteDestino }, "receber_transf_caixas_avulsas", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdItem", cdItem, "sifFornecedor", sifFornecedor, "registroPortaria", registroPortaria, "cdOrdemCgt", cdOrdemCgt, "cdUsuario", cdUsuario, "cdLocalEstoque", cdLocalEstoque, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "cdLocalEstocagem", cdLocalEstocagem, "cdPaleteAgrupador", cdPaleteAgrupador);
+            return await this.PostAsync<Palete>(new { listaCaixa, paleteDestino = PaleteNovo(paleteDestino) }, "receber_transf_caixas_avulsas", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdItem", cdItem, "sifFornecedor", sifFornecedor, "registroPortaria", registroPortaria, "cdOrdemCgt", cdOrdemCgt, "cdUsuario", cdUsuario, "cdLocalEstoque", cdLocalEstoque, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "cdLocalEstocagem", cdLocalEstocagem, "cdPaleteAgrupador", cdPaleteAgrupador);
         }
 
         public async Task<Palete> ReceberDevolucao(int cdEmpresa, int cdFilial, int cdItem, int sifFornecedor, int registroPortaria, int cdOrdemCgt, List<CaixaOrdemCarregamento> listaCaixa, string cdUsuario, int cdLocalEstoque, Palete paleteDestino, string cdPrograma, int cdPlataforma, int? cdLocalEstocagem, string cdPaleteAgrupador, int? cdMotivoSequestro)
         {
-            // A new pallet has no status yet: its Status reads IdStatus, which carries the value, so a
-            // Status that cannot be read is left out.
-            var palete = JObject.FromObject(paleteDestino, JsonSerializer.Create(new JsonSerializerSettings { Error = (s, e) => e.ErrorContext.Handled = e.ErrorContext.Member as string == nameof(Palete.Status) }));
-            return await this.PostAsync<Palete>(new { listaCaixa, paleteDestino = palete }, "receber_devolucao", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdItem", cdItem, "sifFornecedor", sifFornecedor, "registroPortaria", registroPortaria, "cdOrdemCgt", cdOrdemCgt, "cdUsuario", cdUsuario, "cdLocalEstoque", cdLocalEstoque, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "cdLocalEstocagem", cdLocalEstocagem, "cdPaleteAgrupador", cdPaleteAgrupador, "cdMotivoSequestro", cdMotivoSequestro);
+            return await this.PostAsync<Palete>(new { listaCaixa, paleteDestino = PaleteNovo(paleteDestino) }, "receber_devolucao", "cdEmpresa", cdEmpresa, "cdFilial", cdFilial, "cdItem", cdItem, "sifFornecedor", sifFornecedor, "registroPortaria", registroPortaria, "cdOrdemCgt", cdOrdemCgt, "cdUsuario", cdUsuario, "cdLocalEstoque", cdLocalEstoque, "cdPrograma", cdPrograma, "cdPlataforma", cdPlataforma, "cdLocalEstocagem", cdLocalEstocagem, "cdPaleteAgrupador", cdPaleteAgrupador, "cdMotivoSequestro", cdMotivoSequestro);
         }
 
         public async Task CancelarRecebimentoCB(int cdEmpresa, int cdFilial, int cdOrdemCgt, int cdItemOrdemCgt, int cdSubItemOrdemCgt, string cdBarraPalete, string cdUsuario, string cdPrograma, int cdPlataforma)

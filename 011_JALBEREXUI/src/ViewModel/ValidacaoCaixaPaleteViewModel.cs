@@ -48,11 +48,13 @@ namespace JALBEREX.UI.ViewModel
         private bool caixaEnabled = true;
         private bool pendenciaVisible;
         private bool confirmarVisible;
+        private string codigoBarras;
+        private List<ControleEstoque> paletesRevisao = new List<ControleEstoque>();
 
         public int? QtVolume { get => qtVolume; set { if (Equals(qtVolume, value)) return; qtVolume = value; RaisePropertyChanged(nameof(QtVolume)); } }
         public int QtConferida { get => qtConferida; set { if (qtConferida == value) return; qtConferida = value; RaisePropertyChanged(nameof(QtConferida)); } }
         public string DsAviso { get => dsAviso; set { if (string.Equals(dsAviso, value)) return; dsAviso = value; RaisePropertyChanged(nameof(DsAviso)); } }
-        public string CodigoBarras { get; set; }
+        public string CodigoBarras { get => codigoBarras; set { if (string.Equals(codigoBarras, value)) return; codigoBarras = value; RaisePropertyChanged(nameof(CodigoBarras)); } }
         public bool VolumeEnabled { get => volumeEnabled; set { if (volumeEnabled == value) return; volumeEnabled = value; RaisePropertyChanged(nameof(VolumeEnabled)); } }
         public bool CaixaEnabled { get => caixaEnabled; set { if (caixaEnabled == value) return; caixaEnabled = value; RaisePropertyChanged(nameof(CaixaEnabled)); } }
         public bool PendenciaVisible { get => pendenciaVisible; set { if (pendenciaVisible == value) return; pendenciaVisible = value; RaisePropertyChanged(nameof(PendenciaVisible)); } }
@@ -99,7 +101,7 @@ namespace JALBEREX.UI.ViewModel
             LerCBCommand.Execute(null);
         }
 
-        public List<ControleEstoque> PaletesRevisao = new List<ControleEstoque>();
+        public List<ControleEstoque> PaletesRevisao { get => paletesRevisao; set { paletesRevisao = value; RaisePropertyChanged(nameof(PaletesRevisao)); } }
 
         private List<ControleEstoque> lstConferencia = new List<ControleEstoque>();
         private List<ControleEstoque> lstConferido = new List<ControleEstoque>();

@@ -122,8 +122,10 @@ namespace JALBEREX.Tests.UI
             Assert.Empty(mensagens);
         }
 
-        [Fact]
-        public void PaletizarCaixa7426_creates_the_pallet_of_the_returned_boxes_through_the_receiving_proxy()
+        [Theory]
+        [InlineData(TipoEntradaPortariaEnum.DevolucaoClientes, "receber_devolucao")]
+        [InlineData(TipoEntradaPortariaEnum.TransferenciaArmazem, "receber_transf_caixas_avulsas")]
+        public void PaletizarCaixa7426_creates_the_pallet_of_the_boxes_received_through_the_receiving_proxy(TipoEntradaPortariaEnum entrada, string rota)
         {
             var socket = new TcpListener(IPAddress.Loopback, 0);
             socket.Start();
@@ -140,7 +142,7 @@ namespace JALBEREX.Tests.UI
                     HttpListenerContext contexto;
                     try { contexto = await api.GetContextAsync(); } catch { return; }
                     lock (pedidos) pedidos.Add((contexto.Request.Url.AbsolutePath, new StreamReader(contexto.Request.InputStream).ReadToEnd()));
-                    var resposta = Encoding.UTF8.GetBytes(contexto.Request.Url.AbsolutePath.EndsWith("receber_devolucao") ? "{\"Codigo\":\"00178912340000061900\",\"IdStatus\":1}" : "null");
+                    var resposta = Encoding.UTF8.GetBytes(contexto.Request.Url.AbsolutePath.EndsWith(rota) ? "{\"Codigo\":\"00178912340000061900\",\"IdStatus\":1}" : "null");
                     contexto.Response.OutputStream.Write(resposta, 0, resposta.Length);
                     contexto.Response.Close();
                 }
@@ -154,7 +156,7 @@ namespace JALBEREX.Tests.UI
                     .Com(Falso.Criar<IPaleteService>()).Com(Falso.Criar<ISystemService>());
                 var vm = new JALBEREX7426_PaletizarCaixaViewModel
                 {
-                    OrdemSelecionada = new OrdemCarregamento { CdOrdemCgt = 61200, NrRegistroPortaria = 8801, TipoEntrada = TipoEntradaPortariaEnum.DevolucaoClientes },
+                    OrdemSelecionada = new OrdemCarregamento { CdOrdemCgt = 61200, NrRegistroPortaria = 8801, TipoEntrada = entrada },
                     ItemSelecionado = new ItemOrdemCarregamento { CdItem = 3310 },
                     SKU = new Item { NrSIF = 1234 },
                     Caixas = new List<CaixaOrdemCarregamento>
@@ -170,7 +172,7 @@ namespace JALBEREX.Tests.UI
                 vm.CriarPaleteCommand.Execute(null);
 
                 Assert.True(SpinWait.SpinUntil(() => mensagens.Contains("Deseja fechar o palete?"), 10000), string.Join("; ", mensagens));
-                Assert.Equal(new[] { "/recebimento/validar_csn_recebimento", "/recebimento/receber_devolucao" }, pedidos.Select(p => p.Rota));
+                Assert.Equal(new[] { "/recebimento/validar_csn_recebimento", "/recebimento/" + rota }, pedidos.Select(p => p.Rota));
                 var enviado = JObject.Parse(pedidos[1].Corpo);
                 Assert.Equal(new[] { "90178912340000061001", "90178912340000061002" }, enviado["listaCaixa"].Select(c => (string)c["CdBarraCaixa"]));
                 Assert.Equal(2.5m, (decimal)enviado["paleteDestino"]["QtTemperatura"]);
