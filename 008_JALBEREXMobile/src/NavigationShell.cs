@@ -1390,11 +1390,9 @@ namespace JALBEREX.Mobile
             // The route is the item's assembly-qualified view type name with a leading "//", so
             // the shell route has to be registered under that same string. The Shell shows a page of
             // its own template, so a view model given is handed on to that page.
-            Shell.Current.GoToAsync("//" + item.ViewTypeName).ContinueWith(t => Device.BeginInvokeOnMainThread(() =>
-            {
-                if (viewModel != null)
-                    Shell.Current.CurrentPage.BindingContext = viewModel;
-            }));
+            var navegacao = Shell.Current.GoToAsync("//" + item.ViewTypeName);
+            if (viewModel != null)
+                navegacao.ContinueWith(t => Device.BeginInvokeOnMainThread(() => Shell.Current.CurrentPage.BindingContext = viewModel));
         }
 
         public async Task OpenPage(string pageName)
