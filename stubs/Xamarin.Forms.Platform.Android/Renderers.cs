@@ -143,71 +143,21 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    /// <summary>A Picker's field: when it takes the focus it opens the list of items; a tap selects one.</summary>
-    public class PickerRenderer : ViewRenderer<Picker, PickerEditText>
-    {
-        public PickerRenderer(Context context) : base(context)
-        {
-        }
-
-        protected override void OnElementChanged(ElementChangedEventArgs<Picker> e)
-        {
-            base.OnElementChanged(e);
-            if (e.NewElement == null)
-            {
-                return;
-            }
-            if (Control == null)
-            {
-                SetNativeControl(new PickerEditText(Context));
-                Control.FocusChange += (sender, args) =>
-                {
-                    if (args.HasFocus)
-                    {
-                        ShowList();
-                    }
-                };
-            }
-            UpdateText();
-            Element.PropertyChanged += (sender, args) =>
-            {
-                if (args.PropertyName == Picker.SelectedIndexProperty.PropertyName)
-                {
-                    UpdateText();
-                }
-            };
-        }
-
-        private void UpdateText()
-        {
-            var index = Element.SelectedIndex;
-            Control.Text = index >= 0 && index < Element.Items.Count ? Element.Items[index] : string.Empty;
-        }
-
-        private void ShowList()
-        {
-            var items = Element.Items.ToArray();
-            var builder = new AlertDialog.Builder(Context);
-            builder.SetTitle(Element.Title);
-            builder.SetItems(items, (sender, args) =>
-                ((IElementController)Element).SetValueFromRenderer(Picker.SelectedIndexProperty, args.Which));
-            builder.SetNegativeButton("Cancel", (sender, args) => { });
-            builder.SetOnDismissListener(new Platform.DismissListener(Control.ClearFocus));
-            builder.Create().Show();
-        }
-    }
-
     /// <summary>
-    /// A DatePicker's field: when it takes the focus it opens the date dialog, where the date is typed in
-    /// place of Android's calendar; OK sets the picker's date.
+    /// A field that opens its dialog when it takes the focus and shows the value of one of its element's
+    /// properties (a picker's item, a date).
     /// </summary>
-    public class DatePickerRenderer : ViewRenderer<DatePicker, PickerEditText>
+    public abstract class DialogFieldRenderer<TElement> : ViewRenderer<TElement, PickerEditText>
+        where TElement : View
     {
-        public DatePickerRenderer(Context context) : base(context)
+        protected DialogFieldRenderer(Context context) : base(context)
         {
         }
 
-        protected override void OnElementChanged(ElementChangedEventArgs<DatePicker> e)
+        /// <summary>The property whose value the field shows.</summary>
+        protected abstract BindableProperty ValueProperty { get; }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<TElement> e)
         {
             base.OnElementChanged(e);
             if (e.NewElement == null)
@@ -228,19 +178,64 @@ namespace Xamarin.Forms.Platform.Android
             UpdateText();
             Element.PropertyChanged += (sender, args) =>
             {
-                if (args.PropertyName == DatePicker.DateProperty.PropertyName)
+                if (args.PropertyName == ValueProperty.PropertyName)
                 {
                     UpdateText();
                 }
             };
         }
 
-        private void UpdateText()
+        protected abstract void UpdateText();
+
+        protected abstract void ShowDialog();
+    }
+
+    /// <summary>A Picker's field: when it takes the focus it opens the list of items; a tap selects one.</summary>
+    public class PickerRenderer : DialogFieldRenderer<Picker>
+    {
+        public PickerRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override BindableProperty ValueProperty => Picker.SelectedIndexProperty;
+
+        protected override void UpdateText()
+        {
+            var index = Element.SelectedIndex;
+            Control.Text = index >= 0 && index < Element.Items.Count ? Element.Items[index] : string.Empty;
+        }
+
+        protected override void ShowDialog()
+        {
+            var items = Element.Items.ToArray();
+            var builder = new AlertDialog.Builder(Context);
+            builder.SetTitle(Element.Title);
+            builder.SetItems(items, (sender, args) =>
+                ((IElementController)Element).SetValueFromRenderer(Picker.SelectedIndexProperty, args.Which));
+            builder.SetNegativeButton("Cancel", (sender, args) => { });
+            builder.SetOnDismissListener(new Platform.DismissListener(Control.ClearFocus));
+            builder.Create().Show();
+        }
+    }
+
+    /// <summary>
+    /// A DatePicker's field: when it takes the focus it opens the date dialog, where the date is typed in
+    /// place of Android's calendar; OK sets the picker's date.
+    /// </summary>
+    public class DatePickerRenderer : DialogFieldRenderer<DatePicker>
+    {
+        public DatePickerRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override BindableProperty ValueProperty => DatePicker.DateProperty;
+
+        protected override void UpdateText()
         {
             Control.Text = Element.Date.ToString(Element.Format);
         }
 
-        private void ShowDialog()
+        protected override void ShowDialog()
         {
             var input = new FormsEditText(Context) { Text = Control.Text };
             var builder = new AlertDialog.Builder(Context);
