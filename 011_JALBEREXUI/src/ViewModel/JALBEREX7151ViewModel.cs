@@ -15,9 +15,9 @@ namespace JALBEREX.UI.ViewModel
     /// </summary>
     public class JALBEREX7151ViewModel : BaseViewModel, IBarCodeReader
     {
-        private IPaleteService PaleteService = DependencyContainer.Get<IPaleteService>();
+        protected IPaleteService PaleteService = DependencyContainer.Get<IPaleteService>();
         private IItemService ItemService = DependencyContainer.Get<IItemService>();
-        private IProducaoService ProducaoService = DependencyContainer.Get<IProducaoService>();
+        protected IProducaoService ProducaoService = DependencyContainer.Get<IProducaoService>();
         private IOrdemProducaoService OrdemProducaoService = DependencyContainer.Get<IOrdemProducaoService>();
 
         private string _codigoBarras;
@@ -25,6 +25,7 @@ namespace JALBEREX.UI.ViewModel
         private int? cdItem;
         private Item item;
         private int? cdOrdemProducao;
+        private OrdemProducao ordemProducao;
         private bool ordemProducaoEnabled = true;
         private string nrMartelo;
         private bool marteloEnabled;
@@ -50,6 +51,8 @@ namespace JALBEREX.UI.ViewModel
         public Item Item { get => item; set { if (Equals(item, value)) return; item = value; RaisePropertyChanged(); } }
 
         public int? CdOrdemProducao { get => cdOrdemProducao; set { if (cdOrdemProducao == value) return; cdOrdemProducao = value; RaisePropertyChanged(); } }
+
+        public OrdemProducao OrdemProducao { get => ordemProducao; set { if (Equals(ordemProducao, value)) return; ordemProducao = value; RaisePropertyChanged(); } }
 
         public bool OrdemProducaoEnabled { get => ordemProducaoEnabled; set { if (ordemProducaoEnabled == value) return; ordemProducaoEnabled = value; RaisePropertyChanged(); } }
 
@@ -145,7 +148,7 @@ namespace JALBEREX.UI.ViewModel
         /// The item decides which fields are typed: the slaughter date and hammer only for items
         /// that use a slaughter date, and the weight only for items whose weight is not fixed.
         /// </summary>
-        private async Task CarregarItem()
+        protected virtual async Task CarregarItem()
         {
             if (CdItem == null)
             {
@@ -181,6 +184,7 @@ namespace JALBEREX.UI.ViewModel
                 IsProcessing = true;
                 if (CdOrdemProducao == null)
                 {
+                    OrdemProducao = null;
                     return;
                 }
 
@@ -194,6 +198,7 @@ namespace JALBEREX.UI.ViewModel
             }
             catch (Exception ex)
             {
+                OrdemProducao = null;
                 CdOrdemProducao = null;
                 DisplayError(ex);
             }
@@ -230,6 +235,7 @@ namespace JALBEREX.UI.ViewModel
         /// </summary>
         private async Task DefinirOrdemProducao(OrdemProducao ordem)
         {
+            OrdemProducao = ordem;
             CdOrdemProducao = ordem.CdOrdemProducao;
             CdItem = ordem.CdItemFinal;
             await CarregarItem();
@@ -303,13 +309,12 @@ namespace JALBEREX.UI.ViewModel
                 if (DtProducao == null) throw new JALBEREXException("Informe a data de produção.");
                 if (CdTurno == null) throw new JALBEREXException("Informe o turno.");
                 if (QtVolume == null || QtVolume <= 0) throw new JALBEREXException("Quantidade inválida.");
+                ValidarEntrada();
 
                 var peso = PesoEnabled ? QtPeso : Item.QtMinimo * QtVolume.Value;
                 if (peso == null || peso <= decimal.Zero) throw new JALBEREXException("Peso Liquido inválido.");
 
-                Palete = await PaleteService.PaletizarVolume(FilialLogada.CdEmpresa, FilialLogada.Codigo, Item.Codigo, DtAbate ?? DtProducao.Value, DtProducao.Value,
-                    CdTurno.Value, QtVolume.Value, peso, Palete?.Codigo, PlataformaAtual.Codigo, UsuarioAtual.CdUsuario, CdProgramaAtual,
-                    NrMartelo, CdOrdemProducao);
+                Palete = await Paletizar(peso);
 
                 // The inputs are cleared so the same entry cannot be sent twice by tapping again.
                 QtVolume = null;
@@ -330,6 +335,20 @@ namespace JALBEREX.UI.ViewModel
             {
                 IsProcessing = false;
             }
+        }
+
+        /// <summary>
+        /// Further checks of the entry, before its weight; this screen has none.
+        /// </summary>
+        protected virtual void ValidarEntrada()
+        {
+        }
+
+        protected virtual async Task<Palete> Paletizar(decimal? peso)
+        {
+            return await PaleteService.PaletizarVolume(FilialLogada.CdEmpresa, FilialLogada.Codigo, Item.Codigo, DtAbate ?? DtProducao.Value, DtProducao.Value,
+                CdTurno.Value, QtVolume.Value, peso, Palete?.Codigo, PlataformaAtual.Codigo, UsuarioAtual.CdUsuario, CdProgramaAtual,
+                NrMartelo, CdOrdemProducao);
         }
 
         /// <summary>
