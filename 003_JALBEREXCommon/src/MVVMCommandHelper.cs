@@ -69,7 +69,13 @@ namespace JALBEREX.Common
 
             public bool CanExecute(object parameter) => canExecute(parameter);
 
-            public async void Execute(object parameter) => await execute(parameter);
+            public async void Execute(object parameter)
+            {
+                if (CanExecute(parameter))
+                {
+                    await execute(parameter);
+                }
+            }
 
             public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
