@@ -91,6 +91,35 @@ namespace JALBEREX.Tests.UI
             Assert.Equal(false, Chamadas(navegacao).Single(c => c.Nome == nameof(INavigationService.PopModalAsync)).Args[0]);
         }
 
+        [Fact]
+        public void Principal7203_keeps_its_flow_while_the_inspection_page_it_opened_closes_over_it()
+        {
+            JALBEREX7203ViewModel vm = null;
+            var servico = Falso.Criar<IEmbarqueLiberadoService>((m, a) => m.Name switch
+            {
+                nameof(IEmbarqueLiberadoService.ListarFluxoInspecao) => new List<EmbarqueLiberadoFluxo> { new EmbarqueLiberadoFluxo { Codigo = 11, IdStatus = 1 }, new EmbarqueLiberadoFluxo { Codigo = 12, IdStatus = 1 } },
+                nameof(IEmbarqueLiberadoService.ListarDadosInspecao) => new List<DadosInspecao> { new DadosInspecao { IdStatus = 1 } },
+                _ => null
+            });
+            servicos.Com(servico);
+            // The page appears again as the inspection page closes, and BaseContentPage asks for its OnShow.
+            BaseViewModel.NavigationService = Falso.Criar<INavigationService>((m, a) =>
+            {
+                if (m.Name == nameof(INavigationService.PushModalAsync)) vm.ExecuteOnShowCommand.Execute(null);
+                return m.IsGenericMethod ? Activator.CreateInstance(m.GetGenericArguments()[0]) : null;
+            });
+            vm = new JALBEREX7203ViewModel();
+            vm.ExecuteOnShowCommand.Execute(null);
+            vm.FluxoSelecionado = vm.FluxosEmbarqueLiberado[1];
+            vm.CdOrdemCgt = 900;
+            vm.ProcessoPesquisaCommand.Execute(null);
+
+            vm.IniciarInspecaoCommand.Execute(null);
+
+            Assert.Single(Chamadas(servico), c => c.Nome == nameof(IEmbarqueLiberadoService.ListarFluxoInspecao));
+            Assert.All(mensagens, Assert.Null);
+        }
+
         JALBEREX7443_GanhoViewModel Ganho(IInventarioService inventario, Item item)
         {
             servicos.Com(inventario).Com(Falso.Criar<IItemService>((m, a) => item));
