@@ -129,11 +129,13 @@ namespace JALBEREX.UI.ViewModel
 
 			foreach (var item in itens)
 			{
-				// The saved answer of a selection item is matched back to its option by
-				// description.
-				if (item.IdSelecao == 1 && !string.IsNullOrEmpty(item.DsValor))
+				// A selection item gets its options, and its saved answer is matched back to one of
+				// them by description.
+				if (item.IdSelecao == 1)
 				{
-					item.ItemValorSelecionado = item.lstItemValor?.Find(f => f.Descricao == item.DsValor);
+					item.lstItemValor = await EmbLiberadoService.ListarValorItens(item.CdItem);
+					if (!string.IsNullOrEmpty(item.DsValor))
+						item.ItemValorSelecionado = item.lstItemValor.Find(f => f.Descricao == item.DsValor);
 				}
 			}
 

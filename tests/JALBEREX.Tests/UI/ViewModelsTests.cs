@@ -92,6 +92,23 @@ namespace JALBEREX.Tests.UI
         }
 
         [Fact]
+        public void Inspecao7203_loads_the_options_of_its_selection_items_with_the_saved_answer_chosen()
+        {
+            var opcoes = new List<EmbarqueLiberadoItemValor> { new EmbarqueLiberadoItemValor { Descricao = "OK" }, new EmbarqueLiberadoItemValor { Descricao = "NAO OK" } };
+            servicos.Com(Falso.Criar<IEmbarqueLiberadoService>((m, a) => m.Name switch
+            {
+                nameof(IEmbarqueLiberadoService.ListarItensInspecao) => new List<ItemInspecaoOC> { new ItemInspecaoOC { CdItem = 7 }, new ItemInspecaoOC { CdItem = 8, IdSelecao = 1, DsValor = "NAO OK" } },
+                nameof(IEmbarqueLiberadoService.ListarValorItens) => (int)a[0] == 8 ? opcoes : null,
+                _ => null
+            }));
+            var vm = new JALBEREX7203_InspecaoViewModel { CdOrdemCgt = 900, Fluxo = new EmbarqueLiberadoFluxo { Codigo = 12 } };
+
+            vm.OnShow().Wait();
+
+            Assert.Equal((opcoes, opcoes[1]), (vm.ItensInspecaoOC[1].lstItemValor, vm.ItensInspecaoOC[1].ItemValorSelecionado));
+        }
+
+        [Fact]
         public void Principal7203_keeps_its_flow_while_the_inspection_page_it_opened_closes_over_it()
         {
             JALBEREX7203ViewModel vm = null;
