@@ -90,5 +90,13 @@ namespace JALBEREX.Core.Domain.Entity
                 return media.HasValue ? Math.Round(media.Value, 2) : media;
             }
         }
+
+        /// <summary>
+        /// Shown on 7248's collective edit by its sequence.
+        /// </summary>
+        public override string ToString()
+        {
+            return Sequencia?.ToString();
+        }
     }
 }
