@@ -6,7 +6,7 @@ namespace JALBEREX.Core.Domain.Entity
     /// <summary>
     /// One weighed sample (box) of an employee's evaluation.
     /// </summary>
-    public class AmostragemIndividual
+    public class AmostragemIndividual : System.ComponentModel.INotifyPropertyChanged
     {
         [Description("cd_empresa")]
         public int CdEmpresa { get; set; }
@@ -63,7 +63,12 @@ namespace JALBEREX.Core.Domain.Entity
 
         public bool IdLibera { get; set; }
 
-        public bool IdLiberaAltera { get; set; }
+        private bool idLiberaAltera;
+
+        /// <summary>
+        /// The manager's switch that opens the sample's field; the field's IsEnabled follows it.
+        /// </summary>
+        public bool IdLiberaAltera { get => idLiberaAltera; set { if (idLiberaAltera == value) return; idLiberaAltera = value; OnPropertyChanged(nameof(IdLiberaAltera)); } }
 
         public bool IdPresenca { get; set; }
 
@@ -89,5 +94,12 @@ namespace JALBEREX.Core.Domain.Entity
         public string NmGestorAprovador { get; set; }
 
         public bool WasDataUpdated { get; set; }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string name)
+        {
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(name));
+        }
     }
 }
