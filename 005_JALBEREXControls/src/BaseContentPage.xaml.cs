@@ -39,6 +39,8 @@ namespace JALBEREX.Controls
         private double _contentWidth = 0;
         public long dtLastMessage;
         private bool _isIndicatorVisible;
+        private string _defaultButtonText;
+        private System.Windows.Input.ICommand _defaultButtonCommand;
         public BaseContentPage()
         {
             InitializeComponent();
@@ -283,17 +285,20 @@ namespace JALBEREX.Controls
             // while another animation is running. A repeated call with the same values just keeps
             // the button shown.
             var animate = (text != FABDefault.Caption || command != FABDefault.Command || !FABDefault.IsVisible) && !IsAnimating;
+            _defaultButtonText = text;
+            _defaultButtonCommand = command;
 
             if (animate)
             {
                 IsAnimating = true;
                 // The button slides 100 units down while fading out. Its caption and command are
-                // swapped while it is out of view, and then it slides back in.
+                // swapped while it is out of view, for those of the latest call (a call made
+                // meanwhile has set them already), and then it slides back in.
                 await Task.WhenAll(FABDefault.TranslateTo(bounds.X, bounds.Y + 100, 150, Easing.SinOut),
                                    FABDefault.FadeTo(0, 250));
             }
-            FABDefault.Caption = text;
-            FABDefault.Command = command;
+            FABDefault.Caption = _defaultButtonText;
+            FABDefault.Command = _defaultButtonCommand;
             FABDefault.IsVisible = true;
             if (animate)
             {

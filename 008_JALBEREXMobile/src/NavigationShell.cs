@@ -1374,7 +1374,7 @@ namespace JALBEREX.Mobile
         {
             // Opening the item that is already current is ignored, so a repeated tap does not
             // rebuild the page or move its access time.
-            if (CurrentItem != null && CurrentItem.ViewTypeName == item.ViewTypeName)
+            if (CurrentItem != null && Rota(CurrentItem) == Rota(item))
             {
                 return;
             }
@@ -1387,13 +1387,15 @@ namespace JALBEREX.Mobile
             // The access time is set before saving, so this item heads the saved recent list.
             item.LastAcess = DateTime.Now;
             SaveRecentList();
-            // The route is the item's assembly-qualified view type name with a leading "//", so
-            // the shell route has to be registered under that same string. The Shell shows a page of
-            // its own template, so a view model given is handed on to that page.
-            var navegacao = Shell.Current.GoToAsync("//" + item.ViewTypeName);
+            // The route is the one AppShell registers for the item (a module's ends in its code),
+            // with a leading "//". The Shell shows a page of its own template, so a view model
+            // given is handed on to that page.
+            var navegacao = Shell.Current.GoToAsync("//" + Rota(item));
             if (viewModel != null)
                 navegacao.ContinueWith(t => Device.BeginInvokeOnMainThread(() => Shell.Current.CurrentPage.BindingContext = viewModel));
         }
+
+        static string Rota(IMasterPageItem item) => item.GroupName == "modulo" ? item.ViewTypeName + "_modulo_" + item.Parameter : item.ViewTypeName;
 
         public async Task OpenPage(string pageName)
         {

@@ -691,11 +691,11 @@ namespace JALBEREX.UI.ViewModel
                 //Consulta item
                 Item = await ItemService.Obter(FilialLogada.CdEmpresa, FilialLogada.Codigo, CdItemPesquisa.Value);
 
-                //Consulta Posição do Item
-                await ListarEstoquePosicaoItem();
-
                 if (Item == null)
                     throw new JALBEREXException("Item não encontrado.");
+
+                //Consulta Posição do Item
+                await ListarEstoquePosicaoItem();
             }
             catch (Exception ex)
             {

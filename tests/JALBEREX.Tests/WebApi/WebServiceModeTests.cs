@@ -126,7 +126,7 @@ namespace JALBEREX.Tests.WebApi
             host.Handle(line.Trim().Split(' ')[0]);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -136,7 +136,7 @@ namespace JALBEREX.Tests.WebApi
         }
 
         /// <summary>The stand-in, as the README starts it: its own process, on the port and data folder given.</summary>
-        private static StandIn StartStandIn(int port, string data)
+        internal static StandIn StartStandIn(int port, string data)
         {
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet") { RedirectStandardOutput = true };
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "JALBEREX.WebApi.Stub.dll"));
@@ -147,7 +147,7 @@ namespace JALBEREX.Tests.WebApi
             return new StandIn(process);
         }
 
-        private sealed class StandIn : IDisposable
+        internal sealed class StandIn : IDisposable
         {
             private readonly Process process;
 
