@@ -100,34 +100,11 @@ namespace JALBEREX.Tests.UI
         [Fact]
         public void AlteraIndividual7248_the_switch_opens_the_sample_field_and_the_managers_value_is_uploaded()
         {
-            servicos.Com<IAvaliacaoPremioDesossaLocalService>(new AvaliacaoPremioDesossaLocalService(null, new AvaliacaoPremioDesossaLocalBusiness(new AvaliacaoPremioDesossaLocalRepository())));
             var dia = DateTime.Today.AddDays(-1);
             var individual = new AvaliacaoIndividual { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = dia, CdMtEmpregado = "00501" };
             individual.AmostragensIndividuais[0] = new AmostragemIndividual { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = dia, CdMtEmpregado = "00501", Sequencia = 1, QtAmostra = 2.4m, IdUsuarioLcto = "OPER" };
             var avaliacao = new AvaliacaoPremioDesossa { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = dia, AvaliacaoColetiva = new List<AvaliacaoColetiva> { new AvaliacaoColetiva() }, AvaliacaoIndividual = new ObservableCollection<AvaliacaoIndividual> { individual } };
-            var remoto = Falso.Criar<IAvaliacaoPremioDesossaService>((m, a) => m.Name switch
-            {
-                nameof(IAvaliacaoPremioDesossaService.ConsultaMatricula) => "00123",
-                nameof(IAvaliacaoPremioDesossaService.BuscarParametroPremio) => new ParametroAmbiente { CdPrograma = "JALBEREX7247", QtDiasLimiteAprovacao = 5, QtHorasSincronizacaoMinima = 24 },
-                nameof(IAvaliacaoPremioDesossaService.ListarTipoCorte) => new List<TipoCortePremioDesossa> { new TipoCortePremioDesossa { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3 } },
-                nameof(IAvaliacaoPremioDesossaService.ListarTipoOsso) => new List<TipoOssoPremioDesossa> { new TipoOssoPremioDesossa { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8 } },
-                nameof(IAvaliacaoPremioDesossaService.ListarSessao) => new List<SessaoPremioDesossa> { new SessaoPremioDesossa { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1" } },
-                nameof(IAvaliacaoPremioDesossaService.ListarLiberacaoUsuario) => new List<LiberacaoUsuarioPremioDesossa> { new LiberacaoUsuarioPremioDesossa { CdEmpresa = 1, CdFilial = 999, IdSessao = "S1", CdMtEmpregado = "00123", IdTipoLiberacao = 2 } },
-                nameof(IAvaliacaoPremioDesossaService.ListarEmpregados) => new List<AvaliacaoIndividual> { new AvaliacaoIndividual { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", CdMtEmpregado = "00501", IdEmprestado = false } },
-                nameof(IAvaliacaoPremioDesossaService.ListarAvaliacoes) => new List<AvaliacaoPremioDesossa> { avaliacao },
-                _ => null
-            });
-            servicos.Com(remoto);
-            var vm = new JALBEREX7248ViewModel { FilialSelecionada = filial };
-            vm.SelecionarFilial().Wait();
-            vm.DataSelecionada = vm.LstDatasDisponiveis.Single();
-            vm.ListarTipoCorte().Wait();
-            vm.TipoCorteSelecionado = vm.LstTipoCorte.Single();
-            vm.ListarTipoOsso().Wait();
-            vm.TipoOssoSelecionado = vm.LstTipoOsso.Single();
-            vm.ListarSessoes().Wait();
-            vm.SessaoSelecionada = vm.LstSessao.Single();
-            vm.ListarAvaliacoes().Wait();
+            var vm = OfflineScreensTests.Aprovacao7248(servicos, filial, avaliacao, out var remoto);
 
             var alterar = new JALBEREX7248_AlterarIndividualViewModel { AvaliacaoIndividual = vm.AvaliacoesIndividuais.Single(), DtAvaliacao = vm.Avaliacao.DtAvaliacao };
             var pagina = new JALBEREX7248_AlteraIndividual { BindingContext = alterar };

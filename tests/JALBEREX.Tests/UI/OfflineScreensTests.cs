@@ -146,17 +146,14 @@ namespace JALBEREX.Tests.UI
             Assert.False(tela.PermiteAtualizar);
         }
 
-        [Fact]
-        public void Aprovacao7248_approves_the_evaluation_with_its_samples_and_uploads_it()
+        /// <summary>
+        /// 7248 on the real local service after its sync of the evaluation given, with its date, family, bone and session
+        /// chosen; the plant's API is a recording fake.
+        /// </summary>
+        internal static JALBEREX7248ViewModel Aprovacao7248(Servicos servicos, Filial filial, AvaliacaoPremioDesossa avaliacao, out IAvaliacaoPremioDesossaService remoto)
         {
             servicos.Com<IAvaliacaoPremioDesossaLocalService>(new AvaliacaoPremioDesossaLocalService(null, new AvaliacaoPremioDesossaLocalBusiness(new AvaliacaoPremioDesossaLocalRepository())));
-            var dia = DateTime.Today.AddDays(-1);
-            var avaliacao = new AvaliacaoPremioDesossa { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = dia, AvaliacaoColetiva = new List<AvaliacaoColetiva> { new AvaliacaoColetiva() } };
-            var individual = new AvaliacaoIndividual();
-            individual.AmostragensIndividuais[0] = new AmostragemIndividual { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = dia, CdMtEmpregado = "00501", Sequencia = 1, QtAmostra = 2.4m };
-            avaliacao.AvaliacaoIndividual = new ObservableCollection<AvaliacaoIndividual> { individual };
-            avaliacao.AvaliacaoColetiva[0].AmostragensColetivas[0] = new AmostragemColetiva { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = dia, SequenciaAvaliacao = 1, SeqOsso = 1, QtAmostra = 2.2m };
-            var remoto = Falso.Criar<IAvaliacaoPremioDesossaService>((m, a) => m.Name switch
+            remoto = Falso.Criar<IAvaliacaoPremioDesossaService>((m, a) => m.Name switch
             {
                 nameof(IAvaliacaoPremioDesossaService.ConsultaMatricula) => "00123",
                 nameof(IAvaliacaoPremioDesossaService.BuscarParametroPremio) => new ParametroAmbiente { CdPrograma = "JALBEREX7247", QtDiasLimiteAprovacao = 5, QtHorasSincronizacaoMinima = 24 },
@@ -179,6 +176,19 @@ namespace JALBEREX.Tests.UI
             vm.ListarSessoes().Wait();
             vm.SessaoSelecionada = vm.LstSessao.Single();
             vm.ListarAvaliacoes().Wait();
+            return vm;
+        }
+
+        [Fact]
+        public void Aprovacao7248_approves_the_evaluation_with_its_samples_and_uploads_it()
+        {
+            var dia = DateTime.Today.AddDays(-1);
+            var avaliacao = new AvaliacaoPremioDesossa { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = dia, AvaliacaoColetiva = new List<AvaliacaoColetiva> { new AvaliacaoColetiva() } };
+            var individual = new AvaliacaoIndividual();
+            individual.AmostragensIndividuais[0] = new AmostragemIndividual { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = dia, CdMtEmpregado = "00501", Sequencia = 1, QtAmostra = 2.4m };
+            avaliacao.AvaliacaoIndividual = new ObservableCollection<AvaliacaoIndividual> { individual };
+            avaliacao.AvaliacaoColetiva[0].AmostragensColetivas[0] = new AmostragemColetiva { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = dia, SequenciaAvaliacao = 1, SeqOsso = 1, QtAmostra = 2.2m };
+            var vm = Aprovacao7248(servicos, filial, avaliacao, out var remoto);
             Assert.True(vm.HabilitaBotaoAprovar);
 
             vm.Aprovar().Wait();
