@@ -24,9 +24,9 @@ using Xunit;
 namespace JALBEREX.Tests.UI
 {
     /// <summary>
-    /// 7259's trips and RFID tags, 7426's pallet of a returned box, 7443's gain cancelled and
-    /// 7452's pallet check, each screen with its view model and its services replaced by recording fakes (7426's by the
-    /// proxy web-service mode registers).
+    /// 7259's trips and RFID tags, 7426's pallet of a returned box and its check, 7443's gain cancelled,
+    /// 7450's unknown item and 7452's pallet check, each screen with its view model and its services replaced by
+    /// recording fakes (7426's by the proxy web-service mode registers).
     /// </summary>
     public class ScreenJobsTests : EstadoGlobal
     {
@@ -239,6 +239,54 @@ namespace JALBEREX.Tests.UI
             respostas.Enqueue(false);
             pagina.Buttons.Last().Command.Execute(null);
             Assert.Equal(new[] { "Confirma a conferência do palete?" }, mensagens);
+        }
+
+        /// <summary>Runs the main thread's queue (the animations' frames, what is posted) for the time given.</summary>
+        static void Rodar(int ms)
+        {
+            var ate = DateTime.UtcNow.AddMilliseconds(ms);
+            while (DateTime.UtcNow < ate)
+                Android.OS.Looper.MainLooper.RunNext(TimeSpan.FromMilliseconds(10));
+        }
+
+        [Fact]
+        public void PalletCheck7426_floating_button_saves_with_the_view_model_the_page_was_opened_with()
+        {
+            FormsComApp();
+            servicos.Com(Falso.Criar<IPaleteService>());
+            // The pallet check is opened as NavigationShell opens a view model: its page, built, is given it.
+            var navegacoes = new List<(string Nome, object[] Args)>();
+            JALBEREX7426_ConferirPaleteRcb conferencia = null;
+            JALBEREXContext.Navigation = BaseViewModel.NavigationService = Falso.Criar<INavigationService>((m, a) =>
+            {
+                navegacoes.Add((m.Name, a));
+                if (m.Name == nameof(INavigationService.PushModalAsync))
+                    conferencia = new JALBEREX7426_ConferirPaleteRcb { ViewModel = (IViewModel)a[0] };
+                return m.IsGenericMethod ? Activator.CreateInstance(m.GetGenericArguments()[0]) : null;
+            });
+
+            // The page shows its button for the view model its XAML builds and fades it out; while that animation
+            // runs, it is given the view model it was opened with, whose command must stay the button's.
+            _ = JALBEREX7426_ConferirPaleteRcbViewModel.Open(new OrdemCarregamento { CdOrdemCgt = 61200 }, new Palete());
+            Rodar(1000);
+            ((JALBEREX7426_ConferirPaleteRcbViewModel)conferencia.ViewModel).QtTemperatura = -18.5m;
+            conferencia.ExecuteDefaultButton();
+            Rodar(300);
+
+            Assert.Empty(mensagens);
+            var devolvido = (Palete)navegacoes.Single(n => n.Nome == nameof(INavigationService.PopModalAsync)).Args[0];
+            Assert.Equal(-18.5m, devolvido.QtTemperatura);
+        }
+
+        [Fact]
+        public void StockQuery7450_an_unknown_item_shows_only_its_message()
+        {
+            servicos.Com(Falso.Criar<IUsuarioService>()).Com(Falso.Criar<IItemService>()).Com(Falso.Criar<IEstoqueService>()).Com(Falso.Criar<IEnderecoService>());
+            var vm = new JALBEREX7450ViewModel { CdItemPesquisa = 9999 };
+
+            vm.ValidarItemCommand.Execute(null);
+
+            Assert.Equal(new[] { "Item não encontrado." }, mensagens);
         }
     }
 }

@@ -26,17 +26,9 @@ namespace JALBEREX.Tests.WebApi
         [Fact]
         public void SignsInOpensModuleAndShowsScannedPalletIn7409Consulta()
         {
-            var data = Directory.CreateTempSubdirectory("jbx-api-").FullName;
-            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "example"), "*.json", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(data, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "example"), file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
+            var data = ExampleData();
             var port = FreePort();
-            var settings = Path.Combine(Path.GetDirectoryName(data), Path.GetFileName(data) + "-settings.xml");
-            File.WriteAllText(settings, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.webservice.xml"))
-                .Replace("http://127.0.0.1:5080/", $"http://127.0.0.1:{port}/"));
+            var settings = Settings(data, port);
 
             using var api = StartStandIn(port, data);
             // Token and address are process-wide: other tests may have left theirs.
@@ -48,17 +40,7 @@ namespace JALBEREX.Tests.WebApi
             host.Start();
             try
             {
-                Until(host, () => DroidHost.CurrentPage is AutenticacaoPage, output);
-
-                // The password is typed; the user is read into its field, whose completion signs in.
-                var fields = ((IElementController)DroidHost.CurrentPage).Descendants().OfType<Entry>().ToList();
-                fields[1].Text = "SEGREDO";
-                Assert.True(fields[0].Focus());
-                host.Scan("operador");
-                Until(host, () => DroidHost.CurrentPage is Welcome, output);
-
-                host.Scan("1");
-                Until(host, () => JALBEREX.Common.JALBEREXContext.Perfil.Plataforma?.Codigo == 1, output);
+                SignIn(host, output);
 
                 // The side menu lists the module; tapping it opens the module's menu.
                 host.Handle("@menu");
@@ -107,6 +89,94 @@ namespace JALBEREX.Tests.WebApi
             File.Delete(settings);
         }
 
+        /// <summary>
+        /// Home's "Últimos acessos" lists both modules of the user's; each row opens its module's menu, one after the
+        /// other, the menu's first item going home in between.
+        /// </summary>
+        [Fact]
+        public void TwoRecentModulesOpenFromHomeOneAfterTheOther()
+        {
+            var data = ExampleData();
+            File.WriteAllText(Path.Combine(data, "GET", "usuario", "modulo.json"), @"[
+                {""CdProcessoGerencial"": ""JALBEREX"", ""Codigo"": 2, ""Descricao"": ""PALETIZACAO"", ""CdModuloPai"": 0},
+                {""CdProcessoGerencial"": ""JALBEREX"", ""Codigo"": 4, ""Descricao"": ""RECEBIMENTO"", ""CdModuloPai"": 0}]");
+            File.WriteAllText(Path.Combine(data, "GET", "usuario", "programa.json"), @"[
+                {""CdModulo"": 2, ""Codigo"": ""JALBEREX7409"", ""Descricao"": ""COL-PALETIZACAO MISTA""},
+                {""CdModulo"": 4, ""Codigo"": ""JALBEREX7450"", ""Descricao"": ""COL-CONSULTA ESTOQUE""}]");
+            var port = FreePort();
+            var settings = Settings(data, port);
+            // The recent list is kept in the app's private files: a fresh folder, as on a new device.
+            var appData = Environment.GetEnvironmentVariable("JALBEREX_APPDATA");
+            Environment.SetEnvironmentVariable("JALBEREX_APPDATA", data + "-app");
+
+            using var api = StartStandIn(port, data);
+            ClientConfig.AccessToken = null;
+            ClientConfig.SetServiceUrl(null);
+            Looper.PrepareMainLooper();
+            var output = new StringWriter();
+            var host = new DroidHost(output, TimeSpan.FromMilliseconds(1000)) { SettingsFile = settings };
+            host.Start();
+            try
+            {
+                SignIn(host, output);
+                foreach (var (modulo, programa) in new[] { ("Paletizacao", "7409 - Paletizacao Mista"), ("Recebimento", "7450 - Consulta Estoque") })
+                {
+                    host.Handle(Regex.Match(host.Screen(), $@"@\d+(?= {modulo}\n)").Value);
+                    Until(host, () => DroidHost.CurrentPage is ModuloPage && DroidHost.CurrentPage.Title == modulo, output);
+                    Assert.Contains(programa, host.Screen());
+                    host.Handle("@menu 1");
+                    Until(host, () => DroidHost.CurrentPage is Welcome, output);
+                }
+            }
+            finally
+            {
+                host.Activity.PerformPause();
+                host.Activity.PerformStop();
+                ClientConfig.AccessToken = null;
+                ClientConfig.SetServiceUrl(null);
+                Environment.SetEnvironmentVariable("JALBEREX_APPDATA", appData);
+            }
+            Directory.Delete(data, true);
+            Directory.Delete(data + "-app", true);
+            File.Delete(settings);
+        }
+
+        /// <summary>A data folder for the stand-in, holding the example's answers.</summary>
+        private static string ExampleData()
+        {
+            var data = Directory.CreateTempSubdirectory("jbx-api-").FullName;
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "example"), "*.json", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(data, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "example"), file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            return data;
+        }
+
+        /// <summary>settings.webservice.xml, beside the data folder, pointed at the stand-in's port.</summary>
+        private static string Settings(string data, int port)
+        {
+            var settings = Path.Combine(Path.GetDirectoryName(data), Path.GetFileName(data) + "-settings.xml");
+            File.WriteAllText(settings, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.webservice.xml"))
+                .Replace("http://127.0.0.1:5080/", $"http://127.0.0.1:{port}/"));
+            return settings;
+        }
+
+        /// <summary>From the start: the password is typed; the user is read into its field, whose completion signs in; platform 1 is scanned.</summary>
+        private static void SignIn(DroidHost host, StringWriter output)
+        {
+            Until(host, () => DroidHost.CurrentPage is AutenticacaoPage, output);
+            var fields = ((IElementController)DroidHost.CurrentPage).Descendants().OfType<Entry>().ToList();
+            fields[1].Text = "SEGREDO";
+            Assert.True(fields[0].Focus());
+            host.Scan("operador");
+            Until(host, () => DroidHost.CurrentPage is Welcome, output);
+
+            host.Scan("1");
+            Until(host, () => JALBEREX.Common.JALBEREXContext.Perfil.Plataforma?.Codigo == 1, output);
+        }
+
         internal static void Until(DroidHost host, Func<bool> condition, StringWriter output)
         {
             var i = 0;
@@ -126,7 +196,7 @@ namespace JALBEREX.Tests.WebApi
             host.Handle(line.Trim().Split(' ')[0]);
         }
 
-        internal static int FreePort()
+        private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -136,7 +206,7 @@ namespace JALBEREX.Tests.WebApi
         }
 
         /// <summary>The stand-in, as the README starts it: its own process, on the port and data folder given.</summary>
-        internal static StandIn StartStandIn(int port, string data)
+        private static StandIn StartStandIn(int port, string data)
         {
             var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet") { RedirectStandardOutput = true };
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "JALBEREX.WebApi.Stub.dll"));
@@ -147,7 +217,7 @@ namespace JALBEREX.Tests.WebApi
             return new StandIn(process);
         }
 
-        internal sealed class StandIn : IDisposable
+        private sealed class StandIn : IDisposable
         {
             private readonly Process process;
 
