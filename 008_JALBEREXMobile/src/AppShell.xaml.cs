@@ -12,6 +12,7 @@ namespace JALBEREX.Mobile
     {
         public Command LogoutCommand { get; private set; }
         private const string _modulo_ = "_modulo_";
+        private const string _grupoModulo_ = "modulo";
         private static IDialogService _dialogService;
 
         public static IDialogService DialogService
@@ -147,13 +148,18 @@ namespace JALBEREX.Mobile
             }
         }
 
+        /// <summary>
+        /// The route a page item is registered under: a module's is its view type name followed by "_modulo_" and its
+        /// code, as every module shares one view type.
+        /// </summary>
+        internal static string Rota(IMasterPageItem item) => item.GroupName == _grupoModulo_ ? item.ViewTypeName + _modulo_ + item.Parameter : item.ViewTypeName;
+
         public async Task FlyoutBuilderModules()
         {
             // Clearing first removes all items, including the loading and login tab bars from the
             // markup, so the shell is rebuilt only from the page list.
             Items.Clear();
 
-            const string _grupoModulo_ = "modulo";
             const string _rota_ = "rota";
             const string _shellitem_ = "shellitem";
 
@@ -177,7 +183,7 @@ namespace JALBEREX.Mobile
                             {
                                 Title = item.Title,
                                 StyleId = style,
-                                Route = item.GroupName == _grupoModulo_ ? item.ViewTypeName + _modulo_ + item.Parameter : item.ViewTypeName,
+                                Route = Rota(item),
                                 ContentTemplate = new DataTemplate(type)
                             }
                         }

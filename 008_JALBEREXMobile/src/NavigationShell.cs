@@ -1374,7 +1374,7 @@ namespace JALBEREX.Mobile
         {
             // Opening the item that is already current is ignored, so a repeated tap does not
             // rebuild the page or move its access time.
-            if (CurrentItem != null && Rota(CurrentItem) == Rota(item))
+            if (CurrentItem != null && AppShell.Rota(CurrentItem) == AppShell.Rota(item))
             {
                 return;
             }
@@ -1390,12 +1390,10 @@ namespace JALBEREX.Mobile
             // The route is the one AppShell registers for the item (a module's ends in its code),
             // with a leading "//". The Shell shows a page of its own template, so a view model
             // given is handed on to that page.
-            var navegacao = Shell.Current.GoToAsync("//" + Rota(item));
+            var navegacao = Shell.Current.GoToAsync("//" + AppShell.Rota(item));
             if (viewModel != null)
                 navegacao.ContinueWith(t => Device.BeginInvokeOnMainThread(() => Shell.Current.CurrentPage.BindingContext = viewModel));
         }
-
-        static string Rota(IMasterPageItem item) => item.GroupName == "modulo" ? item.ViewTypeName + "_modulo_" + item.Parameter : item.ViewTypeName;
 
         public async Task OpenPage(string pageName)
         {
