@@ -341,14 +341,21 @@ namespace JALBEREX.UI.ViewModel
 		{
 			var itens = await EmbLiberadoService.ListarItensInspecao(fluxo: FluxoSelecionado?.Codigo ?? 0, cdEmpresa: FilialLogada.CdEmpresa, cdFilial: FilialLogada.Codigo, cdOrdemCgt: CdOrdemCgt.Value);
 			ItensInspecao = itens;
+			await CarregaValoresItens(EmbLiberadoService, ItensInspecao);
+		}
 
-			foreach (var item in ItensInspecao)
+		/// <summary>
+		/// Shared with the inspection screen, which loads the items itself when none are handed to it.
+		/// </summary>
+		internal static async Task CarregaValoresItens(IEmbarqueLiberadoService embLiberadoService, List<ItemInspecaoOC> itens)
+		{
+			foreach (var item in itens)
 			{
 				if (item.IdSelecao == 1)
 				{
 					// Selection items (IdSelecao 1) get their option list so the saved answer can
 					// be matched back by description.
-					item.lstItemValor = await EmbLiberadoService.ListarValorItens(item.CdItem);
+					item.lstItemValor = await embLiberadoService.ListarValorItens(item.CdItem);
 
 					if (!string.IsNullOrEmpty(item.DsValor))
 					{

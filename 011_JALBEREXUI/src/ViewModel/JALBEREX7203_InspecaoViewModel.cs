@@ -126,19 +126,8 @@ namespace JALBEREX.UI.ViewModel
 		private async Task CarregaItensInspecaoOC()
 		{
 			var itens = await EmbLiberadoService.ListarItensInspecao(fluxo: Fluxo?.Codigo ?? 0, cdEmpresa: CdEmpresa, cdFilial: CdFilial, cdOrdemCgt: CdOrdemCgt);
-
-			foreach (var item in itens)
-			{
-				// A selection item gets its options, and its saved answer is matched back to one of
-				// them by description.
-				if (item.IdSelecao == 1)
-				{
-					item.lstItemValor = await EmbLiberadoService.ListarValorItens(item.CdItem);
-					if (!string.IsNullOrEmpty(item.DsValor))
-						item.ItemValorSelecionado = item.lstItemValor.Find(f => f.Descricao == item.DsValor);
-				}
-			}
-
+			// A selection item gets its options, with its saved answer chosen, as on the main screen.
+			await JALBEREX7203ViewModel.CarregaValoresItens(EmbLiberadoService, itens);
 			ItensInspecaoOC = itens;
 		}
 
