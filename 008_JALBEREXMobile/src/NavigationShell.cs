@@ -1372,9 +1372,9 @@ namespace JALBEREX.Mobile
 
         public void OpenForm(IMasterPageItem item, IViewModel viewModel = null)
         {
-            // Opening the item that is already current is ignored, so a repeated tap does not
-            // rebuild the page or move its access time.
-            if (CurrentItem != null && AppShell.Rota(CurrentItem) == AppShell.Rota(item))
+            // Opening the item that is already current and showing is ignored, so a repeated tap
+            // does not rebuild the page or move its access time.
+            if (CurrentItem != null && AppShell.Rota(CurrentItem) == AppShell.Rota(item) && Shell.Current.CurrentState.Location.OriginalString.EndsWith("/" + AppShell.Rota(item)))
             {
                 return;
             }

@@ -11,6 +11,8 @@
 //   taps it and then takes the text as the next line (a field's scan, a date or a list's item);
 //   "@back" taps the navigation bar's back arrow, "@L2" presses the scanner's L2 key; "@menu" lists the
 //   side menu's items and its footer's, "@menu N" taps the N-th;
+// - is the device's camera and file picker: when the app opens either, it prints "(camera)" or "(file picker)"
+//   and takes the next line as the path of the photo taken or of the file chosen (an empty line cancels);
 // - lays the device's standard folders (Download, ...) beside the settings;
 // - prints the current page and its texts (and any dialog, toast or intent started) whenever they change.
 using System;
@@ -42,6 +44,8 @@ namespace JALBEREX.Droid.Host
         private readonly TextWriter output;
         private readonly TimeSpan quiet;
         private readonly List<Element> targets = new List<Element>();
+        private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+        private bool echo;
         private readonly ToolbarTracker toolbar = new ToolbarTracker();
         private string lastScreen;
         private DateTime lastActivity = DateTime.UtcNow;
@@ -82,7 +86,9 @@ namespace JALBEREX.Droid.Host
         /// <summary>Starts the app and feeds it the input's lines until the input ends or the app kills its process.</summary>
         public void Run(TextReader input, bool echo)
         {
-            var lines = new BlockingCollection<string>();
+            this.echo = echo;
+            Xamarin.Essentials.MediaPicker.Capture = () => ChosenPath("(camera)");
+            Xamarin.Essentials.FilePicker.Choose = options => ChosenPath("(file picker) " + options?.PickerTitle);
             var reader = new Thread(() =>
             {
                 string line;
@@ -124,6 +130,22 @@ namespace JALBEREX.Droid.Host
                 Activity.PerformStop();
                 Settle();
             }
+        }
+
+        /// <summary>The photo taken or the file chosen: the next input line, as a path; an empty line or the input's end cancels.</summary>
+        private string ChosenPath(string request)
+        {
+            PrintScreen();
+            output.WriteLine(request);
+            if (!lines.TryTake(out var line, Timeout.Infinite))
+            {
+                return null;
+            }
+            if (echo)
+            {
+                output.WriteLine("> " + line);
+            }
+            return line.Length == 0 ? null : line;
         }
 
         /// <summary>Lays the device's files, creates the activity and brings it to the front.</summary>

@@ -356,9 +356,9 @@ namespace JALBEREX.UI.View
 				var tapView = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
 				// The command lives on the page's view model, not on the row item, so the binding
 				// source is the element named "Raiz" and the path goes through its BindingContext.
-				// Only the row's Id is sent as the parameter.
+				// The row itself is sent as the parameter.
 				tapView.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.AbrirFotoListaCommand", source: FindByName ("Raiz")));
-				tapView.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding ("Id"));
+				tapView.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding ("."));
 				lblView.GestureRecognizers.Add (tapView);
 				grItem.Children.Add (lblView);
 
@@ -370,7 +370,7 @@ namespace JALBEREX.UI.View
 				lblEdit.SetValue (Grid.ColumnProperty, 4);
 				var tapEdit = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
 				tapEdit.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.EditaAnexoCommand", source: FindByName ("Raiz")));
-				tapEdit.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding ("Id"));
+				tapEdit.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding ("."));
 				lblEdit.GestureRecognizers.Add (tapEdit);
 				grItem.Children.Add (lblEdit);
 
@@ -384,7 +384,7 @@ namespace JALBEREX.UI.View
 				lblRem.SetValue (Grid.ColumnProperty, 5);
 				var tapRem = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
 				tapRem.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.ExcluirFotoCommand", source: FindByName ("Raiz")));
-				tapRem.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding ("Id"));
+				tapRem.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding ("."));
 				lblRem.GestureRecognizers.Add (tapRem);
 				grItem.Children.Add (lblRem);
 

@@ -91,7 +91,7 @@ namespace JALBEREX.Tests.WebApi
 
         /// <summary>
         /// Home's "Últimos acessos" lists both modules of the user's; each row opens its module's menu, one after the
-        /// other, the menu's first item going home in between.
+        /// other and the last one again, the menu's first item going home in between.
         /// </summary>
         [Fact]
         public void TwoRecentModulesOpenFromHomeOneAfterTheOther()
@@ -119,7 +119,7 @@ namespace JALBEREX.Tests.WebApi
             try
             {
                 SignIn(host, output);
-                foreach (var (modulo, programa) in new[] { ("Paletizacao", "7409 - Paletizacao Mista"), ("Recebimento", "7450 - Consulta Estoque") })
+                foreach (var (modulo, programa) in new[] { ("Paletizacao", "7409 - Paletizacao Mista"), ("Recebimento", "7450 - Consulta Estoque"), ("Recebimento", "7450 - Consulta Estoque") })
                 {
                     host.Handle(Regex.Match(host.Screen(), $@"@\d+(?= {modulo}\n)").Value);
                     Until(host, () => DroidHost.CurrentPage is ModuloPage && DroidHost.CurrentPage.Title == modulo, output);
