@@ -159,6 +159,7 @@ namespace JALBEREX.Droid.Host
             };
             Toast.Shown += toast => output.WriteLine("(toast) " + toast.Text);
             Context.ActivityStarting += intent => output.WriteLine($"(intent) {intent.Action} {intent.DataString} {intent.Type}");
+            Xamarin.Essentials.Launcher.Opening += file => output.WriteLine($"(intent) android.intent.action.VIEW file://{file}");
             Directory.CreateDirectory(Path.GetDirectoryName(SettingsPath));
             foreach (var folder in new[] { "Alarms", "DCIM", "Documents", Android.OS.Environment.DirectoryDownloads, "Movies", "Music", "Notifications", "Pictures", "Podcasts", "Ringtones" })
             {

@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Essentials (device side): handing a file to the device's viewer app. The viewer is the
-// device's, so the stand-in keeps the files it was handed, in order, for the host to show.
+// device's, so the stand-in keeps the files it was handed, in order, and tells the host of each (Opening).
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
@@ -10,12 +11,15 @@ namespace Xamarin.Essentials
     {
         public static List<string> OpenedFiles { get; } = new List<string>();
 
+        public static event Action<string> Opening;
+
         public static Task OpenAsync(OpenFileRequest request)
         {
             if (!File.Exists(request.File.FullPath))
                 throw new FileNotFoundException("File not found.", request.File.FullPath);
             lock (OpenedFiles)
                 OpenedFiles.Add(request.File.FullPath);
+            Opening?.Invoke(request.File.FullPath);
             return Task.CompletedTask;
         }
     }

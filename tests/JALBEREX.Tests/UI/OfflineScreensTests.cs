@@ -259,6 +259,47 @@ namespace JALBEREX.Tests.UI
         }
 
         [Fact]
+        public void Inspecao7233_an_attachment_rows_pencil_and_trash_edit_and_delete_that_attachment_and_the_sync_uploads_what_is_left()
+        {
+            Paginas();
+            servicos.Com<IInspecaoRecebimentoLocalService>(new InspecaoRecebimentoLocalService(null, new InspecaoRecebimentoLocalBusiness(new InspecaoRecebimentoLocalRepository())));
+            var dados = new InspecaoListasEntidades();
+            dados.Inspecoes.Add(new InspecaoRecebimento { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7301, CdItem = 301, IdIntegracao = 1, CdNegocio = 20, QtItemRcb = 200, IdPnc = "N", IdInspecaoAprovada = 'A' });
+            dados.Negocios.Add(new InspecaoNegocio { CdEmpresa = 1, CdFilial = 999, CdNegocio = 20 });
+            dados.Lotes.Add(new InspecaoRecebimentoLotes { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7301, NrLoteFornecedor = "L-301", NrSeqLote = 1, QtItemRecebido = 200 });
+            dados.Anexos.Add(new InspecaoRecebimentoAnexos { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7301, NrSeqAnexo = 1, IdTipoAnexo = 'L', DsAnexo = "LAUDO FORNECEDOR" });
+            dados.Anexos.Add(new InspecaoRecebimentoAnexos { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7301, NrSeqAnexo = 2, IdTipoAnexo = 'I', DsAnexo = "FOTO CARGA" });
+            var remoto = Falso.Criar<IInspecaoRecebimentoService>((m, a) => m.Name == nameof(IInspecaoRecebimentoService.RetornaDadosMatriz) ? dados : null);
+            servicos.Com(remoto);
+            var lista = new JALBEREX7233ViewModel { FilialSelecionada = filial };
+            lista.SincronizarDados().Wait();
+            var vm = new JALBEREX7233_InspecaoViewModel { InspecaoRecebimentoSelecionada = lista.InspecaoRecebimento, FilialSelecionada = filial };
+            var pagina = new JALBEREX7233_Inspecao { BindingContext = vm };
+            vm.OnShow().Wait();
+
+            // Each row as the list builds it, and the tap on one of its icons.
+            void Toca(InspecaoRecebimentoAnexos anexo, string icone)
+            {
+                var linha = (ViewCell)pagina.FindByName<ListView>("lstAnexos").ItemTemplate.CreateContent();
+                linha.BindingContext = anexo;
+                var toque = (TapGestureRecognizer)((IElementController)linha.View).Descendants().OfType<Label>().Single(l => l.Text == icone).GestureRecognizers.Single();
+                Assert.Same(anexo, toque.CommandParameter);
+                toque.Command.Execute(toque.CommandParameter);
+            }
+            Toca(vm.InspRecebimentoAnexos[1], IconFA.PencilSquare);
+            vm.TipoAnexoSelecionado = "Imagem Não Conformidade";
+            vm.InspRecebimentoAnexoSelecionado.DsAnexo = "CAIXA AMASSADA";
+            vm.AtualizaAnexoCommand.Execute(null);
+            Toca(vm.InspRecebimentoAnexos[0], IconFA.TrashO);
+            vm.StatusAprovacaoSelecionado = "Aprovado";
+            vm.AtualizarInspecao().Wait();
+
+            lista.SincronizarDados().Wait();
+            var enviados = Falso.De(remoto).Chamadas.Where(c => c.Nome == nameof(IInspecaoRecebimentoService.AtualizarInspecaoRecebimentoAnexos)).Select(c => (InspecaoRecebimentoAnexos)c.Args[0]);
+            Assert.Equal(new[] { ('N', "CAIXA AMASSADA") }, enviados.Select(a => (a.IdTipoAnexo, a.DsAnexo)));
+        }
+
+        [Fact]
         public void AlteraIndividual7248_the_switch_opens_the_sample_field_and_the_managers_value_is_uploaded()
         {
             Paginas();
