@@ -141,11 +141,28 @@ namespace JALBEREX.Tests.UI
             tela.ProblemaSelecionado = tela.ListaProblemas[0];
             tela.DesvioSelecionado = new DesvioNNC { CdProblema = 7, CdDesvio = 71 };
             tela.AdicionaProblema().Wait();
+            // A photo from the device's camera, added to the attachments, goes with the NNC.
+            var foto = System.IO.Path.GetTempFileName();
+            var bytes = new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0x4E, 0x4E, 0x43 };
+            System.IO.File.WriteAllBytes(foto, bytes);
+            Xamarin.Essentials.MediaPicker.Capture = () => foto;
+            try
+            {
+                tela.AbrirCameraCommand.Execute(null);
+                tela.AdicionaAnexo().Wait();
+            }
+            finally
+            {
+                Xamarin.Essentials.MediaPicker.Capture = null;
+                System.IO.File.Delete(foto);
+            }
             tela.EnviarInvestigacao().Wait();
 
             var enviada = (InspecaoNNC)Chamadas(remoto).Single(c => c.Nome == nameof(IInspecaoRecebimentoService.EnviarInvestigacaoNNC)).Args[0];
             Assert.Equal((1, 1, 3, 500m, "SL-090;SL-091"), (enviada.CdSituacao, enviada.CdDisposicao, enviada.CdTipoContato, enviada.QtItemProblema, enviada.NrLoteRastreab));
             Assert.Equal((7, 71), (enviada.ProblemasNNC.Single().CdProblema, enviada.ProblemasNNC.Single().CdDesvio));
+            Assert.Equal("4001_NNC_1.jpg", enviada.AnexoNNC.Single().DsAnexo);
+            Assert.Equal(bytes, enviada.AnexoNNC.Single().ImagemAnexoByte);
             // Once sent, the NNC the API returns can no longer be changed.
             Assert.False(tela.PermiteAtualizar);
         }

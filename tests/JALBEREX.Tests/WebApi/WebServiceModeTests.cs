@@ -141,6 +141,72 @@ namespace JALBEREX.Tests.WebApi
             File.Delete(settings);
         }
 
+        /// <summary>
+        /// 7203's photo page, run as the user runs the host: a photo from its camera on one item and one from its file
+        /// picker on another (each the path typed after the host's prompt) is registered (inserir_foto) and its copy sent
+        /// to the file server through the API (remotefile/UploadFile, into the page's folder Dados\EmbLib).
+        /// </summary>
+        [Fact]
+        public void InspecaoFoto7203_registers_and_uploads_a_photo_from_the_hosts_camera_and_one_from_its_file_picker()
+        {
+            var data = ExampleData();
+            foreach (var (route, json) in new[]
+            {
+                ("GET/usuario/programa", @"[{""CdModulo"": 2, ""Codigo"": ""JALBEREX7203"", ""Descricao"": ""COL-EMBARQUE LIBERADO""}]"),
+                ("GET/embarqueliberado/listar_fluxo_inspecao", @"[{""Codigo"": 12, ""IdStatus"": 1}]"),
+                ("GET/embarqueliberado/listar_dados_inspecao", @"[{""CdOrdemCgt"": 900, ""IdStatus"": 1}]"),
+                ("GET/embarqueliberado/listar_itens_inspecao", @"[{""CdEmpresa"": 1, ""CdFilial"": 999, ""CdOrdemCgt"": 900, ""CdFluxo"": 12, ""CdItem"": 1, ""IdTipoInspecao"": 1},
+                    {""CdEmpresa"": 1, ""CdFilial"": 999, ""CdOrdemCgt"": 900, ""CdFluxo"": 12, ""CdItem"": 2, ""IdTipoInspecao"": 1}]"),
+                ("GET/embarqueliberado/listar_fotos", "[]"),
+                ("POST/embarqueliberado/inserir_foto@cdItem=1", @"""900_1.jpg"""),
+                ("POST/embarqueliberado/inserir_foto@cdItem=2", @"""900_2.jpg"""),
+                ("POST/remotefile/UploadFile", "null"),
+            })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(data, route)));
+                File.WriteAllText(Path.Combine(data, route + ".json"), json);
+            }
+            var fotos = new[] { data + "-camera.jpg", data + "-arquivo.jpg" };
+            var bytes = new[] { 8, 9 }.Select(w => { using var bitmap = new SkiaSharp.SKBitmap(w, 6); return bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90).ToArray(); }).ToArray();
+            File.WriteAllBytes(fotos[0], bytes[0]);
+            File.WriteAllBytes(fotos[1], bytes[1]);
+            var port = FreePort();
+            var settings = Settings(data, port);
+
+            using var api = StartStandIn(port, data);
+            ClientConfig.AccessToken = null;
+            ClientConfig.SetServiceUrl(null);
+            try
+            {
+                // Sign in, 7203, order 900, Inspecionar; item 1's photos, the camera; back, item 2's, the file picker.
+                new DroidHost(new StringWriter(), TimeSpan.FromMilliseconds(1000)) { SettingsFile = settings }
+                    .Run(new StringReader(string.Join("\n", "@1", "OPERADOR", "1", "@menu 2", "@1", "@1 900", "@4", "@2", "@1", fotos[0], "@back", "@4", "@2", fotos[1])), false);
+            }
+            finally
+            {
+                Xamarin.Essentials.MediaPicker.Capture = null;
+                Xamarin.Essentials.FilePicker.Choose = null;
+                ClientConfig.AccessToken = null;
+                ClientConfig.SetServiceUrl(null);
+            }
+
+            var requests = File.ReadAllLines(Path.Combine(data, "requests.jsonl")).Select(l => JsonDocument.Parse(l).RootElement)
+                .Where(r => r.GetProperty("method").GetString() == "POST" && r.GetProperty("route").GetString() != "acesso")
+                .Select(r => (Rota: r.GetProperty("route").GetString(), Query: r.GetProperty("query").GetString(), Body: r.GetProperty("body").GetString()))
+                .ToList();
+            Assert.Equal(new[] { "autenticacao/login", "embarqueliberado/inserir_foto", "remotefile/UploadFile", "embarqueliberado/inserir_foto", "remotefile/UploadFile" }, requests.Select(r => r.Rota));
+            for (var i = 1; i <= 2; i++)
+            {
+                Assert.Equal($"cdEmpresa=1&cdFilial=999&cdOrdemCgt=900&cdFluxo=12&cdItem={i}&cdUsuario=OPERADOR&ext=.jpg", requests[2 * i - 1].Query);
+                // The stand-in records the body as UTF-8 text: the photo's bytes, read the same way, and its path.
+                Assert.Contains(System.Text.Encoding.UTF8.GetString(bytes[i - 1]), requests[2 * i].Body);
+                Assert.Contains($@"Dados\EmbLib\900_{i}.jpg", requests[2 * i].Body);
+                File.Delete(Path.Combine(Xamarin.Essentials.FileSystem.CacheDirectory, $"900_{i}.jpg"));
+            }
+            Directory.Delete(data, true);
+            File.Delete(settings);
+        }
+
         /// <summary>A data folder for the stand-in, holding the example's answers.</summary>
         private static string ExampleData()
         {
