@@ -239,23 +239,35 @@ namespace JALBEREX.Tests.UI
         static T Campo<T>(Page pagina, string legenda) where T : Element =>
             ((IElementController)((IElementController)pagina).Descendants().OfType<Label>().Single(l => l.Text == legenda).Parent).Descendants().OfType<T>().Single();
 
-        [Fact]
-        public void Inspecao7233_a_rejected_inspection_takes_its_conditions_observations_and_PNC_from_the_page_and_uploads_them()
+        /// <summary>
+        /// 7233's page over the inspection given (with its business and one lot), synced into the real local service
+        /// from a recording fake of the plant's API, and shown.
+        /// </summary>
+        JALBEREX7233_Inspecao Inspecao7233(InspecaoListasEntidades dados, out JALBEREX7233ViewModel lista, out IInspecaoRecebimentoService remoto)
         {
             Paginas();
             servicos.Com<IInspecaoRecebimentoLocalService>(new InspecaoRecebimentoLocalService(null, new InspecaoRecebimentoLocalBusiness(new InspecaoRecebimentoLocalRepository())));
-            var dados = new InspecaoListasEntidades();
-            // Synced without IdPnc: PNC is on.
-            dados.Inspecoes.Add(new InspecaoRecebimento { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7102, CdItem = 301, IdIntegracao = 1, CdNegocio = 20, QtItemRcb = 200, IdInspecaoAprovada = 'A' });
+            var inspecao = dados.Inspecoes.Single();
             dados.Negocios.Add(new InspecaoNegocio { CdEmpresa = 1, CdFilial = 999, CdNegocio = 20 });
-            dados.Lotes.Add(new InspecaoRecebimentoLotes { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7102, NrLoteFornecedor = "L-102", NrSeqLote = 1, QtItemRecebido = 200 });
-            var remoto = Falso.Criar<IInspecaoRecebimentoService>((m, a) => m.Name == nameof(IInspecaoRecebimentoService.RetornaDadosMatriz) ? dados : null);
+            dados.Lotes.Add(new InspecaoRecebimentoLotes { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = inspecao.NrSeqInspecao, NrLoteFornecedor = "L-" + inspecao.NrSeqInspecao, NrSeqLote = 1, QtItemRecebido = 200 });
+            remoto = Falso.Criar<IInspecaoRecebimentoService>((m, a) => m.Name == nameof(IInspecaoRecebimentoService.RetornaDadosMatriz) ? dados : null);
             servicos.Com(remoto);
-            var lista = new JALBEREX7233ViewModel { FilialSelecionada = filial };
+            lista = new JALBEREX7233ViewModel { FilialSelecionada = filial };
             lista.SincronizarDados().Wait();
             var vm = new JALBEREX7233_InspecaoViewModel { InspecaoRecebimentoSelecionada = lista.InspecaoRecebimento, FilialSelecionada = filial };
             var pagina = new JALBEREX7233_Inspecao { BindingContext = vm };
             vm.OnShow().Wait();
+            return pagina;
+        }
+
+        [Fact]
+        public void Inspecao7233_a_rejected_inspection_takes_its_conditions_observations_and_PNC_from_the_page_and_uploads_them()
+        {
+            var dados = new InspecaoListasEntidades();
+            // Synced without IdPnc: PNC is on.
+            dados.Inspecoes.Add(new InspecaoRecebimento { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7102, CdItem = 301, IdIntegracao = 1, CdNegocio = 20, QtItemRcb = 200, IdInspecaoAprovada = 'A' });
+            var pagina = Inspecao7233(dados, out var lista, out var remoto);
+            var vm = (JALBEREX7233_InspecaoViewModel)pagina.BindingContext;
 
             Campo<Picker>(pagina, "Status").SelectedIndex = vm.StatusAprovacao.IndexOf("Reprovado");
             Assert.True(Campo<Switch>(pagina, "Gerar PNC").IsEnabled);
@@ -278,21 +290,12 @@ namespace JALBEREX.Tests.UI
         [Fact]
         public void Inspecao7233_an_attachment_rows_pencil_and_trash_edit_and_delete_that_attachment_and_the_sync_uploads_what_is_left()
         {
-            Paginas();
-            servicos.Com<IInspecaoRecebimentoLocalService>(new InspecaoRecebimentoLocalService(null, new InspecaoRecebimentoLocalBusiness(new InspecaoRecebimentoLocalRepository())));
             var dados = new InspecaoListasEntidades();
             dados.Inspecoes.Add(new InspecaoRecebimento { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7301, CdItem = 301, IdIntegracao = 1, CdNegocio = 20, QtItemRcb = 200, IdPnc = "N", IdInspecaoAprovada = 'A' });
-            dados.Negocios.Add(new InspecaoNegocio { CdEmpresa = 1, CdFilial = 999, CdNegocio = 20 });
-            dados.Lotes.Add(new InspecaoRecebimentoLotes { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7301, NrLoteFornecedor = "L-301", NrSeqLote = 1, QtItemRecebido = 200 });
             dados.Anexos.Add(new InspecaoRecebimentoAnexos { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7301, NrSeqAnexo = 1, IdTipoAnexo = 'L', DsAnexo = "LAUDO FORNECEDOR" });
             dados.Anexos.Add(new InspecaoRecebimentoAnexos { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 7301, NrSeqAnexo = 2, IdTipoAnexo = 'I', DsAnexo = "FOTO CARGA" });
-            var remoto = Falso.Criar<IInspecaoRecebimentoService>((m, a) => m.Name == nameof(IInspecaoRecebimentoService.RetornaDadosMatriz) ? dados : null);
-            servicos.Com(remoto);
-            var lista = new JALBEREX7233ViewModel { FilialSelecionada = filial };
-            lista.SincronizarDados().Wait();
-            var vm = new JALBEREX7233_InspecaoViewModel { InspecaoRecebimentoSelecionada = lista.InspecaoRecebimento, FilialSelecionada = filial };
-            var pagina = new JALBEREX7233_Inspecao { BindingContext = vm };
-            vm.OnShow().Wait();
+            var pagina = Inspecao7233(dados, out var lista, out var remoto);
+            var vm = (JALBEREX7233_InspecaoViewModel)pagina.BindingContext;
 
             // Each row as the list builds it, and the tap on one of its icons.
             void Toca(InspecaoRecebimentoAnexos anexo, string icone)
