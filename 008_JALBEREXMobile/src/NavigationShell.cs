@@ -1374,7 +1374,8 @@ namespace JALBEREX.Mobile
         {
             // Opening the item that is already current and showing is ignored, so a repeated tap
             // does not rebuild the page or move its access time.
-            if (CurrentItem != null && AppShell.Rota(CurrentItem) == AppShell.Rota(item) && Shell.Current.CurrentState.Location.OriginalString.EndsWith("/" + AppShell.Rota(item)))
+            var rota = AppShell.Rota(item);
+            if (CurrentItem != null && AppShell.Rota(CurrentItem) == rota && Shell.Current.CurrentState.Location.OriginalString.EndsWith("/" + rota))
             {
                 return;
             }
@@ -1390,7 +1391,7 @@ namespace JALBEREX.Mobile
             // The route is the one AppShell registers for the item (a module's ends in its code),
             // with a leading "//". The Shell shows a page of its own template, so a view model
             // given is handed on to that page.
-            var navegacao = Shell.Current.GoToAsync("//" + AppShell.Rota(item));
+            var navegacao = Shell.Current.GoToAsync("//" + rota);
             if (viewModel != null)
                 navegacao.ContinueWith(t => Device.BeginInvokeOnMainThread(() => Shell.Current.CurrentPage.BindingContext = viewModel));
         }

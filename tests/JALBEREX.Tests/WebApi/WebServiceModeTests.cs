@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using Looper = Android.OS.Looper;
 using JALBEREX.Api.Client;
 using JALBEREX.Droid.Host;
 using JALBEREX.UI.View;
@@ -31,13 +30,8 @@ namespace JALBEREX.Tests.WebApi
             var settings = Settings(data, port);
 
             using var api = StartStandIn(port, data);
-            // Token and address are process-wide: other tests may have left theirs.
-            ClientConfig.AccessToken = null;
-            ClientConfig.SetServiceUrl(null);
-            Looper.PrepareMainLooper();
             var output = new StringWriter();
-            var host = new DroidHost(output, TimeSpan.FromMilliseconds(1000)) { SettingsFile = settings };
-            host.Start();
+            var host = StartHost(settings, output);
             try
             {
                 SignIn(host, output);
@@ -110,12 +104,8 @@ namespace JALBEREX.Tests.WebApi
             Environment.SetEnvironmentVariable("JALBEREX_APPDATA", data + "-app");
 
             using var api = StartStandIn(port, data);
-            ClientConfig.AccessToken = null;
-            ClientConfig.SetServiceUrl(null);
-            Looper.PrepareMainLooper();
             var output = new StringWriter();
-            var host = new DroidHost(output, TimeSpan.FromMilliseconds(1000)) { SettingsFile = settings };
-            host.Start();
+            var host = StartHost(settings, output);
             try
             {
                 SignIn(host, output);
@@ -205,6 +195,16 @@ namespace JALBEREX.Tests.WebApi
             }
             Directory.Delete(data, true);
             File.Delete(settings);
+        }
+
+        /// <summary>The device host on the settings given, started with no token or address another test left (they are process-wide).</summary>
+        private static DroidHost StartHost(string settings, StringWriter output)
+        {
+            ClientConfig.AccessToken = null;
+            ClientConfig.SetServiceUrl(null);
+            var host = new DroidHost(output, TimeSpan.FromMilliseconds(1000)) { SettingsFile = settings };
+            host.Start();
+            return host;
         }
 
         /// <summary>A data folder for the stand-in, holding the example's answers.</summary>
