@@ -139,51 +139,19 @@ namespace JALBEREX.Tests.WebApi
         [Fact]
         public void InspecaoFoto7203_registers_and_uploads_a_photo_from_the_hosts_camera_and_one_from_its_file_picker()
         {
-            var data = ExampleData();
-            foreach (var (route, json) in new[]
-            {
-                ("GET/usuario/programa", @"[{""CdModulo"": 2, ""Codigo"": ""JALBEREX7203"", ""Descricao"": ""COL-EMBARQUE LIBERADO""}]"),
-                ("GET/embarqueliberado/listar_fluxo_inspecao", @"[{""Codigo"": 12, ""IdStatus"": 1}]"),
-                ("GET/embarqueliberado/listar_dados_inspecao", @"[{""CdOrdemCgt"": 900, ""IdStatus"": 1}]"),
+            var data = Dados7203(
                 ("GET/embarqueliberado/listar_itens_inspecao", @"[{""CdEmpresa"": 1, ""CdFilial"": 999, ""CdOrdemCgt"": 900, ""CdFluxo"": 12, ""CdItem"": 1, ""IdTipoInspecao"": 1},
                     {""CdEmpresa"": 1, ""CdFilial"": 999, ""CdOrdemCgt"": 900, ""CdFluxo"": 12, ""CdItem"": 2, ""IdTipoInspecao"": 1}]"),
                 ("GET/embarqueliberado/listar_fotos", "[]"),
                 ("POST/embarqueliberado/inserir_foto@cdItem=1", @"""900_1.jpg"""),
-                ("POST/embarqueliberado/inserir_foto@cdItem=2", @"""900_2.jpg"""),
-                ("POST/remotefile/UploadFile", "null"),
-            })
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(data, route)));
-                File.WriteAllText(Path.Combine(data, route + ".json"), json);
-            }
+                ("POST/embarqueliberado/inserir_foto@cdItem=2", @"""900_2.jpg"""));
             var fotos = new[] { data + "-camera.jpg", data + "-arquivo.jpg" };
             var bytes = new[] { 8, 9 }.Select(w => { using var bitmap = new SkiaSharp.SKBitmap(w, 6); return bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90).ToArray(); }).ToArray();
             File.WriteAllBytes(fotos[0], bytes[0]);
             File.WriteAllBytes(fotos[1], bytes[1]);
-            var port = FreePort();
-            var settings = Settings(data, port);
 
-            using var api = StartStandIn(port, data);
-            ClientConfig.AccessToken = null;
-            ClientConfig.SetServiceUrl(null);
-            try
-            {
-                // Sign in, 7203, order 900, Inspecionar; item 1's photos, the camera; back, item 2's, the file picker.
-                new DroidHost(new StringWriter(), TimeSpan.FromMilliseconds(1000)) { SettingsFile = settings }
-                    .Run(new StringReader(string.Join("\n", "@1", "OPERADOR", "1", "@menu 2", "@1", "@1 900", "@4", "@2", "@1", fotos[0], "@back", "@4", "@2", fotos[1])), false);
-            }
-            finally
-            {
-                Xamarin.Essentials.MediaPicker.Capture = null;
-                Xamarin.Essentials.FilePicker.Choose = null;
-                ClientConfig.AccessToken = null;
-                ClientConfig.SetServiceUrl(null);
-            }
-
-            var requests = File.ReadAllLines(Path.Combine(data, "requests.jsonl")).Select(l => JsonDocument.Parse(l).RootElement)
-                .Where(r => r.GetProperty("method").GetString() == "POST" && r.GetProperty("route").GetString() != "acesso")
-                .Select(r => (Rota: r.GetProperty("route").GetString(), Query: r.GetProperty("query").GetString(), Body: r.GetProperty("body").GetString()))
-                .ToList();
+            // Sign in, 7203, order 900, Inspecionar; item 1's photos, the camera; back, item 2's, the file picker.
+            var requests = Run7203(data, "@2", "@1", fotos[0], "@back", "@4", "@2", fotos[1]);
             Assert.Equal(new[] { "autenticacao/login", "embarqueliberado/inserir_foto", "remotefile/UploadFile", "embarqueliberado/inserir_foto", "remotefile/UploadFile" }, requests.Select(r => r.Rota));
             for (var i = 1; i <= 2; i++)
             {
@@ -194,7 +162,76 @@ namespace JALBEREX.Tests.WebApi
                 File.Delete(Path.Combine(Xamarin.Essentials.FileSystem.CacheDirectory, $"900_{i}.jpg"));
             }
             Directory.Delete(data, true);
-            File.Delete(settings);
+        }
+
+        /// <summary>
+        /// 7203's photo page: a photo the file server lacks shows the upload icon; one tap sends it again and the icon
+        /// goes away, so a second tap on the same place (now the photo's trash) sends nothing more.
+        /// </summary>
+        [Fact]
+        public void InspecaoFoto7203_a_photo_missing_on_the_file_server_is_sent_again_once_and_loses_its_upload_icon()
+        {
+            var data = Dados7203(
+                ("GET/embarqueliberado/listar_itens_inspecao", @"[{""CdEmpresa"": 1, ""CdFilial"": 999, ""CdOrdemCgt"": 900, ""CdFluxo"": 12, ""CdItem"": 1, ""IdTipoInspecao"": 1}]"),
+                ("GET/embarqueliberado/listar_fotos", @"[{""CdOrdemCgt"": 900, ""CdItem"": 1, ""Sequencia"": 1, ""CdFoto"": ""900_1_1.jpg""}]"),
+                ("GET/remotefile", @""""""));
+            File.WriteAllText(Path.Combine(Xamarin.Essentials.FileSystem.CacheDirectory, "900_1_1.jpg"), "foto-local");
+
+            // Sign in, 7203, order 900, Inspecionar; item 1's photos; the row's upload icon (@2), then @2 again.
+            var requests = Run7203(data, "@2", "@2", "@2");
+            Assert.Equal(new[] { "autenticacao/login", "remotefile/UploadFile" }, requests.Select(r => r.Rota));
+            Assert.Contains(@"Dados\EmbLib\900_1_1.jpg", requests[1].Body);
+            Assert.Contains("foto-local", requests[1].Body);
+            File.Delete(Path.Combine(Xamarin.Essentials.FileSystem.CacheDirectory, "900_1_1.jpg"));
+            Directory.Delete(data, true);
+        }
+
+        /// <summary>A data folder for 7203 on order 900 (flow 12), with the answers given and an upload that succeeds.</summary>
+        private static string Dados7203(params (string Rota, string Json)[] respostas)
+        {
+            var data = ExampleData();
+            foreach (var (route, json) in new[]
+            {
+                ("GET/usuario/programa", @"[{""CdModulo"": 2, ""Codigo"": ""JALBEREX7203"", ""Descricao"": ""COL-EMBARQUE LIBERADO""}]"),
+                ("GET/embarqueliberado/listar_fluxo_inspecao", @"[{""Codigo"": 12, ""IdStatus"": 1}]"),
+                ("GET/embarqueliberado/listar_dados_inspecao", @"[{""CdOrdemCgt"": 900, ""IdStatus"": 1}]"),
+                ("POST/remotefile/UploadFile", "null"),
+            }.Concat(respostas))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(data, route)));
+                File.WriteAllText(Path.Combine(data, route + ".json"), json);
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// Runs the host on the data given up to order 900's items in 7203 (sign in, the module, 7203, the order,
+        /// Inspecionar), then the lines given; the POSTs it made after its access record.
+        /// </summary>
+        private static System.Collections.Generic.List<(string Rota, string Query, string Body)> Run7203(string data, params string[] linhas)
+        {
+            var port = FreePort();
+            var settings = Settings(data, port);
+            using var api = StartStandIn(port, data);
+            ClientConfig.AccessToken = null;
+            ClientConfig.SetServiceUrl(null);
+            try
+            {
+                new DroidHost(new StringWriter(), TimeSpan.FromMilliseconds(1000)) { SettingsFile = settings }
+                    .Run(new StringReader(string.Join("\n", new[] { "@1", "OPERADOR", "1", "@menu 2", "@1", "@1 900", "@4" }.Concat(linhas))), false);
+            }
+            finally
+            {
+                Xamarin.Essentials.MediaPicker.Capture = null;
+                Xamarin.Essentials.FilePicker.Choose = null;
+                ClientConfig.AccessToken = null;
+                ClientConfig.SetServiceUrl(null);
+                File.Delete(settings);
+            }
+            return File.ReadAllLines(Path.Combine(data, "requests.jsonl")).Select(l => JsonDocument.Parse(l).RootElement)
+                .Where(r => r.GetProperty("method").GetString() == "POST" && r.GetProperty("route").GetString() != "acesso")
+                .Select(r => (Rota: r.GetProperty("route").GetString(), Query: r.GetProperty("query").GetString(), Body: r.GetProperty("body").GetString()))
+                .ToList();
         }
 
         /// <summary>The device host on the settings given, started with no token or address another test left (they are process-wide).</summary>

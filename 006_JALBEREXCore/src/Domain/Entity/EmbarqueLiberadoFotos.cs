@@ -1,12 +1,15 @@
 using JALBEREX.Common;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using DescriptionAttribute = JALBEREX.Common.DescriptionAttribute;
 
 namespace JALBEREX.Core.Domain.Entity
 {
     /// <summary>
     /// Photo of an inspection item. CdFoto is the file name; CaminhoFoto and FotoUpdated describe the
-    /// local copy.
+    /// local copy. A change of FotoUpdated is notified, so the row's upload icon follows it.
     /// </summary>
-    public class EmbarqueLiberadoFotos
+    public class EmbarqueLiberadoFotos : INotifyPropertyChanged
     {
         [Description("cd_empresa")]
         public int CdEmpresa { get; set; }
@@ -31,6 +34,13 @@ namespace JALBEREX.Core.Domain.Entity
 
         public string CaminhoFoto { get; set; }
 
-        public bool FotoUpdated { get; set; }
+        private bool fotoUpdated;
+        public bool FotoUpdated { get => fotoUpdated; set { fotoUpdated = value; OnPropertyChanged(); } }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected void OnPropertyChanged([CallerMemberName] string name = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
     }
 }
