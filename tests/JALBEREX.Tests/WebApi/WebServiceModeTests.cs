@@ -166,7 +166,7 @@ namespace JALBEREX.Tests.WebApi
 
         /// <summary>
         /// 7203's photo page: a photo the file server lacks shows the upload icon; one tap sends it again and the icon
-        /// goes away, so a second tap on the same place (now the photo's trash) sends nothing more.
+        /// goes away, so a second tap on the same place is the photo's trash: its question is answered no, and nothing more is sent.
         /// </summary>
         [Fact]
         public void InspecaoFoto7203_a_photo_missing_on_the_file_server_is_sent_again_once_and_loses_its_upload_icon()
@@ -177,8 +177,9 @@ namespace JALBEREX.Tests.WebApi
                 ("GET/remotefile", @""""""));
             File.WriteAllText(Path.Combine(Xamarin.Essentials.FileSystem.CacheDirectory, "900_1_1.jpg"), "foto-local");
 
-            // Sign in, 7203, order 900, Inspecionar; item 1's photos; the row's upload icon (@2), then @2 again.
-            var requests = Run7203(data, "@2", "@2", "@2");
+            // Sign in, 7203, order 900, Inspecionar; item 1's photos; the row's upload icon (@2), then @2 again, "Não".
+            var requests = Run7203(data, "@2", "@2", "@2", "Não");
+            Assert.Null(Android.App.AlertDialog.Current);
             Assert.Equal(new[] { "autenticacao/login", "remotefile/UploadFile" }, requests.Select(r => r.Rota));
             Assert.Contains(@"Dados\EmbLib\900_1_1.jpg", requests[1].Body);
             Assert.Contains("foto-local", requests[1].Body);
