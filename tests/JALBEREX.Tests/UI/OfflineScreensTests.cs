@@ -114,11 +114,7 @@ namespace JALBEREX.Tests.UI
                 _ => null
             });
             servicos.Com(remoto).Com(Falso.Criar<IRefCodesService>((m, a) => new List<RefCodes> { new RefCodes { LowValue = "P" } }));
-            var contexto = System.Threading.SynchronizationContext.Current;
-            Android.OS.Looper.PrepareMainLooper();
-            System.Threading.SynchronizationContext.SetSynchronizationContext(contexto);
-            Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
-            Xamarin.Forms.Application.Current = new JALBEREX.Mobile.App();
+            Paginas();
 
             // Opened from InspecaoAntiga: the inspection comes from the API, read-only, with NNC enabled.
             var vm = new JALBEREX7233_InspecaoViewModel { HabilitarNNC = true, FilialSelecionada = filial, InspecaoRecebimentoSelecionada = new InspecaoRecebimento { CdEmpresa = 1, CdFilial = 999, NrSeqInspecao = 4001 } };
