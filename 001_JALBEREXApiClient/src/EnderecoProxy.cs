@@ -281,7 +281,7 @@ namespace JALBEREX.Api.Client
 
     public async Task EnderecarPalete(Enderecamento enderecamento)
     {
-      await PostAsync<bool>(enderecamento, "restricao");
+      await PostAsync<Posicao>(enderecamento, "validar_enderecamento");
     }
 
     public async Task ValidarRestricaoUsuarioArmazenagem(UsuarioRestricaoArmazenagem usuario)

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using JALBEREX.Api.Client;
 using JALBEREX.Client;
 using JALBEREX.Common;
+using JALBEREX.Core.Domain.Entity;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -54,6 +55,7 @@ namespace JALBEREX.Tests.ApiClient
         public void Dispose()
         {
             listener.Close();
+            ClientConfig.SetServiceUrl(null);
             ClientConfig.AccessToken = null;
             ClientConfig.ExibeErroInterno = false;
         }
@@ -91,6 +93,15 @@ namespace JALBEREX.Tests.ApiClient
             Assert.Equal("U1", JObject.Parse(requests[0].Body)["Username"]);
             Assert.Equal("texto puro", await WithAnswer(200, "texto puro").GetAsync<string>("nome"));
             Assert.Equal("OK", await WithAnswer(200, "OK").PostAsync<object>(null, "fechar"));
+        }
+
+        [Fact]
+        public async Task EnderecoProxy_posts_an_addressing_to_the_addressing_route()
+        {
+            ClientConfig.SetServiceUrl(baseUrl);
+            await new EnderecoProxy { UseToken = false }.EnderecarPalete(new Enderecamento { CdBarraPalete = "99000001", CdPosicao = 9021 });
+            Assert.Equal(("POST", "/api/endereco/validar_enderecamento"), (requests[0].Method, requests[0].Url));
+            Assert.Equal(9021, (int)JObject.Parse(requests[0].Body)["CdPosicao"]);
         }
 
         ClientBase WithAnswer(int status, string body) { answer = url => (status, body); return Client(); }
