@@ -143,9 +143,8 @@ namespace JALBEREX.Common
             get
             {
                 String text = this.Text.Replace("-", "").Replace(" ", "");
-                // Not anchored, so the plate pattern may match anywhere inside a longer text, e.g.
-                // inside a container code.
-                Regex regex = new Regex(@"[a-zA-Z]{3}[0-9]{1}[a-zA-Z]{1}[0-9]{2}|[a-zA-Z]{3}[0-9]{4}");
+                // Anchored, so the whole text must match the plate pattern.
+                Regex regex = new Regex(@"^(?:[a-zA-Z]{3}[0-9]{1}[a-zA-Z]{1}[0-9]{2}|[a-zA-Z]{3}[0-9]{4})$");
                 return regex.IsMatch(text);
             }
 

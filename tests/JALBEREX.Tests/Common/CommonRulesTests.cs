@@ -23,6 +23,7 @@ namespace JALBEREX.Tests.Common
         [Theory]
         [InlineData("990000000001", true, false, false)]   // palete prefix from the cache
         [InlineData("880000000000000002", false, true, false)] // caixa prefix
+        [InlineData("99ABC1234000", true, false, false)]   // a plate-like run inside a prefix code
         [InlineData("CSQU3054383", false, false, true)]     // container with a valid check digit
         [InlineData("CSQU3054384", false, false, false)]
         public void BarCodeParser_classifies_by_the_cached_prefixes(string code, bool palete, bool caixa, bool container)
