@@ -27,6 +27,8 @@ namespace JALBEREX.Common.ORM
 		static int? CodigoFilial;
 		static string Server;
 		static string connectionStringWithPwd;
+		static readonly object connectionStringLock = new object();
+		static readonly object typeMapLock = new object();
 		private int timeout = 120;
 		private readonly DebugTimer debugTimer = new DebugTimer();
 		private IDbConnection _connection;
@@ -94,28 +96,31 @@ namespace JALBEREX.Common.ORM
 
 		private string GetConnectionString()
 		{
-			// A remote branch always decrypts again and replaces the static cache. The next local
-			// call then sees a different branch and server and decrypts the local string once
-			// more.
-			if (FilialRemoteConnection != null)
+			lock (connectionStringLock)
 			{
-				connectionStringWithPwd = DependencyContainer.Get<ICrypto>().Decrypt(FilialRemoteConnection.DsConexaoDB);
-				CodigoFilial = FilialRemoteConnection.CdFilial;
-				Server = FilialRemoteConnection.DsServerAplicacao;
-			}
-			else
-			{
-				// The cached string is reused only while the branch code and application server
-				// both still match the current configuration.
-				if (connectionStringWithPwd != null && CodigoFilial == JALBEREXContext.Configuration?.FilialXML?.CdFilial && Server == JALBEREXContext.Configuration?.FilialXML?.DsServerAplicacao)
-					return connectionStringWithPwd;
+				// A remote branch always decrypts again and replaces the static cache. The next local
+				// call then sees a different branch and server and decrypts the local string once
+				// more.
+				if (FilialRemoteConnection != null)
+				{
+					connectionStringWithPwd = DependencyContainer.Get<ICrypto>().Decrypt(FilialRemoteConnection.DsConexaoDB);
+					CodigoFilial = FilialRemoteConnection.CdFilial;
+					Server = FilialRemoteConnection.DsServerAplicacao;
+				}
+				else
+				{
+					// The cached string is reused only while the branch code and application server
+					// both still match the current configuration.
+					if (connectionStringWithPwd != null && CodigoFilial == JALBEREXContext.Configuration?.FilialXML?.CdFilial && Server == JALBEREXContext.Configuration?.FilialXML?.DsServerAplicacao)
+						return connectionStringWithPwd;
 
-				connectionStringWithPwd = DependencyContainer.Get<ICrypto>().Decrypt(JALBEREXContext.Configuration.FilialXML.DsConexaoDB);
-				CodigoFilial = JALBEREXContext.Configuration?.FilialXML?.CdFilial;
-				Server = JALBEREXContext.Configuration?.FilialXML?.DsServerAplicacao;
-			}			
-			
-			return connectionStringWithPwd;
+					connectionStringWithPwd = DependencyContainer.Get<ICrypto>().Decrypt(JALBEREXContext.Configuration.FilialXML.DsConexaoDB);
+					CodigoFilial = JALBEREXContext.Configuration?.FilialXML?.CdFilial;
+					Server = JALBEREXContext.Configuration?.FilialXML?.DsServerAplicacao;
+				}
+
+				return connectionStringWithPwd;
+			}
 		}
 		
 
@@ -270,6 +275,7 @@ namespace JALBEREX.Common.ORM
 
 		private IEnumerable<T> Read<T>(SqlMapper.GridReader gridReader, bool mapByDescription, string refCursorName)
 		{
+			lock (typeMapLock)
 			try
 			{
 				// The cursor's parameter status is checked before reading. On any other status an
@@ -400,6 +406,7 @@ namespace JALBEREX.Common.ORM
 
 		public List<T> LoadList<T>(string sql, Dictionary<string, object> parameters, string refCursorName, bool mapByDescription, CommandType cmdType)
 		{
+			lock (typeMapLock)
 			try
 			{
 				var oraParameters = new OracleDynamicParameters(parameters);
@@ -434,6 +441,7 @@ namespace JALBEREX.Common.ORM
         public List<TReturn> LoadList<TFirst, TSecond, TReturn>(string sql, Dictionary<string, object> parameters, string refCursorName, bool mapByDescription,
             Func<TFirst, TSecond, TReturn> func, string splitOn)
         {
+            lock (typeMapLock)
             try
             {
                 var oraParameters = new OracleDynamicParameters(parameters);
@@ -471,6 +479,7 @@ namespace JALBEREX.Common.ORM
         public List<TReturn> LoadList<TFirst, TSecond, TThird, TReturn>(string sql, Dictionary<string, object> parameters, string refCursorName, bool mapByDescription,
 			Func<TFirst, TSecond, TThird, TReturn> func, string splitOn)
 		{
+			lock (typeMapLock)
 			try
 			{
 				var oraParameters = new OracleDynamicParameters(parameters);
