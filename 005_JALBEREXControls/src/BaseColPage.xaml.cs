@@ -7,14 +7,14 @@ namespace JALBEREX.Controls
 	public partial class BaseColPage : BaseContentPage
 	{
 		/// <summary>
-		/// Instance field rather than static, so each page creates its own property; the XAML
+		/// Static field, so all pages share one registered property; the XAML
 		/// host's content areas stay empty until a value is set, because only the changed callback
 		/// copies it into FirstContentView.
 		/// </summary>
-		public readonly BindableProperty FirstContentProperty =
+		public static readonly BindableProperty FirstContentProperty =
 		BindableProperty.Create(nameof(FirstContent), typeof(View), typeof(BaseColPage), propertyChanged: OnFirstContentChanged);
 
-		public readonly BindableProperty SecondContentProperty =
+		public static readonly BindableProperty SecondContentProperty =
 		BindableProperty.Create(nameof(SecondContent), typeof(View), typeof(BaseColPage), propertyChanged: OnSecondContentChanged);
 
 		public BaseColPage()

@@ -19,7 +19,7 @@ namespace JALBEREX.Controls
                                                    defaultValue: default(string),
                                                    defaultBindingMode: BindingMode.OneWay,
                                                    propertyChanged: DefaultButtonCaptionChanged);
-        public readonly BindableProperty PageContentProperty = BindableProperty.Create(propertyName: "PageContent",
+        public static readonly BindableProperty PageContentProperty = BindableProperty.Create(propertyName: "PageContent",
                                                     returnType: typeof(View),
                                                     declaringType: typeof(BaseContentPage),
                                                     defaultValue: default(View),
