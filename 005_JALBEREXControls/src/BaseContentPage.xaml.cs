@@ -100,11 +100,14 @@ namespace JALBEREX.Controls
 
         private static void DefaultButtonCaptionChanged(BindableObject obj, object oldValue, object newValue)
         {
-            _ = Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 var page = obj as BaseContentPage;
                 // The caption always goes to the first button item.
-                page.Buttons[0].Caption = (string)newValue;
+                if (page.Buttons.Count > 0)
+                    page.Buttons[0].Caption = (string)newValue;
+                else
+                    page.Buttons.Add(new FloatButtonItem { Caption = (string)newValue });
                 await page.ShowFloatButton();
             });
         }
