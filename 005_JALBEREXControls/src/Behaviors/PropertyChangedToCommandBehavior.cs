@@ -30,6 +30,7 @@ namespace JALBEREX.Controls.Behaviors
 
         PropertyChangedEventHandler _eventHandler;
         private object _oldValue;
+        private object _registeredContext;
 
         public string PropertyName
         {
@@ -62,7 +63,7 @@ namespace JALBEREX.Controls.Behaviors
 
         protected override void OnDetachingFrom(VisualElement bindable)
         {
-            DeregisterEvent(OnContext, "PropertyChanged");
+            DeregisterEvent(_registeredContext, "PropertyChanged");
 
             base.OnDetachingFrom(bindable);
         }
@@ -75,7 +76,7 @@ namespace JALBEREX.Controls.Behaviors
         {
             base.OnBindingContextChanged();
 
-            DeregisterEvent(OnContext, "PropertyChanged");
+            DeregisterEvent(_registeredContext, "PropertyChanged");
             RegisterEvent(OnContext, "PropertyChanged");
         }
 
@@ -101,6 +102,7 @@ namespace JALBEREX.Controls.Behaviors
 
             _eventHandler = OnEvent;
             eventInfo.AddEventHandler(context, _eventHandler);
+            _registeredContext = context;
         }
 
         void DeregisterEvent(object context, string eventName)
@@ -124,6 +126,7 @@ namespace JALBEREX.Controls.Behaviors
             }
 
             _eventHandler = null;
+            _registeredContext = null;
         }
 
         void OnEvent(object sender, object eventArgs)
