@@ -4,7 +4,7 @@ namespace JALBEREX.Controls
 {
     public class FrameControl : Frame
     {
-        public readonly BindableProperty AutoRefreshProperty = BindableProperty.Create(propertyName: nameof(AutoRefresh), returnType: typeof(bool), declaringType: typeof(FrameControl), defaultValue: default(bool));
+        public static readonly BindableProperty AutoRefreshProperty = BindableProperty.Create(propertyName: nameof(AutoRefresh), returnType: typeof(bool), declaringType: typeof(FrameControl), defaultValue: default(bool));
 
         public FrameControl()
         {
