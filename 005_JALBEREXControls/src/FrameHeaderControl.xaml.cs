@@ -12,12 +12,12 @@ namespace JALBEREX.Controls
         /// here. The change callback copies it into controlContent, because the template never
         /// binds to it.
         /// </summary>
-        public readonly BindableProperty FrameContentProperty = BindableProperty.Create("FrameContent", typeof(View), typeof(FrameHeaderControl), default(View), propertyChanged: OnFrameContentChanged);
+        public static readonly BindableProperty FrameContentProperty = BindableProperty.Create("FrameContent", typeof(View), typeof(FrameHeaderControl), default(View), propertyChanged: OnFrameContentChanged);
         /// <summary>
         /// The default mode is TwoWay, so a binding to IconText pushes label-side changes back to
         /// the source without each caller asking for it.
         /// </summary>
-        public readonly BindableProperty IconTextProperty = BindableProperty.Create("IconText", typeof(string), typeof(FrameHeaderControl), null, BindingMode.TwoWay);
+        public static readonly BindableProperty IconTextProperty = BindableProperty.Create("IconText", typeof(string), typeof(FrameHeaderControl), null, BindingMode.TwoWay);
         
         public FrameHeaderControl()
         {
