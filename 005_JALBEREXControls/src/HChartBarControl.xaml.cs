@@ -26,11 +26,11 @@ namespace JALBEREX.Controls
         public string PercentualText { get { return (string)GetValue(PercentualTextProperty); } set { SetValue(PercentualTextProperty, value); } }
 
         /// <summary>
-        /// Divides Value, not Value minus Minimum, by one percent of the range. For example,
+        /// Divides Value minus Minimum by one percent of the range. For example,
         /// Minimum 0, Maximum 200 and Value 50 give 25. A zero or negative range leaves the result
         /// at 0.
         /// </summary>
-        private double Percentual { get { double result = 0; try {  if(Maximum - Minimum > 0) { result = Value / ((Maximum - Minimum) / 100); } } catch { } return result; } }
+        private double Percentual { get { double result = 0; try {  if(Maximum - Minimum > 0) { result = (Value - Minimum) / ((Maximum - Minimum) / 100); } } catch { } return result; } }
 
         private BoxView[] boxBars;
 
