@@ -90,10 +90,12 @@ namespace JALBEREX.Tests.Core
         [InlineData("semCB", "Caixa B : Código de barras não encontrado.")]
         [InlineData("vencida", "Caixa B : Caixa com validade vencida.")]
         [InlineData("semControle", "Caixa B : Item não é controlado por código de barras.")]
+        [InlineData("vazio", "Palete T1 sem caixas pendentes.")]
         public async Task ProduzirPaletizar_ABadBoxReturnsAnErrorBeforeAnythingIsWritten(string caso, string mensagem)
         {
             Caixas(itemB: caso == "itens" ? 8 : 7, bEmEstoque: caso == "itens", bTemporaria: caso != "semCB",
                 diasValidade: caso == "vencida" ? -1 : 0, controleCB: caso == "semControle" ? 0 : 1);
+            if (caso == "vazio") temporarios.Setup("Listar", a => new List<PaleteTemporario>());
 
             var result = await automacao.ProduzirPaletizar(1, 2, "T1", "P", "U");
 

@@ -248,13 +248,16 @@ namespace JALBEREX.Core.Domain.Business
             }
 
             var lista = await PaleteTmpBL.Listar(cdEmpresa, cdFilial, null, null, cdPaleteTerceiro, 2);
+            if (lista.Count == 0)
+            {
+                return new ErrorResult<object>("Palete " + cdPaleteTerceiro + " sem caixas pendentes.");
+            }
 
             List<ControleEstoque> lstEstoque = new List<ControleEstoque>();
             List<CodigoBarra> lstCB = new List<CodigoBarra>();
             Palete paleteNew = null;
             Item item = null;
-            // If the list is empty, paleteNew stays null, and setting its Status below throws a
-            // NullReferenceException.
+            // An empty list returns an error result above, so paleteNew is set by the loops below.
             foreach (var caixa in lista)
             {
                 try
