@@ -137,6 +137,17 @@ namespace JALBEREX.Tests.Core
         }
 
         [Fact]
+        public async Task ImprimirEtiqueta_ThroughTheDatabaseQueue_SendsImagesAndLabelToTheSameQueue()
+        {
+            Perfil(1);
+            etiquetas.Setup("VerificarExisteAllDirectories", a => true);
+            await new ImpressaoBusiness().ImprimirEtiqueta(1, 2, 55, DateTime.Today, Etiqueta("PORTA:FILA_DB", "^XA^XG[IMG_LOGO]^XZ"), 4, null);
+
+            Assert.Equal(new[] { "FILA_DB", "FILA_DB" }, etiquetas.Calls.Where(c => c.Name == "ImprimirCompartilhadaViaBanco").Select(c => c.Args[1]));
+            Assert.Equal(new object[] { 15, "PORTA:FILA_DB" }, etiquetas.Args("InserirImagemEnviada"));
+        }
+
+        [Fact]
         public async Task ImprimirEtiqueta_PrintsTheAdditionalLabelAfterTheMainOne()
         {
             var adicional = Etiqueta(printer.Conexao, "^XA^FDADICIONAL^XZ", codigo: 20);

@@ -264,19 +264,19 @@ namespace JALBEREX.Core.Domain.Business
         /// Images must reach the printer before the label ZPL that refers to them. Callers send
         /// them first.
         /// </summary>
-        private async Task EnviaImagens(List<ImagensEtiqueta> listaImagem, string dispositivo, Stream stmOut)
+        private async Task EnviaImagens(List<ImagensEtiqueta> listaImagem, string dispositivo, Stream stmOut, string fila = null)
         {
             foreach (ImagensEtiqueta imagem in listaImagem)
             {
-                await EnviaImagem(imagem, dispositivo, stmOut);
+                await EnviaImagem(imagem, dispositivo, stmOut, fila);
             }
         }
 
         /// <summary>
-        /// With a null stream, the image goes to the database print queue for dispositivo.
+        /// With a null stream, the image goes to the database print queue fila.
         /// Otherwise it is written straight to the open printer stream.
         /// </summary>
-        private async Task EnviaImagem(ImagensEtiqueta imagem, string dispositivo, Stream stmOut)
+        private async Task EnviaImagem(ImagensEtiqueta imagem, string dispositivo, Stream stmOut, string fila)
         {
             List<int> imagens = null;
             bool enviar;
@@ -299,7 +299,7 @@ namespace JALBEREX.Core.Domain.Business
             {
                 if (stmOut == null)
                 {
-                    await EtiquetaBusiness.ImprimirCompartilhadaViaBanco(imagem.ArquivoImagem, dispositivo);
+                    await EtiquetaBusiness.ImprimirCompartilhadaViaBanco(imagem.ArquivoImagem, fila);
                 }
                 else
                 {
@@ -351,7 +351,7 @@ namespace JALBEREX.Core.Domain.Business
         /// <summary>
         /// The database queue is used only when the queue is registered for it and the call does
         /// not come through the API. Otherwise the CIFS path is used. Images are keyed by
-        /// dispositivo.Nome, while the ZPL goes to dispositivo.Configuracao.
+        /// dispositivo.Nome; they and the ZPL go to the queue dispositivo.Configuracao.
         /// </summary>
         private async Task ImprimeDispositivoCompartilhado(Impressao impressao, Dispositivo dispositivo)
         {
@@ -360,7 +360,7 @@ namespace JALBEREX.Core.Domain.Business
             {
                 if (await VerificarImpressaoViaBanco(dispositivo.Configuracao) && (!JALBEREXContext.Api))
                 {
-                    await EnviaImagens(impressao.ListaImagem, dispositivo.Nome, null);
+                    await EnviaImagens(impressao.ListaImagem, dispositivo.Nome, null, dispositivo.Configuracao);
                     string zpl = BuscaZPL(impressao);
                     await EtiquetaBusiness.ImprimirCompartilhadaViaBanco(zpl, dispositivo.Configuracao);
                 }
@@ -876,7 +876,8 @@ namespace JALBEREX.Core.Domain.Business
         }
 
         /// <summary>
-        /// Replaces cb.Etiqueta with the additional label and calls EnviarDispositivo again. That
+        /// Sets cb.Etiqueta to the additional label, calls EnviarDispositivo again, then puts the
+        /// main label back in cb.Etiqueta. That
         /// label can chain to its own additional label the same way. Its device comes from its own
         /// configuration.
         /// </summary>
@@ -893,8 +894,10 @@ namespace JALBEREX.Core.Domain.Business
                             cb.Etiqueta.EtiquetaAdicional = await ConsultarEtiqueta(cb.CdEmpresa, cb.CdFilial, cb.CdPlataforma.Value, cb.CdItem, cb.Etiqueta.CdEtiquetaAdicional.Value);
                         }
 
+                        var etiquetaPrincipal = cb.Etiqueta;
                         cb.Etiqueta = cb.Etiqueta.EtiquetaAdicional;
                         await EnviarDispositivo(cb, null);
+                        cb.Etiqueta = etiquetaPrincipal;
                     }
                 }
             }
