@@ -40,7 +40,7 @@ namespace JALBEREX.Core.Domain.Entity
         private void GerarGuidJson()
         {
             string matchString = "GUID_NET";
-            if (_dsJson.Contains(matchString))
+            if (_dsJson != null && _dsJson.Contains(matchString))
             {
                 Id = Guid.NewGuid();
                 _dsJson = _dsJson.Replace(matchString, Id.ToString());
