@@ -47,7 +47,7 @@ namespace JALBEREX.Core.Domain.Entity
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.VersionNumber.GetHashCode();
         }
 
         public override string ToString()
