@@ -6,9 +6,9 @@ namespace JALBEREX.Core.Domain.Enum
     /// </summary>
     public enum StatusItemCarregamentoEnum
     {
-        FaturadoParcial = StatusCarregamentoEnum.FaturadoParcial,
+        FaturadoParcial = (int)StatusCarregamentoEnum.FaturadoParcial,
 
-        Faturado = StatusCarregamentoEnum.Faturado,
+        Faturado = (int)StatusCarregamentoEnum.Faturado,
 
         RefaturamentoContabil = 8,
 
