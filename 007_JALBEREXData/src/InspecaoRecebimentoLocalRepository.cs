@@ -153,11 +153,11 @@ namespace JALBEREX.Data
             {
                 // A null filter returns every inspection for the company and branch. A value
                 // returns those whose inspection number, item code or entry invoice equals it.
-                return GetAll<InspecaoRecebimento>().Where(w => w != null && w.CdEmpresa == cdEmpresa && w.CdFilial == cdFilial
+                return GetAll<DbInspecaoRecebimento>().Where(w => w != null && w.CdEmpresa == cdEmpresa && w.CdFilial == cdFilial
                                                           && ((filtro != null && w.NrSeqInspecao == filtro)
                                                                 || (filtro != null && w.CdItem == filtro)
                                                                 || (filtro != null && w.CdNotaFiscalEntrada == filtro)
-                                                              || (filtro == null))).ToList();
+                                                              || (filtro == null))).Select(s => s.CloneData<InspecaoRecebimento>()).ToList();
             });
         }
 
@@ -171,7 +171,7 @@ namespace JALBEREX.Data
                 InspecaoListasEntidades model = new InspecaoListasEntidades();
                 // Only the inspection headers are filtered by company and branch. The child and
                 // reference lists are returned for all stored data.
-                var inspecoes = GetAll<InspecaoRecebimento>().Where(w => w != null && w.CdEmpresa == cdEmpresa && w.CdFilial == cdFilial).ToList();
+                var inspecoes = GetAll<DbInspecaoRecebimento>().Where(w => w != null && w.CdEmpresa == cdEmpresa && w.CdFilial == cdFilial).Select(s => s.CloneData<InspecaoRecebimento>()).ToList();
                 model.Inspecoes = inspecoes;
 
                 var criterio = GetAll<InspecaoRecebimentoCriterios>().ToList();
@@ -227,8 +227,14 @@ namespace JALBEREX.Data
             return await Task.Run(delegate ()
             {
                 InspecaoRecebimento result = new InspecaoRecebimento();
-                result = GetAll<InspecaoRecebimento>().Where(w => w != null && w.CdEmpresa == cdEmpresa && w != null && w.CdFilial == cdFilial
+                var cabecalho = GetAll<DbInspecaoRecebimento>().Where(w => w != null && w.CdEmpresa == cdEmpresa && w != null && w.CdFilial == cdFilial
                                                                && (w != null && w.NrSeqInspecao == nrSeqInspecao)).FirstOrDefault();
+
+                if (cabecalho == null)
+                    return null;
+
+                result = cabecalho.CloneData<InspecaoRecebimento>();
+                result.IdInspecaoAprovada = Convert.ToChar(cabecalho.IdAprovacaoShort);
 
                 result.Criterios = GetAll<InspecaoRecebimentoCriterios>().Where(w => w != null && w.NrSeqInspecao == nrSeqInspecao).ToList();
 
@@ -312,8 +318,8 @@ namespace JALBEREX.Data
 
         public async Task<bool> ValidaSilo(int cdEmpresa, int cdFilial, int cdLocalProducao, int cdItem, int? cdSilo)
         {
-            return await Task.Run(() => GetAll<InspecaoSilo>().Where(w => w != null && w.CdEmpresa == cdEmpresa && w != null && w.CdFilial == cdFilial && w != null && w.CdItem == cdFilial
-                                        && w != null && w != null && w.CdFilial == cdFilial).ToList() != null);
+            return await Task.Run(() => GetAll<InspecaoSilo>().Where(w => w != null && w.CdEmpresa == cdEmpresa && w != null && w.CdFilial == cdFilial && w != null && w.CdItem == cdItem
+                                        && w != null && w.CdLocalProducao == cdLocalProducao && w.CdSilo == cdSilo).Any());
         }
 
         /// <summary>

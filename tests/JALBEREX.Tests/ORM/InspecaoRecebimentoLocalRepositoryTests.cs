@@ -39,6 +39,29 @@ namespace JALBEREX.Tests.ORM
         }
 
         [Fact]
+        public async Task ObterEListar_DevolvemOResultadoGravado()
+        {
+            var repositorio = new InspecaoRecebimentoLocalRepository();
+            await repositorio.AtualizaDadosBaseLocal(Download(4711), 1, 12, true);
+
+            Assert.Equal('A', (await repositorio.Obter(1, 12, 4711)).IdInspecaoAprovada);
+            Assert.Equal('A', Assert.Single(await repositorio.ListarInspecoesLocal(1, 12, null)).IdInspecaoAprovada);
+            Assert.Null(await repositorio.Obter(1, 12, 4799));
+        }
+
+        [Fact]
+        public async Task ValidaSilo_AceitaSoOSiloDoLocalEItem()
+        {
+            var dados = Download(4711);
+            dados.Silos.Add(new InspecaoSilo { CdEmpresa = 1, CdFilial = 12, CdLocalProducao = 3, CdItem = 301, CdSilo = 7 });
+            var repositorio = new InspecaoRecebimentoLocalRepository();
+            await repositorio.AtualizaDadosBaseLocal(dados, 1, 12, true);
+
+            Assert.True(await repositorio.ValidaSilo(1, 12, 3, 301, 7));
+            Assert.False(await repositorio.ValidaSilo(1, 12, 3, 301, 8));
+        }
+
+        [Fact]
         public async Task NovaSincronizacao_SubstituiOsDadosDaFilial()
         {
             var repositorio = new InspecaoRecebimentoLocalRepository();

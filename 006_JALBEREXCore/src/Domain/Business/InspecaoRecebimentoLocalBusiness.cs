@@ -60,6 +60,8 @@ namespace JALBEREX.Core.Domain.Business
         public async Task<InspecaoRecebimento> Obter(int cdEmpresa, int cdFilial, int? nrSeqInspecao)
         {
             InspecaoRecebimento inspecao = await InspecaoRecebimentoLocalRepository.Obter(cdEmpresa, cdFilial, nrSeqInspecao);
+            if (inspecao == null)
+                return null;
             foreach (var criterio in inspecao.Criterios)
             {
                 criterio.Resultados = await ListarResultadoCriterio(criterio.CdItemCriterio, criterio.IdRptInspecao, criterio.CdItem, cdEmpresa, cdFilial);
