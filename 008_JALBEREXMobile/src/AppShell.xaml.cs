@@ -105,9 +105,10 @@ namespace JALBEREX.Mobile
             Task.Run(async () =>
             {
                 var updateService = DependencyContainer.Get<IUpdateService>();
-                // Runs off the UI thread, so the version label is set once the installed version
-                // has been read.
-                lblVersao.Text = $"JALBEREX Mobile {await updateService.ObterVersaoInstalada()}";
+                // Runs off the UI thread; the version label is set on the main thread once the
+                // installed version has been read.
+                var versao = await updateService.ObterVersaoInstalada();
+                Device.BeginInvokeOnMainThread(() => lblVersao.Text = $"JALBEREX Mobile {versao}");
             });
 
         }
