@@ -56,7 +56,7 @@ namespace JALBEREX.Mobile
 
         /// <summary>
         /// Finds the page that hosts the dialog. Inside AppShell a TabbedPage resolves to its
-        /// current tab; otherwise Shell's current page is used. Any page that is not a
+        /// current tab; otherwise Shell's current page, or a NavigationPage's top page, is used. Any page that is not a
         /// BaseContentPage gives null.
         /// </summary>
         protected static BaseContentPage GetBaseContentPage()
@@ -71,7 +71,7 @@ namespace JALBEREX.Mobile
                         page = tabbedPage.CurrentPage as BaseContentPage;
 
                     else
-                        page = shell.CurrentPage as BaseContentPage;
+                        page = navigationPage.CurrentPage as BaseContentPage;
                 }
                 else if (shell.CurrentPage is TabbedPage shellTabbedPage)
                 {
