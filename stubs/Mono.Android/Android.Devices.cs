@@ -98,7 +98,15 @@ namespace Android.Media
             return new MediaPlayer();
         }
 
+        public event System.EventHandler Completion;
+
+        /// <summary>The device plays no sound here, so playback completes at once.</summary>
         public void Start()
+        {
+            Completion?.Invoke(this, System.EventArgs.Empty);
+        }
+
+        public void Release()
         {
         }
     }

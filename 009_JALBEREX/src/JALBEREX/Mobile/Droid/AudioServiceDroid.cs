@@ -22,8 +22,9 @@ namespace JALBEREX.Mobile.Droid
 
             // This is a compiled resource id, which is valid only for the build that generated it.
             int soundResourceId = 2131165285;
-            // The MediaPlayer is never released after playback.
+            // The MediaPlayer is released once playback completes.
             var mediaPlayer = MediaPlayer.Create(Application.Context, soundResourceId);
+            mediaPlayer.Completion += (sender, e) => mediaPlayer.Release();
             mediaPlayer.Start();
         }
     }
