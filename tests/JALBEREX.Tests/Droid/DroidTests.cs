@@ -131,6 +131,18 @@ namespace JALBEREX.Tests.Droid
         }
 
         [Fact]
+        public void AlertAskedOffTheMainThreadWaitsForItsButton()
+        {
+            CloseDialogs();
+            var alert = System.Threading.Tasks.Task.Run(() => DependencyContainer.Get<IDialogService>().DisplayAlert("Aviso", "Leia o palete", "OK"));
+            start.Host.Settle();
+            Assert.False(alert.IsCompleted);
+
+            CloseDialogs();
+            Assert.True(alert.Wait(5000));
+        }
+
+        [Fact]
         public void ConfirmationPageOpensOverThePageAndL2ConfirmsIt()
         {
             CloseDialogs();

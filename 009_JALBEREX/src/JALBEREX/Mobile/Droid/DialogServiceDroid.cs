@@ -48,9 +48,14 @@ namespace JALBEREX.Mobile.Droid
         public override async Task DisplayAlert(string title, string message, string cancel)
         {
             Activity activity = BaseActivity.Instance;
-            activity?.RunOnUiThread(() =>
+            if (activity == null)
             {
-                tcs = new TaskCompletionSource<bool>();
+                return;
+            }
+            var current = new TaskCompletionSource<bool>();
+            tcs = current;
+            activity.RunOnUiThread(() =>
+            {
                 var builder = new AlertDialog.Builder(activity);
                 builder.SetTitle(title);
                 builder.SetMessage(message);
@@ -72,7 +77,7 @@ namespace JALBEREX.Mobile.Droid
                 HasOpenDialog = true;
                 _instance.Show();
             });
-            await tcs.Task;
+            await current.Task;
             HasOpenDialog = false;
         }
 
