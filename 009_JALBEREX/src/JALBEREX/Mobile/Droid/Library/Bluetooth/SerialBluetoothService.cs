@@ -56,8 +56,15 @@ namespace JALBEREX.Mobile.Droid.Library.Bluetooth
                 byte[] buffer = new byte[size];
                 do
                 {
-                    inputStream.Read(buffer, 0, size);
-                    data += Encoding.ASCII.GetString(buffer).Replace("\0", string.Empty).Trim();
+                    var available = inputStream.Available();
+                    if (available > 0)
+                    {
+                        var read = inputStream.Read(buffer, 0, Math.Min(available, size));
+                        if (read > 0)
+                        {
+                            data += Encoding.ASCII.GetString(buffer, 0, read).Replace("\0", string.Empty).Trim();
+                        }
+                    }
 
                     if (data.Length >= this.MessageLenght && this.MessageLenght != 0)
                     {
