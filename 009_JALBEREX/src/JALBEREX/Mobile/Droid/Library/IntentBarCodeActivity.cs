@@ -20,7 +20,6 @@ namespace JALBEREX.Mobile.Droid.Library
             base.OnCreate(bundle);
 
             CreateBarCodeIntentReceiver();
-            RegisterReceiver(barCodeReceiver, barCodeFilter);
         }
 
         private void CreateBarCodeIntentReceiver()
@@ -30,7 +29,6 @@ namespace JALBEREX.Mobile.Droid.Library
             this.barCodeFilter = new IntentFilter();
             this.barCodeFilter.AddAction("allaria.BARCODE");
             this.barCodeFilter.AddAction("com.sunmi.scanner.ACTION_DATA_CODE_RECEIVED");
-            RegisterReceiver(barCodeReceiver, barCodeFilter);
             barCodeReceiver.DataReceived += BarCodeReceiver_DataReceived;
         }
 
