@@ -17,12 +17,6 @@ namespace JALBEREX.Mobile.Droid.Services
 
             int orientation = ei.GetAttributeInt(ExifInterface.TagOrientation, (int)Orientation.Normal);
 
-            //LANDSCAPE Fix an orientation problem
-            if (originalImage.Width > originalImage.Height)
-            {
-                matrix.PostRotate(90);
-            }
-
             switch (orientation)
             {
                 case 6:
