@@ -215,7 +215,7 @@ namespace JALBEREX.Services
 
         public bool TemDiretiva(string viewModelName, string diretiva)
         {
-            return true;
+            return Diretivas != null && Diretivas.Contains(ObterNomeDiretiva(viewModelName, diretiva));
         }
 
         public void LimpaUsuario()
