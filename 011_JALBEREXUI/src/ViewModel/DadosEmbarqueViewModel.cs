@@ -480,7 +480,7 @@ namespace JALBEREX.UI.ViewModel
                 this.Exigencia.IdGenset             == 1 && this.Exigencia.IdGensetReal             == 0 ||
                 this.Exigencia.IdInspecao           == 1 && this.Exigencia.IdInspecaoReal           == 0 ||
                 this.Exigencia.IdTaraBaixa          == 1 && this.Exigencia.IdTaraBaixaReal          == 0 ||
-                this.Exigencia.QtTermolog           > this.Exigencia.QtTermologReal) {
+                this.Exigencia.QtTermolog           > (this.Exigencia.QtTermologReal ?? 0)) {
 
                 var resposta = await DisplayConfirm("Algumas exigências não foram confirmadas. Deseja finalizar?");
                 if (!resposta)
