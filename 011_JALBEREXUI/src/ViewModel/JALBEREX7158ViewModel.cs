@@ -141,8 +141,8 @@ namespace JALBEREX.UI.ViewModel
 
         private void LimparCampos()
         {
-            // Palete is not cleared here, so a later BaixarPalete can still act on the last
-            // scanned pallet after the fields are emptied.
+            // Palete is cleared here too, so a later BaixarPalete needs a new scan.
+            this.Palete = null;
             this.DsItem = null;
             this.DsObservacao = null;
             this.CodigoBarras = null;
@@ -187,10 +187,12 @@ namespace JALBEREX.UI.ViewModel
                 if (Palete == null) { throw new JALBEREXException("Palete não encontrado."); }
 
                 // Only pallets in Produzido status may be written off. Any other status stops the
-                // write-off and keeps Palete set to that pallet.
+                // write-off and clears Palete.
                 if (Palete.Status != StatusPaleteEnum.Produzido)
                 {
-                    throw new JALBEREXException($"Atenção. Palete com status {Palete.Status.ToString()} não pode ser processado.");
+                    var status = Palete.Status;
+                    Palete = null;
+                    throw new JALBEREXException($"Atenção. Palete com status {status.ToString()} não pode ser processado.");
                 }
 
                 this.DsItem = Palete.NmItemLabel.ToString();

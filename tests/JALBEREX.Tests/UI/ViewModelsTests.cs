@@ -244,6 +244,18 @@ namespace JALBEREX.Tests.UI
         }
 
         [Fact]
+        public void Baixa7158_a_pallet_refused_for_its_status_is_not_written_off()
+        {
+            var producao = Falso.Criar<IProducaoService>();
+            servicos.Com(producao).Com(Falso.Criar<IPaleteService>((m, a) => new Palete { Status = StatusPaleteEnum.Fechado }));
+            var vm = new JALBEREX7158ViewModel { MotivoSelecionado = new MotivoMovimento { Codigo = 4 }, DsObservacao = "Avaria" };
+
+            vm.OnReadBarCode("00178912340000088002");
+            vm.BaixarPaleteCommand.Execute(null);
+            Assert.DoesNotContain(Chamadas(producao), c => c.Nome == nameof(IProducaoService.GerarBaixaEstoque));
+        }
+
+        [Fact]
         public void Menu7259_lists_the_welfare_screens_and_opens_the_one_tapped()
         {
             var vm = new JALBEREX7259ViewModel();
