@@ -517,9 +517,9 @@ namespace JALBEREX.UI.ViewModel
                     // run without it. Validation therefore has to succeed before a conversion can
                     // happen.
                     ItemDestino = paleteValidar.Data.ItemDestino;
-                    HabilitaFinaliza = false;
+                    HabilitaFinaliza = true;
                     // The setter already raises this when the value changes. This call raises it
-                    // again even when HabilitaFinaliza was already false.
+                    // again even when HabilitaFinaliza was already true.
                     RaisePropertyChanged(nameof(HabilitaFinaliza));
                 }
                 else
