@@ -216,6 +216,9 @@ namespace JALBEREX.UI.ViewModel
 
 		private async Task Pesquisar()
 		{
+			// Items loaded for another order are dropped, so the inspection screen loads this
+			// order's own.
+			ItensInspecao = null;
 			await CarregarInspecaoIniciada();
 
 			// No row from the service means the order cannot be inspected in this flow; IdStatus 0
