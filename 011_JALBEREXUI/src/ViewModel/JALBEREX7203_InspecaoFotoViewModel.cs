@@ -208,7 +208,7 @@ namespace JALBEREX.UI.ViewModel
                         Sequencia = FotosItemInspecao.Count > 0 ? FotosItemInspecao.Max(m => m.Sequencia) + 1 : 1,
                         CdFoto = NovafotoId,
                         CaminhoFoto = fullLocalPathFoto,
-                        FotoUpdated = true
+                        FotoUpdated = false
                     };
                     // The photo is added to the list before the upload, so it still appears if the
                     // upload then throws; the error is only reported.
@@ -217,6 +217,9 @@ namespace JALBEREX.UI.ViewModel
 
                     byte[] fileDataArray = File.ReadAllBytes(fullLocalPathFoto);
                     await remoteFile.UploadFile(fileDataArray, PastaFotoServidor + @"\" + NovafotoId);
+
+                    foto.FotoUpdated = true;
+                    RaisePropertyChanged("FotosItemInspecao");
                 }
                 else
                 {
