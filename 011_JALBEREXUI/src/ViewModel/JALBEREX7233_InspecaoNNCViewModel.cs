@@ -585,8 +585,8 @@ namespace JALBEREX.UI.ViewModel
                 if (IsFirstShow)
                 {
                     // The report and all dependent lists load only on the first show. Dispositions
-                    // and types reload every time, and ListarTipoNNC resets TipoSelecionado to the
-                    // first item.
+                    // and types reload every time, and ListarTipoNNC keeps TipoSelecionado when it
+                    // is still listed.
                     await CarregarInspecaoNNC(this.InspecaoRecebimentoSelecionada.NrSeqNNC.HasValue);
                 }
             }
@@ -685,7 +685,7 @@ namespace JALBEREX.UI.ViewModel
             // Types are listed by display text in alphabetical order, not in enum order, and the
             // first one is the default.
             Tipos = Enum.GetValues(typeof(TipoNNC)).Cast<TipoNNC>().Select(e => EnumExtensions.GetDisplay(e)).OrderBy(item => item).ToList();
-            TipoSelecionado = Tipos.FirstOrDefault();
+            TipoSelecionado = Tipos.Contains(TipoSelecionado) ? TipoSelecionado : Tipos.FirstOrDefault();
             await Task.CompletedTask;
         }
 
@@ -730,6 +730,7 @@ namespace JALBEREX.UI.ViewModel
                 {
                     this.InspecaoRecebimentoNNC = await InspRecebimentoService.ObterNNC(this.CdEmpresa, this.CdFilial, this.NrSeqInspecao, this.InspecaoRecebimentoSelecionada.NrSeqNNC);
                     this.InspecaoRecebimentoNNC.Inspecao = this.InspecaoRecebimentoSelecionada;
+                    this.TipoSelecionado = Enum.GetValues(typeof(TipoNNC)).Cast<TipoNNC>().Where(e => (int)e == this.InspecaoRecebimentoNNC.IdTipo).Select(e => EnumExtensions.GetDisplay(e)).FirstOrDefault() ?? this.TipoSelecionado;
                 }
                 // The manufacturer code and establishment are preferred over the supplier's, and
                 // each field falls back on its own. ListarContatos later reads both with .Value,
@@ -872,9 +873,9 @@ namespace JALBEREX.UI.ViewModel
                     List<ProblemaNNC> problemas = this.ProblemasAdicionados;
                     this.ProblemasAdicionados = null;
                     this.ProblemasAdicionados = problemas;
-                    // New empty selections are created after adding, so the next problem does not
-                    // edit the one already in the list.
-                    this.DesvioSelecionado = new DesvioNNC();
+                    // The deviation is cleared and a new empty problem is created after adding, so
+                    // the next problem does not edit the one already in the list.
+                    this.DesvioSelecionado = null;
                     this.ProblemaSelecionado = new ProblemaNNC();
                 }
             }
@@ -1103,13 +1104,15 @@ namespace JALBEREX.UI.ViewModel
                     this.InspecaoRecebimentoNNC.DsEmail = this.ContatoSelecionado.DsEmail;
                     this.InspecaoRecebimentoNNC.AnexoNNC = this.InspRecebimentoAnexos;
 
-                    // Problems are appended to ProblemasNNC, which may already hold the problems
-                    // loaded with the report. The reload on success rebuilds the screen from the
-                    // service.
+                    // ProblemasNNC is rebuilt from the problems on screen, which already include
+                    // those loaded with the report. The reload on success rebuilds the screen from
+                    // the service.
+                    this.InspecaoRecebimentoNNC.ProblemasNNC.Clear();
                     foreach (ProblemaNNC item in this.ProblemasAdicionados)
                     {
                         ProblemaDesvioNNC problemaDesvio = new ProblemaDesvioNNC()
                         {
+                            NrSeq = item.NrSeq,
                             CdProblema = item.CdProblema,
                             CdDesvio = item.DesvioSelecionado.CdDesvio
                         };
