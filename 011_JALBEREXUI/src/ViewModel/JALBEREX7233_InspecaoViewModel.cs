@@ -1479,9 +1479,15 @@ namespace JALBEREX.UI.ViewModel
                 // "512_3.jpg".
                 InspRecebimentoAnexoSelecionado.NrSeqAnexo =
                     InspRecebimentoAnexos.Count + 1;
+                var nrCaminho = InspRecebimentoAnexoSelecionado.NrSeqAnexo;
+                while (InspRecebimentoAnexos.Any(a => a.DsCaminhoAnexo ==
+                    InspecaoRecebimentoSelecionada.NrSeqInspecao + "_" + nrCaminho + (IsImage ? ".jpg" : ".pdf")))
+                {
+                    nrCaminho++;
+                }
                 InspRecebimentoAnexoSelecionado.DsCaminhoAnexo =
                     InspecaoRecebimentoSelecionada.NrSeqInspecao + "_" +
-                    InspRecebimentoAnexoSelecionado.NrSeqAnexo + (IsImage ? ".jpg" : ".pdf");
+                    nrCaminho + (IsImage ? ".jpg" : ".pdf");
                 InspRecebimentoAnexoSelecionado.IdTipoAnexo = (char)(int)
                     EnumExtensions.GetEnumFromDescription<TipoDocumentoInspecaoAnexo>(TipoAnexoSelecionado);
                 InspRecebimentoAnexoSelecionado.NrSeqInspecao =
@@ -1580,6 +1586,8 @@ namespace JALBEREX.UI.ViewModel
         private async Task EditaLote(InspecaoRecebimentoLotes lote)
         {
             AdicionaLote = false;
+            IdRecusaLote = lote.IdSituacao == "R";
+            SiloSelecionado = Silos?.FirstOrDefault(x => x.CdSilo == lote.CdSilo);
             InspRecebimentoLoteSelecionado = null;
             InspRecebimentoLoteSelecionado = lote;
         }
