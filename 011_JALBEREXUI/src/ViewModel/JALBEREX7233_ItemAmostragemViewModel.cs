@@ -84,9 +84,9 @@ namespace JALBEREX.UI.ViewModel
             viewModel.CriterioSelecionado = CriterioSelecionado;
             if (CriterioSelecionado.Amostras != null)
             {
-                // The screen edits the criterion's own list, not a copy, so adds and removes show
-                // up in CriterioSelecionado.Amostras even if the user cancels.
-                viewModel.ListaInspecaoAmostragem = CriterioSelecionado.Amostras;
+                // The screen edits a copy of the criterion's samples, so adds, removes and their
+                // renumbering only reach CriterioSelecionado.Amostras through Confirmar.
+                viewModel.ListaInspecaoAmostragem = CriterioSelecionado.Amostras.CloneData<List<InspecaoItemAmostragem>>();
             }
 
             var result = await NavigationService.PushModalAsync(viewModel);
@@ -130,6 +130,11 @@ namespace JALBEREX.UI.ViewModel
         {
             try
             {
+                if (!PermiteAtualizar)
+                {
+                    throw new JALBEREXException("Não é possível adicionar, somente consulta");
+                }
+
                 if (await ValidaAmostras())
                 {
                     AmostragemSelecionada.NrSeqInspecao = this.CriterioSelecionado.NrSeqInspecao;
@@ -185,7 +190,7 @@ namespace JALBEREX.UI.ViewModel
                     return;
                 }
 
-                // Read-only mode still lets the user add entries; only removal is blocked here.
+                // Read-only mode blocks removal here, as it blocks adding entries.
                 if (!PermiteAtualizar)
                 {
                     throw new JALBEREXException("Não é possível remover, somente consulta");
