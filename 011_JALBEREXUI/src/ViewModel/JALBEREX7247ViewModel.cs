@@ -1279,7 +1279,7 @@ namespace JALBEREX.UI.ViewModel
 				// collective must exist.
 				ConsiderarColetivas = AvaliacoesColetivas[0].MatSomenteColetivas?.Count > 0;
 
-				if (ConsiderarColetivas)
+				if (ConsiderarColetivas || AvaliacoesIndividuais.Any(DeixouSomenteColetiva))
 
 				{
 
@@ -2453,6 +2453,8 @@ namespace JALBEREX.UI.ViewModel
 					if (!(await ValidaLancamentoPendente()))
 
 					{
+
+						DtAvaliacao = Avaliacao.DtAvaliacao;
 
 						return;
 
