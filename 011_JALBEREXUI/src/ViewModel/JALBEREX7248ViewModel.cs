@@ -544,6 +544,7 @@ namespace JALBEREX.UI.ViewModel
                 this.Avaliacao = null;
                 this.AvaliacoesColetivas = null;
                 this.AvaliacoesIndividuais = null;
+                this.AvaliacoesCarregadas = false;
                 await CarregarDatasDisponiveis();
             }
             catch (Exception ex)
@@ -593,6 +594,7 @@ namespace JALBEREX.UI.ViewModel
                 this.Avaliacao = null;
                 this.AvaliacoesColetivas = null;
                 this.AvaliacoesIndividuais = null;
+                this.AvaliacoesCarregadas = false;
                 await CarregarTipoCorte();
             }
             catch (Exception ex)
@@ -626,6 +628,7 @@ namespace JALBEREX.UI.ViewModel
                 this.Avaliacao = null;
                 this.AvaliacoesColetivas = null;
                 this.AvaliacoesIndividuais = null;
+                this.AvaliacoesCarregadas = false;
                 await CarregarTipoOsso(this.TipoCorteSelecionado.IdTipoCorte);
             }
             catch (Exception ex)
@@ -885,6 +888,7 @@ namespace JALBEREX.UI.ViewModel
                     this.Avaliacao = null;
                     this.AvaliacoesColetivas = null;
                     this.AvaliacoesIndividuais = null;
+                    this.AvaliacoesCarregadas = false;
                 }
             }
             catch (Exception ex)

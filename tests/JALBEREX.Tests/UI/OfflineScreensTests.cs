@@ -218,6 +218,18 @@ namespace JALBEREX.Tests.UI
             Assert.Equal((2.2m, 1, "00123"), (coletiva.QtAmostra, coletiva.IdAprovada, coletiva.CdGestorAprovador));
         }
 
+        [Fact]
+        public void Aprovacao7248_choosing_the_date_again_hides_approval_until_an_evaluation_is_loaded()
+        {
+            var avaliacao = new AvaliacaoPremioDesossa { CdEmpresa = 1, CdFilial = 999, IdTipoCorte = 3, IdTipoOsso = 8, IdSessao = "S1", DtAvaliacao = DateTime.Today.AddDays(-1), AvaliacaoColetiva = new List<AvaliacaoColetiva> { new AvaliacaoColetiva() } };
+            avaliacao.AvaliacaoIndividual = new ObservableCollection<AvaliacaoIndividual> { new AvaliacaoIndividual() };
+            var vm = Aprovacao7248(servicos, filial, avaliacao, out _);
+            Assert.True(vm.HabilitaBotaoAprovar);
+
+            vm.ListarTipoCorte().Wait();
+            Assert.False(vm.HabilitaBotaoAprovar);
+        }
+
         /// <summary>
         /// Pages are built on the Forms stand-in with the App's resources, and their fields operated as the device does
         /// (a picker's item, a field's text, a switch).
