@@ -205,7 +205,7 @@ namespace JALBEREX.UI.ViewModel
             // An empty scan clears the selection and skips validation entirely.
             if (String.IsNullOrEmpty(CBRfid))
             {
-                RFIDSelecionado = null;
+                RFIDSelecionado = new BeaDescargaRFID();
                 return;
             }
 

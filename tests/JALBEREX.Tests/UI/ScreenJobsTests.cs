@@ -122,6 +122,20 @@ namespace JALBEREX.Tests.UI
             Assert.Empty(mensagens);
         }
 
+        [Fact]
+        public void AssociacaoRFID7259_a_tag_read_after_an_empty_read_is_added()
+        {
+            servicos.Com(Falso.Criar<IBemEstarAnimalService>((m, a) => m.Name == nameof(IBemEstarAnimalService.ValidaRFID) ? (object)true : null));
+            var vm = new JALBEREX7259_AssociacaoRFIDViewModel { RecebimentoViagemAves = new RecebimentoViagemAves { CodigoViagemTransporte = 5502 } };
+            vm.CarregarDescargaBea().Wait();
+            foreach (var leitura in new[] { "", "E28011606000020A4C3F1A01" })
+            {
+                vm.CBRfid = leitura;
+                vm.ProcessarCodigoBarras().Wait();
+            }
+            Assert.Equal("E28011606000020A4C3F1A01", vm.BeaDescargaSelecionada.Rfids.Single().CdRFID);
+        }
+
         [Theory]
         [InlineData(TipoEntradaPortariaEnum.DevolucaoClientes, "receber_devolucao")]
         [InlineData(TipoEntradaPortariaEnum.TransferenciaArmazem, "receber_transf_caixas_avulsas")]
