@@ -136,6 +136,10 @@ namespace JALBEREX.UI.ViewModel
             {
                 await DisplayErrorBlock(ex);
             }
+            finally
+            {
+                CodigoBarras = string.Empty;
+            }
         }
 
         public async Task Salvar()

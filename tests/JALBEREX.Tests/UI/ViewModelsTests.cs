@@ -256,6 +256,19 @@ namespace JALBEREX.Tests.UI
         }
 
         [Fact]
+        public void ConferenciaEmbalagem7271_a_code_that_is_not_a_box_leaves_the_field_free_for_the_next_read()
+        {
+            var cb = Falso.Criar<ICodigoBarraService>((m, a) => a[3]);
+            servicos.Com(cb);
+            var vm = new JALBEREX7271ViewModel();
+
+            vm.OnReadBarCode("ABC");
+            vm.OnReadBarCode("XYZ");
+
+            Assert.Equal(new object[] { "ABC", "XYZ" }, Chamadas(cb).Where(c => c.Nome == nameof(ICodigoBarraService.RetornarCbSequencial)).Select(c => c.Args[3]));
+        }
+
+        [Fact]
         public void Menu7259_lists_the_welfare_screens_and_opens_the_one_tapped()
         {
             var vm = new JALBEREX7259ViewModel();
