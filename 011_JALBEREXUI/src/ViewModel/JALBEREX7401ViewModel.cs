@@ -494,6 +494,7 @@ namespace JALBEREX.UI.ViewModel
                     return;
                 }
 
+                ValidarMotivoSelecionado();
                 ValidarEstocagemSelecionada();
 
                 // Estocagem must be set first, because the aisle lookup is scoped to it. On
@@ -1103,8 +1104,8 @@ namespace JALBEREX.UI.ViewModel
             }
 
             // Under this branch regulation, a move is allowed only when both the current and the
-            // target positions are Preferencial. PosicaoPalete is read without a null check.
-            if (FilialLogada.IdRegraCD == 1)
+            // target positions are Preferencial. A pallet with no current position is not a move.
+            if (FilialLogada.IdRegraCD == 1 && PosicaoPalete != null)
             {
                 if (PosicaoPalete.TipoPosicao != TipoPosicaoEnum.Preferencial ||
                     Posicao.TipoPosicao != TipoPosicaoEnum.Preferencial)
