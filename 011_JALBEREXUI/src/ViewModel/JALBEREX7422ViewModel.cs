@@ -574,7 +574,7 @@ namespace JALBEREX.UI.ViewModel
                 {
                     throw new JALBEREXException("Informe a Data de produção a ser transferida.");
                 }
-                else if(QtPecasVolume <= 0)
+                else if(QtPecasVolume == null || QtPecasVolume <= 0)
                 {
                     throw new JALBEREXException("Quantidade inválida.");
                 }
@@ -1028,6 +1028,7 @@ namespace JALBEREX.UI.ViewModel
                 NovoPalete = new Palete();
                 Caixas = null;
                 SitTransfSelecionada = null;
+                ItemFaixa = null;
 
                 await Task.CompletedTask;
             }

@@ -630,7 +630,7 @@ namespace JALBEREX.UI.ViewModel
             if (IsDtAbateEnabled && DtAbate == null) throw new JALBEREXException("Informe a data de abate.");
             if (DtProducao == null) throw new JALBEREXException("Informe a data de produção.");
             if (CdTurno == null) throw new JALBEREXException("Informe o turno.");
-            if (QtVolume <= 0) throw new JALBEREXException("Quantidade inválida.");
+            if (QtVolume == null || QtVolume <= 0) throw new JALBEREXException("Quantidade inválida.");
             // Production dates more than 90 days before today need confirmation. Declining returns
             // without adding anything and without raising an error.
             if (DtProducao < (await GetDate()).AddDays(-90).Date)
