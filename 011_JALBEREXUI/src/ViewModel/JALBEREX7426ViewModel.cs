@@ -135,8 +135,9 @@ namespace JALBEREX.UI.ViewModel
             var ordensRecebimento = await RecebimentoService.Listar(FilialLogada.CdEmpresa, FilialLogada.Codigo, CdOrdemCgt.GetValueOrDefault(), CdDoca.GetValueOrDefault());
             if (ordensRecebimento == null || ordensRecebimento.Count == 0)
             {
-                // On an empty result the method returns before anything is assigned, so the
-                // previous OrdensRecebimento and OrdemSelecionada stay on screen unchanged.
+                // On an empty result the grid and the selection are cleared before returning.
+                OrdensRecebimento = new List<OrdemCarregamento>();
+                OrdemSelecionada = null;
                 return;
             }
 
