@@ -174,8 +174,9 @@ namespace JALBEREX.UI.ViewModel
                 // result is parsed by CB to decide between box and pallet.
                 CB.Text = await CbService.RetornarCbSequencial(FilialLogada.CdEmpresa, FilialLogada.Codigo, Common.Enum.TipoCodigoBarraEnum.Sequencial, CodigoBarras);
 
-                // A code that is neither a box nor a pallet leaves ItemSelecionado as it was. The
-                // item check below then passes only if an item was chosen earlier.
+                // A code that is neither a box nor a pallet leaves ItemSelecionado empty, so the
+                // item check below rejects it.
+                ItemSelecionado = null;
                 if (CB.IsCaixa)
                 {
                     var caixaCE = await EstoqueService.ObterEstoqueCaixa(FilialLogada.CdEmpresa, FilialLogada.Codigo, CB.TextValue);
