@@ -213,6 +213,7 @@ namespace JALBEREX.UI.ViewModel
             paleteRequest.QtTemperatura = PaleteSelecionado.QtTemperatura;
             paleteRequest.DsLacre = PaleteSelecionado.DsLacre;
             paleteRequest.DsObservacao = PaleteSelecionado.DsObservacao;
+            paleteRequest.CdMotivoSequestro = PaleteSelecionado.CdMotivoSequestro;
             IsTempForaPadrao = PaleteSelecionado.IdTemperaturaForaPadrao == 1;
             IsReforcoStretch = PaleteSelecionado.IdStretch == 1;
             IsRemonte = PaleteSelecionado.IdRemonte == 1;
@@ -344,10 +345,12 @@ namespace JALBEREX.UI.ViewModel
         {
             var viewModel = NavigationService.GetViewModel<JALBEREX7426_ConferirPaleteRcbViewModel>();
             viewModel.OrdemSelecionada = ordemCgt;
-            // Only the code is kept; the palete is reloaded from the service in OnShow. A null
-            // palete or an empty code skips the lookup, and saving then takes the branch that
-            // returns the entered data.
+            // Only the code and the item's temperature limits are kept; the palete is reloaded
+            // from the service in OnShow. A null palete or an empty code skips the lookup, and
+            // saving then takes the branch that returns the entered data.
             viewModel.PaleteCarregado = palete?.Codigo;
+            viewModel.paleteRequest.QtTemperaturaMinima = palete?.QtTemperaturaMinima;
+            viewModel.paleteRequest.QtTemperaturaMaxima = palete?.QtTemperaturaMaxima;
             // The result is cast with "as", so a non-Palete result comes back as null.
             return await NavigationService.PushModalAsync(viewModel) as Palete;
         }
