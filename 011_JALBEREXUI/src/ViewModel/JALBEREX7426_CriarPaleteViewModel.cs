@@ -670,7 +670,7 @@ namespace JALBEREX.UI.ViewModel
             if (pesoLiquido <= decimal.Zero) throw new JALBEREXException("Peso Liquido inválido.");
             // Boxes already on the pallet plus the new ones may not exceed the item's per-pallet
             // quantity. For example, 40 on the pallet plus 15 against a limit of 50 is rejected.
-            if ((SubitensReceber?.Sum(x => x.QtVolume) + quantidade) > SKU.QtItemPalete) throw new JALBEREXException("Quantidade superior a permitida no palete.");
+            if (((SubitensReceber?.Sum(x => x.QtVolume) ?? 0) + quantidade) > SKU.QtItemPalete) throw new JALBEREXException("Quantidade superior a permitida no palete.");
 
             // For final destinations 1 and 2, the service validates the average box weight (net
             // weight divided by boxes) against the item's weight bands and returns the band. It
@@ -893,6 +893,7 @@ namespace JALBEREX.UI.ViewModel
         /// </summary>
         private async Task CriarPalete()
         {
+            bool paleteCriado = false;
             try
             {
                 IsProcessing = true;
@@ -973,6 +974,7 @@ namespace JALBEREX.UI.ViewModel
                     PaleteAgrupador,
                     DadosPaleteRcb.CdMotivoSequestro
                 );
+                paleteCriado = true;
 
                 await PaleteService.Alterar(DadosPaleteRcb);
 
@@ -998,9 +1000,12 @@ namespace JALBEREX.UI.ViewModel
             }
             catch (Exception ex)
             {
-                // Brings the finish button back after any failure so the operator can retry with
-                // the same subitems. It is hidden just before the service call.
-                BotaoFinalizarVisible = true;
+                // Brings the finish button back after a failure before the pallet is saved so the
+                // operator can retry with the same subitems; once saved, the subitems are dropped.
+                // It is hidden just before the service call.
+                if (paleteCriado)
+                    SubitensReceber = null;
+                BotaoFinalizarVisible = !paleteCriado;
                 DisplayError(ex);
             }
             finally
