@@ -240,11 +240,15 @@ public class JALBEREX7426_PaletizarCaixaViewModel : BaseViewModel, IBarCodeReade
         {
             IsProcessing = true;
 
-            // Verificar se leu algum CB na tela anterior
-            if (IsFirstShow && (!string.IsNullOrEmpty(CodigoBarras)))
+            if (IsFirstShow)
             {
                 // Carregar e validar caixas da Ordem de Carregamento
                 CaixasOrdemCgt = await RecebimentoService.ListarCaixa(OrdemSelecionada.CdOrdemCgt);
+            }
+
+            // Verificar se leu algum CB na tela anterior
+            if (IsFirstShow && (!string.IsNullOrEmpty(CodigoBarras)))
+            {
                 await LerCB();
 
                 // Validar se item foi informado na outra tela
@@ -306,7 +310,16 @@ public class JALBEREX7426_PaletizarCaixaViewModel : BaseViewModel, IBarCodeReade
             // A pallet check comes before a box check. Any other code is refused.
             if (CB.IsPalete)
             {
-                await CarregarPaleteDestino();
+                var paleteAnterior = PaleteDestino;
+                try
+                {
+                    await CarregarPaleteDestino();
+                }
+                catch
+                {
+                    PaleteDestino = paleteAnterior;
+                    throw;
+                }
             }
             else if (CB.IsCaixa)
             {
@@ -420,6 +433,7 @@ public class JALBEREX7426_PaletizarCaixaViewModel : BaseViewModel, IBarCodeReade
                 throw new JALBEREXException("Informe ao menos uma caixa para recebimento.");
             }
 
+            var novoPalete = PaleteDestino == null;
             if (PaleteDestino == null)
             {
                 if (!await DisplayConfirm("Palete de destino não informado. Deseja criar?"))
@@ -450,13 +464,18 @@ public class JALBEREX7426_PaletizarCaixaViewModel : BaseViewModel, IBarCodeReade
             }
 
             // Conferir os dados do palete
-            PaleteDestino = await JALBEREX7426_ConferirPaleteRcbViewModel.Open(OrdemSelecionada, PaleteDestino);
+            var paleteConferido = await JALBEREX7426_ConferirPaleteRcbViewModel.Open(OrdemSelecionada, PaleteDestino);
 
-            if (PaleteDestino == null)
+            if (paleteConferido == null)
             {
                 // Usuario cancelou a tela de conferencia
+                if (novoPalete)
+                    PaleteDestino = null;
+                HabilitaBotaoFloat = true;
                 return;
             }
+
+            PaleteDestino = paleteConferido;
 
             IsProcessing = true;
 
@@ -837,7 +856,7 @@ public class JALBEREX7426_PaletizarCaixaViewModel : BaseViewModel, IBarCodeReade
 
         if(validouEmpresaFilial)
         {
-            if(ListaCaixa.Any(a => a.CodigoEmpresaOrigem != ce.CdEmpresaOrigem && a.CodigoFilialOrigem != ce.CdFilialOrigem))
+            if(ListaCaixa.Any(a => a.CodigoEmpresaOrigem != ce.CdEmpresaOrigem || a.CodigoFilialOrigem != ce.CdFilialOrigem))
                 throw new JALBEREXException("Empresa/Filial diferente da lista de caixas selecionadas.");
         }
         else if (validouSif) 

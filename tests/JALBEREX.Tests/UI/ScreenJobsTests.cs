@@ -255,6 +255,20 @@ namespace JALBEREX.Tests.UI
             Assert.Equal(new[] { "Confirma a conferência do palete?" }, mensagens);
         }
 
+        [Fact]
+        public void PaletizarCaixa7426_opened_without_a_box_refuses_a_box_the_order_already_received()
+        {
+            servicos.Com(Falso.Criar<ICodigoBarraService>((m, a) => a[3]))
+                .Com(Falso.Criar<IRecebimentoService>((m, a) => m.Name == nameof(IRecebimentoService.ListarCaixa)
+                    ? new List<CaixaOrdemCarregamento> { new CaixaOrdemCarregamento { CdBarraCaixa = "90178912340000061001", IdStatus = "R", CdBarraPalete = "00178912340000061900" } } : null));
+            var vm = new JALBEREX7426_PaletizarCaixaViewModel { OrdemSelecionada = new OrdemCarregamento { CdOrdemCgt = 61200 } };
+
+            vm.OnShow().Wait();
+            vm.OnReadBarCode("90178912340000061001");
+
+            Assert.Equal(new[] { "Caixa já recebida no palete 00178912340000061900." }, mensagens);
+        }
+
         /// <summary>Runs the main thread's queue (the animations' frames, what is posted) for the time given.</summary>
         static void Rodar(int ms)
         {
