@@ -35,6 +35,7 @@ namespace JALBEREX.UI.ViewModel
         private List<string> _cdBarraPaletesConferidos;
         private List<SubItemOrdemCarregamento> _subitensRecebidos;
         private bool _dialogPaletizar;
+        private ItemOrdemCarregamento _itemInferido;
 
         public string PaleteAgrupador
         {
@@ -461,6 +462,11 @@ namespace JALBEREX.UI.ViewModel
 
         private async Task Devolucao()
         {
+            if (ItemSelecionado != null && Equals(ItemSelecionado, _itemInferido))
+            {
+                ItemSelecionado = null;
+            }
+
             if (CB.IsCaixa)
             {
                 ControleEstoque caixaCE = await EstoqueService.ObterEstoqueCaixa(FilialLogada.CdEmpresa, FilialLogada.Codigo, CB.TextValue);
@@ -481,7 +487,7 @@ namespace JALBEREX.UI.ViewModel
                 // inferred from the box.
                 if (ItemSelecionado == null)
                 {
-                    ItemSelecionado = ItensOrdem.Find(f => f.CdItem == caixaCE.CdItem);
+                    ItemSelecionado = _itemInferido = ItensOrdem.Find(f => f.CdItem == caixaCE.CdItem);
                 }
 
                 if (ItemSelecionado == null || caixaCE.CdItem != ItemSelecionado.CdItem)
@@ -515,7 +521,7 @@ namespace JALBEREX.UI.ViewModel
 
                 if (ItemSelecionado == null)
                 {
-                    ItemSelecionado = ItensOrdem.Find(f => f.CdItem == paleteCE.CdItem);
+                    ItemSelecionado = _itemInferido = ItensOrdem.Find(f => f.CdItem == paleteCE.CdItem);
                 }
 
                 if (ItemSelecionado == null || paleteCE.CdItem != ItemSelecionado.CdItem)
