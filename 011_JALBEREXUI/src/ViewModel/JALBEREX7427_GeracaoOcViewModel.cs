@@ -255,6 +255,9 @@ namespace JALBEREX.UI.ViewModel
 
 				ValidarTipoOC();
 
+				if (Ordem == null)
+					Ordem = new GeracaoOC();
+
 				// Branch, type and user are copied onto the order before insert; the type comes
 				// from the current selection.
 				AtualizarOrdem();
