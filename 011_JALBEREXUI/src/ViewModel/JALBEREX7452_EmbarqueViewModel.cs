@@ -322,8 +322,7 @@ namespace JALBEREX.UI.ViewModel
         /// Reloads the order lines and keeps only those in the chosen conference type. Summary
         /// products are rebuilt with only lines that still have weight or volume left, heaviest
         /// remainder first. FiltroTipoConferencia is taken from the first remaining line, according
-        /// to the order's conference type. With no lines, FirstOrDefault gives null and reading its
-        /// member throws.
+        /// to the order's conference type. With no lines, the filter is left empty.
         /// </summary>
         private async Task AtualizarOrdem(bool blnSelecionarTipo = false)
         {
@@ -347,19 +346,19 @@ namespace JALBEREX.UI.ViewModel
              await ConsultarQuantidadePaleteEmbarcado();
             if (Ordem.TipoConfEmbarque == TipoConferenciaEmbarque.Item)
             {
-                FiltroTipoConferencia = (int?)Itens.FirstOrDefault().CdItem;
+                FiltroTipoConferencia = (int?)Itens.FirstOrDefault()?.CdItem;
             }
             else if (Ordem.TipoConfEmbarque == TipoConferenciaEmbarque.Pedido)
             {
-                FiltroTipoConferencia = (long?)Itens.FirstOrDefault().CdPedidoVenda;
+                FiltroTipoConferencia = (long?)Itens.FirstOrDefault()?.CdPedidoVenda;
             }
             else if (Ordem.TipoConfEmbarque == TipoConferenciaEmbarque.Entrega)
             {
-                FiltroTipoConferencia = (int?)Itens.FirstOrDefault().NrSequenciaEntrega;
+                FiltroTipoConferencia = (int?)Itens.FirstOrDefault()?.NrSequenciaEntrega;
             }
             else if (Ordem.TipoConfEmbarque == TipoConferenciaEmbarque.Pre_embarque)
             {
-                FiltroTipoConferencia = (long?)Itens.FirstOrDefault().NrPrioridadeCgt;
+                FiltroTipoConferencia = (long?)Itens.FirstOrDefault()?.NrPrioridadeCgt;
             }
         }
 
@@ -727,7 +726,7 @@ namespace JALBEREX.UI.ViewModel
 
         private async Task VerificarFracionamentoVolume(Palete palete, Item item)
         {
-            if (item.IdControleCB == 0 && !palete.CdUnidadeMedidaTransporte.Equals("MPLT"))
+            if (item.IdControleCB == 0 && !"MPLT".Equals(palete.CdUnidadeMedidaTransporte))
             {
                 // The order lines are copied so the allocation below can raise QtVolumeRealizado
                 // without touching the shared Itens list. The palete.Itens quantities, however,
@@ -850,7 +849,7 @@ namespace JALBEREX.UI.ViewModel
             var itemOrdemCgt = SelecionarItem(palete.CdItem);
             // Only the first stock row of the pallet is checked against the remittance rule.
             await CgtService.ValidarEmbarqueRemessaArmExp(palete.Itens[0], itemOrdemCgt);
-            await ValidarReserva(Ordem, palete);
+            palete = await ValidarReserva(Ordem, palete);
 
             // The volume screen is capped at the item's remaining volume on the order. A null
             // result means the operator cancelled, and the split flag is then left set.
