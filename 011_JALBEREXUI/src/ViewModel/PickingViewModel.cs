@@ -797,6 +797,13 @@ namespace JALBEREX.UI.ViewModel
                                                      qtTotalPeso += x.QtPesoLiquido;
             });
 
+            // Picking the rest of the line without weight entry takes the line's remaining net weight.
+            if (!IsPesoEnabled && ce.QtPecasVolume == qtTotalVolume)
+            {
+                QtPeso = QtPeso.Value + ce.QtPesoLiquido - qtTotalPeso;
+                qtTotalPeso = ce.QtPesoLiquido;
+            }
+
             // Verifica transferência total
             try
             {
@@ -830,7 +837,7 @@ namespace JALBEREX.UI.ViewModel
             // The line returned by the service is overwritten with the picked quantity and
             // proportional weights. It then goes into the transfer list as a new entry.
             ce.QtPecasVolume = QtVolume.Value;
-            ce.QtPesoLiquido = QtVolume.Value * pesoLiquidoUnit;
+            ce.QtPesoLiquido = IsPesoEnabled ? QtVolume.Value * pesoLiquidoUnit : QtPeso.Value;
             ce.QtPesoBruto = QtVolume.Value * pesoBrutoUnit;
             ce.QtPesoTaraPrimaria = QtVolume.Value * pesoTaraPrimUnit;
             ce.QtPesoTaraSecundaria = QtVolume.Value * pesoTaraSecundUnit;
