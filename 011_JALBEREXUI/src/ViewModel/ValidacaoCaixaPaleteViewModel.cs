@@ -581,7 +581,6 @@ namespace JALBEREX.UI.ViewModel
                 // caller without a server call.
                 Palete.Itens = lstConferido;
                 Result = new SuccessResult<Palete>("Processo realizado com sucesso.", AcaoRetornoEnum.Manter, Palete);
-                await Close();
             }
             else
             {

@@ -256,6 +256,17 @@ namespace JALBEREX.Tests.UI
         }
 
         [Fact]
+        public void PalletCheck7426_confirming_a_receipt_check_closes_only_its_own_screen()
+        {
+            var vm = new ValidacaoCaixaPaleteViewModel { TipoOrdem = TipoOrdemEnum.Recebimento, Palete = new Palete() };
+            respostas.Enqueue(true);
+
+            vm.ConfirmarCommand.Execute(null);
+
+            Assert.Single(Falso.De(JALBEREXContext.Navigation).Chamadas, c => c.Nome == nameof(INavigationService.PopModalAsync));
+        }
+
+        [Fact]
         public void PaletizarCaixa7426_opened_without_a_box_refuses_a_box_the_order_already_received()
         {
             servicos.Com(Falso.Criar<ICodigoBarraService>((m, a) => a[3]))
