@@ -15,7 +15,7 @@ namespace JALBEREX.UI.View
             InitializeComponent();
             lstCriterios.ItemTemplate = CriaTemplateItemCriterio();
             lstAnalises.ItemTemplate = CreateAnaliseItemTemplate();
-            lstAnexos.ItemTemplate = new DataTemplate(new cg { parentValues = new object[] { this } }.LoadDataTemplate);
+            lstAnexos.ItemTemplate = new DataTemplate(new AnexoItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
             // The template is built in code and runs once per created cell, so each row gets its
             // own grid, labels and gesture recognizers; no control instance is shared between
             // rows.
@@ -278,7 +278,7 @@ namespace JALBEREX.UI.View
             });
         }
 
-		private sealed partial class cg
+		private sealed partial class AnexoItemTemplate
 		{
 			internal object[] parentValues;
 
