@@ -830,8 +830,8 @@ namespace JALBEREX.UI.ViewModel
             {
                 IsProcessing = true;
 
-                var user = new Conectivity();
-                if (user.IsConnected())
+                var conectividade = new Conectivity();
+                if (conectividade.IsConnected())
                 {
                     // The registration number is needed both for the approver field and for the
                     // user release query, so it is fetched from the server once, when missing.
