@@ -2091,28 +2091,28 @@ namespace JALBEREX.UI.ViewModel
 
 				// The date is stamped on every individual before the filtered per-sample stamping.
 				// This keeps the header date in step even for employees with no released samples.
-				foreach (AvaliacaoIndividual item3 in AvaliacoesIndividuais)
+				foreach (AvaliacaoIndividual avaliacaoIndividual in AvaliacoesIndividuais)
 
 				{
 
-					item3.DtAvaliacao = DtAvaliacao.Value;
+					avaliacaoIndividual.DtAvaliacao = DtAvaliacao.Value;
 
 					// Only the first sample carries the do-not-pay flag. It is marked absent so it
 					// is not treated as attendance.
-					if (item3.IdNaoPagar)
+					if (avaliacaoIndividual.IdNaoPagar)
 
 					{
 
-						item3.AmostragensIndividuais[0].IdNaoPagar = true;
+						avaliacaoIndividual.AmostragensIndividuais[0].IdNaoPagar = true;
 
-						item3.AmostragensIndividuais[0].IdPresenca = false;
+						avaliacaoIndividual.AmostragensIndividuais[0].IdPresenca = false;
 
 					}
 
 					// Only samples still released for editing that carry a weight above zero, or
 					// are marked do-not-pay, get owner, user and timestamp data. IdLibera is then
 					// cleared, so the next save skips them.
-					foreach (AmostragemIndividual item4 in item3.AmostragensIndividuais.Where(delegate (AmostragemIndividual w)
+					foreach (AmostragemIndividual amostragemIndividual in avaliacaoIndividual.AmostragensIndividuais.Where(delegate (AmostragemIndividual w)
 
 					{
 
@@ -2134,41 +2134,41 @@ namespace JALBEREX.UI.ViewModel
 
 					{
 
-						item4.CdEmpresa = item3.CdEmpresa;
+						amostragemIndividual.CdEmpresa = avaliacaoIndividual.CdEmpresa;
 
-						item4.CdFilial = item3.CdFilial;
+						amostragemIndividual.CdFilial = avaliacaoIndividual.CdFilial;
 
-						item4.IdTipoCorte = item3.IdTipoCorte;
+						amostragemIndividual.IdTipoCorte = avaliacaoIndividual.IdTipoCorte;
 
-						item4.DsTipoCorte = item3.DsTipoCorte;
+						amostragemIndividual.DsTipoCorte = avaliacaoIndividual.DsTipoCorte;
 
-						item4.IdTipoOsso = item3.IdTipoOsso;
+						amostragemIndividual.IdTipoOsso = avaliacaoIndividual.IdTipoOsso;
 
-						item4.DsTipoOsso = item3.DsTipoOsso;
+						amostragemIndividual.DsTipoOsso = avaliacaoIndividual.DsTipoOsso;
 
-						item4.IdSessao = item3.IdSessao;
+						amostragemIndividual.IdSessao = avaliacaoIndividual.IdSessao;
 
-						item4.DsSessao = item3.DsSessao;
+						amostragemIndividual.DsSessao = avaliacaoIndividual.DsSessao;
 
-						item4.IdUsuarioLcto = base.UsuarioAtual.CdUsuario;
+						amostragemIndividual.IdUsuarioLcto = base.UsuarioAtual.CdUsuario;
 
-						item4.NmUsuarioLcto = base.UsuarioAtual.NmUsuario;
+						amostragemIndividual.NmUsuarioLcto = base.UsuarioAtual.NmUsuario;
 
-						item4.DtLancamento = DateTime.Now;
+						amostragemIndividual.DtLancamento = DateTime.Now;
 
-						item4.IdLibera = false;
+						amostragemIndividual.IdLibera = false;
 
-						item4.DtAvaliacao = DtAvaliacao.Value;
+						amostragemIndividual.DtAvaliacao = DtAvaliacao.Value;
 
 						// A do-not-pay sample never takes the collective average, even when
 						// ConsiderarColetivas is on.
-						item4.IdConsideraColetiva = !item4.IdNaoPagar && ConsiderarColetivas;
+						amostragemIndividual.IdConsideraColetiva = !amostragemIndividual.IdNaoPagar && ConsiderarColetivas;
 
 					}
 
 				}
 
-				foreach (AvaliacaoColetiva item5 in AvaliacoesColetivas)
+				foreach (AvaliacaoColetiva avaliacaoColetiva in AvaliacoesColetivas)
 
 				{
 
@@ -2176,7 +2176,7 @@ namespace JALBEREX.UI.ViewModel
 					// and timestamp are overwritten only when the collective still has at least
 					// one released, weighted sample, so untouched collectives keep their original
 					// author.
-					foreach (AmostragemColetiva item6 in item5.AmostragensColetivas.Where(delegate (AmostragemColetiva w)
+					foreach (AmostragemColetiva amostragemColetiva in avaliacaoColetiva.AmostragensColetivas.Where(delegate (AmostragemColetiva w)
 
 					{
 
@@ -2190,25 +2190,25 @@ namespace JALBEREX.UI.ViewModel
 
 					{
 
-						item6.CdEmpresa = Avaliacao.CdEmpresa;
+						amostragemColetiva.CdEmpresa = Avaliacao.CdEmpresa;
 
-						item6.CdFilial = Avaliacao.CdFilial;
+						amostragemColetiva.CdFilial = Avaliacao.CdFilial;
 
-						item6.SequenciaAvaliacao = item5.Sequencia;
+						amostragemColetiva.SequenciaAvaliacao = avaliacaoColetiva.Sequencia;
 
-						item6.IdTipoCorte = Avaliacao.IdTipoCorte;
+						amostragemColetiva.IdTipoCorte = Avaliacao.IdTipoCorte;
 
-						item6.DsTipoCorte = Avaliacao.DsTipoCorte;
+						amostragemColetiva.DsTipoCorte = Avaliacao.DsTipoCorte;
 
-						item6.IdTipoOsso = Avaliacao.IdTipoOsso;
+						amostragemColetiva.IdTipoOsso = Avaliacao.IdTipoOsso;
 
-						item6.DsTipoOsso = Avaliacao.DsTipoOsso;
+						amostragemColetiva.DsTipoOsso = Avaliacao.DsTipoOsso;
 
-						item6.IdSessao = Avaliacao.IdSessao;
+						amostragemColetiva.IdSessao = Avaliacao.IdSessao;
 
-						item6.DsSessao = Avaliacao.DsSessao;
+						amostragemColetiva.DsSessao = Avaliacao.DsSessao;
 
-						if (item5.AmostragensColetivas.Any(delegate (AmostragemColetiva a)
+						if (avaliacaoColetiva.AmostragensColetivas.Any(delegate (AmostragemColetiva a)
 
 						{
 
@@ -2230,21 +2230,21 @@ namespace JALBEREX.UI.ViewModel
 
 						{
 
-							item6.IdUsuarioLcto = base.UsuarioAtual.CdUsuario;
+							amostragemColetiva.IdUsuarioLcto = base.UsuarioAtual.CdUsuario;
 
-							item6.NmUsuarioLcto = base.UsuarioAtual.NmUsuario;
+							amostragemColetiva.NmUsuarioLcto = base.UsuarioAtual.NmUsuario;
 
-							item6.DtLancamento = DateTime.Now;
+							amostragemColetiva.DtLancamento = DateTime.Now;
 
-							item6.IdLibera = false;
+							amostragemColetiva.IdLibera = false;
 
-							item6.IdAlteraGestor = false;
+							amostragemColetiva.IdAlteraGestor = false;
 
 						}
 
-						item6.DtAvaliacao = DtAvaliacao.Value;
+						amostragemColetiva.DtAvaliacao = DtAvaliacao.Value;
 
-						item6.IdConsideraColetiva = ConsiderarColetivas;
+						amostragemColetiva.IdConsideraColetiva = ConsiderarColetivas;
 
 					}
 
@@ -2394,21 +2394,21 @@ namespace JALBEREX.UI.ViewModel
 				// Matches employees by comparing the registration number to the first equal entry
 				// in MatSomenteColetivas. This is a membership test, and an empty list credits no
 				// one.
-				foreach (AvaliacaoIndividual item2 in AvaliacoesIndividuais.Where((AvaliacaoIndividual w) => w.CdMtEmpregado == Enumerable.FirstOrDefault(AvaliacoesColetivas[0].MatSomenteColetivas.Where((string a) => a == w.CdMtEmpregado))))
+				foreach (AvaliacaoIndividual avaliacaoIndividual in AvaliacoesIndividuais.Where((AvaliacaoIndividual w) => w.CdMtEmpregado == Enumerable.FirstOrDefault(AvaliacoesColetivas[0].MatSomenteColetivas.Where((string a) => a == w.CdMtEmpregado))))
 
 				{
 
-					item2.IdConsideraColetiva = true;
+					avaliacaoIndividual.IdConsideraColetiva = true;
 
-					item2.AmostragensIndividuais[0].QtAmostra = value;
+					avaliacaoIndividual.AmostragensIndividuais[0].QtAmostra = value;
 
-					item2.AmostragensIndividuais[0].IdPresenca = ativa;
+					avaliacaoIndividual.AmostragensIndividuais[0].IdPresenca = ativa;
 
-					item2.AmostragensIndividuais[0].IdUsuarioLcto = base.UsuarioAtual.CdUsuario;
+					avaliacaoIndividual.AmostragensIndividuais[0].IdUsuarioLcto = base.UsuarioAtual.CdUsuario;
 
-					item2.AmostragensIndividuais[0].DtLancamento = DateTime.Now;
+					avaliacaoIndividual.AmostragensIndividuais[0].DtLancamento = DateTime.Now;
 
-					item2.AmostragensIndividuais[0].IdConsideraColetiva = true;
+					avaliacaoIndividual.AmostragensIndividuais[0].IdConsideraColetiva = true;
 
 				}
 
