@@ -1237,13 +1237,13 @@ namespace JALBEREX.UI.ViewModel
             {
                 desvios += " | " + item.DsItemCriterio;
             }
-            String tex1 = "Apresentaram desvios o(s) Lote(s): ";
+            String tituloLotes = "Apresentaram desvios o(s) Lote(s): ";
             // One line per lot gives the lot, the deviation quantity with the inspection's unit,
             // and the production date as dd/MM/yyyy.
-            String tex2 = String.Join(Environment.NewLine, this.InspRecebimentoLotes.Select(item => (String.Format("{0}. Qtde: {1} {2} Data de Produção: {3:dd/MM/yyyy}", item.NrLoteFornecedor, item.QtDesvio, this.InspecaoRecebimentoSelecionada.CdUnidadeMedida, item.DtProducao))));
+            String textoLotes = String.Join(Environment.NewLine, this.InspRecebimentoLotes.Select(item => (String.Format("{0}. Qtde: {1} {2} Data de Produção: {3:dd/MM/yyyy}", item.NrLoteFornecedor, item.QtDesvio, this.InspecaoRecebimentoSelecionada.CdUnidadeMedida, item.DtProducao))));
             // The technical specification paragraph is added only when at least one criterion
             // failed. The observation line stays even when it is empty.
-            this.InspecaoRecebimentoNNC.DsNaoConformidade = (tex1 + Environment.NewLine + tex2 + Environment.NewLine + this.InspecaoRecebimentoSelecionada.DsObservacao + Environment.NewLine + (desvios == null ? null : (diagnostic + desvios)));
+            this.InspecaoRecebimentoNNC.DsNaoConformidade = (tituloLotes + Environment.NewLine + textoLotes + Environment.NewLine + this.InspecaoRecebimentoSelecionada.DsObservacao + Environment.NewLine + (desvios == null ? null : (diagnostic + desvios)));
             this.RaisePropertyChanged(nameof(InspecaoRecebimentoNNC));
             await Task.CompletedTask;
         }
