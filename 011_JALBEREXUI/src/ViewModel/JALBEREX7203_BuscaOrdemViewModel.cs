@@ -276,12 +276,12 @@ namespace JALBEREX.UI.ViewModel
 			var lst = (await DependencyContainer.Get<IRefCodesService>().Listar("SCF_EMBARQUE_LIBERADO_OC.ID_SITUACAO")) as List<RefCodes>;
 			lst.Add(new RefCodes { LowValue = "0", Abbreviation = "Todos" });
 
-			var lst2 = new List<RefCodes>();
-			lst2.AddRange(lst.OrderBy(o => o.LowValue).ToList());
+			var ordenados = new List<RefCodes>();
+			ordenados.AddRange(lst.OrderBy(o => o.LowValue).ToList());
 
 			// Set to null first so the picker sees a change even if the new list compares equal.
 			ListaStatusInspecao = null;
-			ListaStatusInspecao = lst2;
+			ListaStatusInspecao = ordenados;
 			StatusInspecaoSelecionado = ListaStatusInspecao.FirstOrDefault();
 		}
 
