@@ -1,5 +1,5 @@
 using Xamarin.Forms;
-using OPF = JALBEREX.Common;
+using JALBEREX.Common;
 
 namespace JALBEREX.Mobile
 {
@@ -7,7 +7,7 @@ namespace JALBEREX.Mobile
     /// Each setter also writes its value into Application.Current.Resources under the property's
     /// name, so DynamicResource bindings follow it. Application.Current must already exist.
     /// </summary>
-    public class ConfiguracaoLeitor : OPF.IConfiguracaoLeitor
+    public class ConfiguracaoLeitor : IConfiguracaoLeitor
     {
         private bool permiteDigitacao;
 
