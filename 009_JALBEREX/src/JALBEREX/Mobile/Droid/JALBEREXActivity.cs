@@ -6,8 +6,8 @@ using Android.Views;
 using Globalization = System.Globalization;
 using Threading = System.Threading;
 using Tasks = System.Threading.Tasks;
-using Security = System.Security.Cryptography.X509Certificates;
-using Net = System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using System.Net.Security;
 using System.Net;
 using Forms = Xamarin.Forms.Forms;
 using ZXing.Net.Mobile.Forms.Android;
@@ -61,11 +61,11 @@ namespace JALBEREX.Mobile.Droid
             CrossCurrentActivity.Current.Activity = this;
         }
 
-        private bool ServerCertificateValidationCallback(object sender, Security.X509Certificate certificate, Security.X509Chain chain, Net.SslPolicyErrors sslPolicyErrors)
+        private bool ServerCertificateValidationCallback(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {
             // A server certificate is accepted only when the platform reports no SSL policy
             // errors.
-            return sslPolicyErrors == Net.SslPolicyErrors.None;
+            return sslPolicyErrors == SslPolicyErrors.None;
         }
 
         protected override void OnResume()
