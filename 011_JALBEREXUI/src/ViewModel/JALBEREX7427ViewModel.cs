@@ -276,7 +276,7 @@ namespace JALBEREX.UI.ViewModel
 			{
 				// Choosing the all-statuses value resets both dates to now, so a new all-status
 				// search starts from today.
-				if ((StatusGeracaoOcEnum)EnumConvert.ToEnum<StatusGeracaoOcEnum>(StatusSelecionado) == StatusGeracaoOcEnum.Todos)
+				if (EnumConvert.ToEnum<StatusGeracaoOcEnum>(StatusSelecionado) == StatusGeracaoOcEnum.Todos)
 				{
 					DtInicioPeriodo = DateTime.Now;
 					DtFimPeriodo = DateTime.Now;
@@ -292,10 +292,10 @@ namespace JALBEREX.UI.ViewModel
 		{
 			// For the open status both period dates are cleared to null before listing, so that
 			// query is never limited by date; other statuses keep the picked range.
-			DtInicioPeriodo = (StatusGeracaoOcEnum)EnumConvert.ToEnum<StatusGeracaoOcEnum>(StatusSelecionado) != StatusGeracaoOcEnum.Aberta ? DtInicioPeriodo : null;
-			DtFimPeriodo = (StatusGeracaoOcEnum)EnumConvert.ToEnum<StatusGeracaoOcEnum>(StatusSelecionado) != StatusGeracaoOcEnum.Aberta ? DtFimPeriodo : null;
+			DtInicioPeriodo = EnumConvert.ToEnum<StatusGeracaoOcEnum>(StatusSelecionado) != StatusGeracaoOcEnum.Aberta ? DtInicioPeriodo : null;
+			DtFimPeriodo = EnumConvert.ToEnum<StatusGeracaoOcEnum>(StatusSelecionado) != StatusGeracaoOcEnum.Aberta ? DtFimPeriodo : null;
 
-			var consulta = await GeracaoOcService.Listar(FilialLogada.CdEmpresa, FilialLogada.Codigo, (int)(StatusGeracaoOcEnum)EnumConvert.ToEnum<StatusGeracaoOcEnum>(StatusSelecionado), DtInicioPeriodo, DtFimPeriodo);
+			var consulta = await GeracaoOcService.Listar(FilialLogada.CdEmpresa, FilialLogada.Codigo, (int)EnumConvert.ToEnum<StatusGeracaoOcEnum>(StatusSelecionado), DtInicioPeriodo, DtFimPeriodo);
 
 			ListaOc = consulta.ListaOC.ToList();
 		}

@@ -433,7 +433,7 @@ namespace JALBEREX.UI.ViewModel
 
 				// The selected option picks the direction: Embarque loads the pallet onto the
 				// order, any other option unloads it.
-				if ((OpcaoGeracaoOc)EnumConvert.ToEnum<OpcaoGeracaoOc>(OpcaoOcSelecionada) == OpcaoGeracaoOc.Embarque)
+				if (EnumConvert.ToEnum<OpcaoGeracaoOc>(OpcaoOcSelecionada) == OpcaoGeracaoOc.Embarque)
 					await GeracaoOcService.EmbarcarPaleteGeracaoOC(Ordem.CdEmpresa, Ordem.CdFilial, Ordem.SeqOC, CodigoBarras, PlataformaAtual.CdPosicaoEstocagem, PlataformaAtual.Codigo, TipoSelecionado.LowValue, PlataformaAtual.IdImprimirVolume, CdProgramaAtual, UsuarioAtual.CdUsuario);
 				else
 					await GeracaoOcService.DesembarcarPaleteGeracaoOC(Ordem.CdEmpresa, Ordem.CdFilial, Ordem.SeqOC, CodigoBarras, PlataformaAtual.Codigo, CdProgramaAtual, UsuarioAtual.CdUsuario);
