@@ -1155,11 +1155,7 @@ namespace JALBEREX.UI.ViewModel
 
 				{
 
-					decimal? qtAmostra = a.QtAmostra;
-
-					decimal num = default(decimal);
-
-					return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+					return a.QtAmostra > 0;
 
 				}
 
@@ -1173,11 +1169,7 @@ namespace JALBEREX.UI.ViewModel
 
 				{
 
-					decimal? qtAmostra = a.QtAmostra;
-
-					decimal num = default(decimal);
-
-					return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+					return a.QtAmostra > 0;
 
 				}
 
@@ -1677,11 +1669,7 @@ namespace JALBEREX.UI.ViewModel
 
 				{
 
-					decimal? qtAmostra = w.QtAmostra;
-
-					decimal num = default(decimal);
-
-					return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+					return w.QtAmostra > 0;
 
 				}
 
@@ -1772,11 +1760,7 @@ namespace JALBEREX.UI.ViewModel
 
 			{
 
-				decimal? qtAmostra = b.QtAmostra;
-
-				decimal num = default(decimal);
-
-				return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+				return b.QtAmostra > 0;
 
 			})).ToList()
 
@@ -1823,11 +1807,7 @@ namespace JALBEREX.UI.ViewModel
 
 				{
 
-					decimal? qtAmostra = a.QtAmostra;
-
-					decimal num = default(decimal);
-
-					return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+					return a.QtAmostra > 0;
 
 				}
 
@@ -1841,11 +1821,7 @@ namespace JALBEREX.UI.ViewModel
 
 				{
 
-					decimal? qtAmostra = a.QtAmostra;
-
-					decimal num = default(decimal);
-
-					return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+					return a.QtAmostra > 0;
 
 				}
 
@@ -1985,11 +1961,7 @@ namespace JALBEREX.UI.ViewModel
 
 					{
 
-						decimal? qtAmostra = w.QtAmostra;
-
-						decimal num = default(decimal);
-
-						return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+						return w.QtAmostra > 0;
 
 					}
 
@@ -2045,11 +2017,7 @@ namespace JALBEREX.UI.ViewModel
 
 				{
 
-					decimal? qtAmostra = a.QtAmostra;
-
-					decimal num = 1M;
-
-					return qtAmostra.GetValueOrDefault() < num & qtAmostra.HasValue;
+					return a.QtAmostra < 1;
 
 				})))
 
@@ -2065,21 +2033,13 @@ namespace JALBEREX.UI.ViewModel
 
 				{
 
-					decimal? qtAmostra = a.QtAmostra;
-
-					decimal num = 999M;
-
-					return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+					return a.QtAmostra > 999;
 
 				})) || AvaliacoesColetivas.Any((AvaliacaoColetiva w) => w.AmostragensColetivas.Any((AmostragemColetiva a) =>
 
 				{
 
-					decimal? qtAmostra = a.QtAmostra;
-
-					decimal num = 999M;
-
-					return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+					return a.QtAmostra > 999;
 
 				})))
 
@@ -2120,11 +2080,7 @@ namespace JALBEREX.UI.ViewModel
 
 						{
 
-							decimal? qtAmostra = w.QtAmostra;
-
-							decimal num = default(decimal);
-
-							return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue || w.IdNaoPagar;
+							return w.QtAmostra > 0 || w.IdNaoPagar;
 
 						}
 
@@ -2180,11 +2136,7 @@ namespace JALBEREX.UI.ViewModel
 
 					{
 
-						decimal? qtAmostra = w.QtAmostra;
-
-						decimal num = default(decimal);
-
-						return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+						return w.QtAmostra > 0;
 
 					}))
 
@@ -2216,11 +2168,7 @@ namespace JALBEREX.UI.ViewModel
 
 							{
 
-								decimal? qtAmostra = a.QtAmostra;
-
-								decimal num = default(decimal);
-
-								return qtAmostra.GetValueOrDefault() > num & qtAmostra.HasValue;
+								return a.QtAmostra > 0;
 
 							}
 
