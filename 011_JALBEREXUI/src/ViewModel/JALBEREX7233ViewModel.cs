@@ -272,7 +272,7 @@ namespace JALBEREX.UI.ViewModel
                 {
                     // Only inspections with integration id 11 are sent up. Each one is reloaded
                     // with Obter so its attachments are present.
-                    foreach (var inspecao in inspSinc.Where(w => w.IdIntegracao == 11))
+                    foreach (var inspecao in inspSinc.Where(w => w.IdIntegracao == (int)StatusIntegracaoInspecao.NaoSincronizada))
                     {
                         var insp = await InspRecebimentoLocalService.Obter(inspecao.CdEmpresa, inspecao.CdFilial, inspecao.NrSeqInspecao);
                         await InspRecebimentoService.AtualizarInspecaoMatriz(insp);
