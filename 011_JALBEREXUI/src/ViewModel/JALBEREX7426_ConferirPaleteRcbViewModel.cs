@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using JALBEREX.Common;
 using JALBEREX.Core.Domain.Entity;
+using JALBEREX.Core.Domain.Enum;
 using JALBEREX.Services;
 using System.Linq;
 using System.Collections.Generic;
@@ -178,7 +179,7 @@ namespace JALBEREX.UI.ViewModel
                 }
 
                 //bloqueia o combo quando o palete for bloqueado
-                if (paleteRequest.CdMotivoSequestro == 564)
+                if (paleteRequest.CdMotivoSequestro == (int)MotivoSequestroEnum.ProdutoVencido)
                 {
                     // For this reason code the condition combo is locked so the user cannot change
                     // it.
