@@ -1105,7 +1105,7 @@ namespace JALBEREX.UI.ViewModel
 
             // Under this branch regulation, a move is allowed only when both the current and the
             // target positions are Preferencial. A pallet with no current position is not a move.
-            if (FilialLogada.IdRegraCD == 1 && PosicaoPalete != null)
+            if (FilialLogada.IdRegraCD == (short)TipoRegraCD.ApenasPaleteriaManual && PosicaoPalete != null)
             {
                 if (PosicaoPalete.TipoPosicao != TipoPosicaoEnum.Preferencial ||
                     Posicao.TipoPosicao != TipoPosicaoEnum.Preferencial)

@@ -144,7 +144,7 @@ namespace JALBEREX.UI.ViewModel
             List<OrdemCarregamento> lstOrdemResumo;
             // Only branches with IdRegraCD 1 apply the per-user pending rules; every other branch
             // shows the service list as returned.
-            if (FilialLogada.IdRegraCD == 1)
+            if (FilialLogada.IdRegraCD == (short)TipoRegraCD.ApenasPaleteriaManual)
             {
                 // Orders already held by this user in divergence are shown first and alone; when
                 // the user holds none, the full list is used instead.
