@@ -162,19 +162,19 @@ namespace JALBEREX.Core.Domain.Entity
         public string NrCsn { get; set; }
 
         /// <summary>
-        /// Lote interno [ #23242 ]
+        /// Lote interno
         /// </summary>
         [Description("nr_lote_interno")]
         public string NrLoteInterno { get; set; }
 
         /// <summary>
-        /// Lote do fornecedor [ #23242 ]
+        /// Lote do fornecedor
         /// </summary>
         [Description("nr_lote_producao")]
         public int? NrLoteProducao { get; set; }
 
         /// <summary>
-        /// Shipping Mark [ #23242 ]
+        /// Shipping Mark
         /// </summary>
         [Description("nr_shipping_mark")]
         public string NrShippingMark { get; set; }
