@@ -13,7 +13,7 @@ namespace JALBEREX.Core.Enum
     public enum TipoEtiquetaEnum
     {
         /// <summary>
-        /// Values after Primaria = 3 are implicit (EAN = 4 through Adicional = 19), so the order
+        /// Values after Primaria = 3 are implicit (EAN = 4 through Adicional = 18), so the order
         /// fixes the codes.
         /// </summary>
         [Description("Não setado")]
