@@ -386,6 +386,7 @@ namespace JALBEREX.UI.View
             scroll.Content = content;
             PageContent = scroll;
         }
+#pragma warning restore RCS1213
 
         private sealed partial class ItemsLotesDataTemplate {
             /// <summary>

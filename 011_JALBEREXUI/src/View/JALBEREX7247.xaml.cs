@@ -3,6 +3,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
+using Xamarin.CommunityToolkit.UI.Views;
 using JALBEREX.UI.ViewModel;
 using JALBEREX.Controls;
 
