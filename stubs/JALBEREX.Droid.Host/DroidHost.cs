@@ -1,6 +1,6 @@
 // The device, for JALBEREX Mobile: what Android does to run the app.
 // - lays /sdcard/sysd/settings.xml from the settings file that ships with the main code (or from the
-//   file named as its first argument, e.g. 003_JALBEREXCommon/settings.webservice.xml);
+//   file named as its first argument, e.g. JALBEREX.Common/settings.webservice.xml);
 // - creates JALBEREXActivity and runs OnCreate, OnStart and OnResume, then the main thread's queue;
 // - delivers each input line as a scanner read: a broadcast with the action and extra that
 //   BarCodeBroadcastReceiver listens for;

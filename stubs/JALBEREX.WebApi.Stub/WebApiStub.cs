@@ -1,4 +1,4 @@
-// Stand-in for the plant's web API (the server behind the proxies of 001_JALBEREXApiClient).
+// Stand-in for the plant's web API (the server behind the proxies of JALBEREX.Api.Client).
 // Usage: JALBEREX.WebApi.Stub <port> <data folder>
 // Listens on http://127.0.0.1:<port>/. A request "METHOD /a/b?x=1" is answered with the file
 // <data folder>/METHOD/a/b.json (status 200, its text as the body); a more specific file

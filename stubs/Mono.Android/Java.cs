@@ -1,4 +1,4 @@
-// Stands in for Mono.Android: the Java.Lang, Java.IO and Java.Util types 009 uses.
+// Stands in for Mono.Android: the Java.Lang, Java.IO and Java.Util types JALBEREX.Mobile.Droid uses.
 using System;
 
 namespace Java.Lang

@@ -13,7 +13,7 @@ using Xunit;
 namespace JALBEREX.Tests.Business
 {
     /// <summary>
-    /// Rules held by the business classes of 006 (not their plain hand-overs to the repositories),
+    /// Rules held by the business classes of JALBEREX.Core (not their plain hand-overs to the repositories),
     /// run over hand-written fake repositories.
     /// </summary>
     public class BusinessRulesTests : IDisposable

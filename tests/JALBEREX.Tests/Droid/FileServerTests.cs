@@ -15,7 +15,7 @@ namespace JALBEREX.Tests.Droid
     /// <summary>
     /// The settings download from the plant's file server, from the program's start. Needs the file
     /// server that .ci/run starts (stubs/JALBEREX.FileServer/start: Samba on 127.0.0.1:445, its share
-    /// jalberex holding App_Android/settings.xml laid from 003_JALBEREXCommon/settings.xml); without
+    /// jalberex holding App_Android/settings.xml laid from JALBEREX.Common/settings.xml); without
     /// it the download fails and so does this test.
     /// </summary>
     public class FileServerTests

@@ -23,7 +23,7 @@ namespace JALBEREX.Tests.Mobile
 
             var root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..", ".."));
             var xaml = Directory.GetFiles(root, "*.xaml", SearchOption.AllDirectories)
-                .Where(f => Regex.IsMatch(f, @"[\\/]0\d\d_") && !f.EndsWith("App.xaml")).Select(File.ReadAllText).ToList();
+                .Where(f => Regex.IsMatch(f, @"[\\/]JALBEREX[\w.]*[\\/]src[\\/]") && !f.EndsWith("App.xaml")).Select(File.ReadAllText).ToList();
             var local = xaml.SelectMany(t => Regex.Matches(t, "x:Key=\"(\\w+)\"")).Select(m => m.Groups[1].Value).ToHashSet();
             var used = xaml.SelectMany(t => Regex.Matches(t, @"\{(?:Static|Dynamic)Resource\s+(\w+)\s*\}")).Select(m => m.Groups[1].Value)
                 .Concat(new[] { "APP_ActionColor", "PermiteDigitacao", "PageBackgroundColor", "TabSeparatorColor", "TabLabelColorSelected",

@@ -12,7 +12,7 @@ using Xunit;
 namespace JALBEREX.Tests.UI
 {
     /// <summary>
-    /// The rules of the screens' view models written for 011, each with its services replaced by recording fakes.
+    /// The rules of the screens' view models written for JALBEREX.UI, each with its services replaced by recording fakes.
     /// </summary>
     public class ViewModelsTests : EstadoGlobal
     {
