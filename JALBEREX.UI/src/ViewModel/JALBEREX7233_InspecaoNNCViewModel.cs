@@ -974,9 +974,7 @@ namespace JALBEREX.UI.ViewModel
                 // The storage path puts the sequence before "_NNC_" and the extension right after
                 // it. Example: inspection 1500, attachment 3, PDF gives "1500_3_NNC_.pdf".
                 // AbreAnexoInspecao compares this path to skip attachments already in the list.
-                int nrCaminho = this.InspRecebimentoAnexoSelecionado.NrSeqAnexo;
-                while (this.InspRecebimentoAnexos.Any(a => a.DsCaminhoAnexo == this.InspecaoRecebimentoSelecionada.NrSeqInspecao.ToString() + "_" + nrCaminho.ToString() + "_NNC_" + (this.IsImage ? ".jpg" : ".pdf"))) { nrCaminho++; }
-                this.InspRecebimentoAnexoSelecionado.DsCaminhoAnexo = this.InspecaoRecebimentoSelecionada.NrSeqInspecao.ToString() + "_" + nrCaminho.ToString() + "_NNC_" + (this.IsImage ? ".jpg" : ".pdf");
+                this.InspRecebimentoAnexoSelecionado.DsCaminhoAnexo = JALBEREX7233_InspecaoViewModel.CaminhoLivre(this.InspRecebimentoAnexos, this.InspecaoRecebimentoSelecionada.NrSeqInspecao.ToString() + "_", this.InspRecebimentoAnexoSelecionado.NrSeqAnexo, "_NNC_" + (this.IsImage ? ".jpg" : ".pdf"));
                 this.InspRecebimentoAnexoSelecionado.NrSeqInspecao = this.InspecaoRecebimentoSelecionada.NrSeqInspecao;
                 this.InspRecebimentoAnexos.Add(this.InspRecebimentoAnexoSelecionado);
                 // Same null-and-restore step as for problems, so the bound list and TamanhoAnexo

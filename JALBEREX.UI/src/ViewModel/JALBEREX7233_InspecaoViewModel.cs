@@ -1479,15 +1479,9 @@ namespace JALBEREX.UI.ViewModel
                 // "512_3.jpg".
                 InspRecebimentoAnexoSelecionado.NrSeqAnexo =
                     InspRecebimentoAnexos.Count + 1;
-                var nrCaminho = InspRecebimentoAnexoSelecionado.NrSeqAnexo;
-                while (InspRecebimentoAnexos.Any(a => a.DsCaminhoAnexo ==
-                    InspecaoRecebimentoSelecionada.NrSeqInspecao + "_" + nrCaminho + (IsImage ? ".jpg" : ".pdf")))
-                {
-                    nrCaminho++;
-                }
-                InspRecebimentoAnexoSelecionado.DsCaminhoAnexo =
-                    InspecaoRecebimentoSelecionada.NrSeqInspecao + "_" +
-                    nrCaminho + (IsImage ? ".jpg" : ".pdf");
+                InspRecebimentoAnexoSelecionado.DsCaminhoAnexo = CaminhoLivre(InspRecebimentoAnexos,
+                    InspecaoRecebimentoSelecionada.NrSeqInspecao + "_",
+                    InspRecebimentoAnexoSelecionado.NrSeqAnexo, IsImage ? ".jpg" : ".pdf");
                 InspRecebimentoAnexoSelecionado.IdTipoAnexo = (char)(int)
                     EnumExtensions.GetEnumFromDescription<TipoDocumentoInspecaoAnexo>(TipoAnexoSelecionado);
                 InspRecebimentoAnexoSelecionado.NrSeqInspecao =
@@ -1581,6 +1575,20 @@ namespace JALBEREX.UI.ViewModel
             var qtTotalLote = InspRecebimentoLotes.Sum(x => x.QtItemRecebido);
             QtItemRecebido = null;
             QtItemRecebido = qtTotalLote;
+        }
+
+        /// <summary>
+        /// The storage path prefixo + n + sufixo with the first n from nr that no attachment in the
+        /// list has yet, as a delete renumbers the rest but keeps their paths. Shared with the NNC
+        /// screen, whose paths end in "_NNC_".
+        /// </summary>
+        internal static string CaminhoLivre(List<InspecaoRecebimentoAnexos> anexos, string prefixo, int nr, string sufixo)
+        {
+            while (anexos.Any(a => a.DsCaminhoAnexo == prefixo + nr + sufixo))
+            {
+                nr++;
+            }
+            return prefixo + nr + sufixo;
         }
 
         private async Task EditaLote(InspecaoRecebimentoLotes lote)
