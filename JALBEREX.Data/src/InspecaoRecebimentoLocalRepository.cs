@@ -234,7 +234,6 @@ namespace JALBEREX.Data
                     return null;
 
                 result = cabecalho.CloneData<InspecaoRecebimento>();
-                result.IdInspecaoAprovada = Convert.ToChar(cabecalho.IdAprovacaoShort);
 
                 result.Criterios = GetAll<InspecaoRecebimentoCriterios>().Where(w => w != null && w.NrSeqInspecao == nrSeqInspecao).ToList();
 
