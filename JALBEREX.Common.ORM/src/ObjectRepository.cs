@@ -22,7 +22,7 @@ namespace JALBEREX.Common.ORM
         /// </summary>
         public ObjectRepository()
         {
-            
+            _ORM = DependencyContainer.Get<IORM>();
             CriarTabelas();
         }
         #endregion

@@ -106,7 +106,7 @@ namespace JALBEREX.Data
                     { "p_cd_container",              painel.CdContainer },
                     { "p_cd_ordem_cgt",              painel.CdOrdemCgt },
                     { "p_nr_csi",                    painel.NrCSI },
-                    { "p_cd_processo_gerencial",     painel.NrCSI},
+                    { "p_cd_processo_gerencial",     painel.CdProcessoGerencial},
                     { "p_cd_empresa_org",            null   },
                     { "p_cd_filial_org",             null   },
                     { "p_cd_ordem_origem",           painel.CdOrdemOrigem },

@@ -245,8 +245,8 @@ namespace JALBEREX.Data
                                                     int? cdLocalEstocagem, int? cdPosicao, int? cdMotivo,
                                                         int idTransferencia, string cdUsuario)
         {
-            // This calls package JALBEREX7523, not JALBEREX7521 like most of this file. cdLocalEstocagem
-            // and cdPosicao may be null and are sent as null.
+            // This calls package JALBEREX7523, not JALBEREX7521 like most of this file. cdLocalEstocagem,
+            // cdPosicao and cdMotivo may be null and are sent as null.
             await Task.Run(() =>
             {
                 var paramns = new Dictionary<string, object>()
@@ -256,6 +256,7 @@ namespace JALBEREX.Data
                     { "p_cd_barra_palete",  cdBarraPalete },
                     { "p_local_estocagem",  cdLocalEstocagem },
                     { "p_cd_estocagem_posicao",  cdPosicao },
+                    { "p_cd_motivo",  cdMotivo },
                     { "p_id_transferencia",  idTransferencia },
                     { "p_cd_usuario",  cdUsuario }
                 };
