@@ -1623,18 +1623,18 @@ namespace JALBEREX.UI.ViewModel
                     throw new JALBEREXException("Informe o Negócio");
                 }
 
-                // Rejected or conditioned inspections need the truck hygiene condition answered
-                // before saving.
+                // Rejected or conditioned inspections need every condition and the truck seal
+                // answered before saving.
                 if (InspecaoRecebimentoSelecionada.ResultadoInspecaoEnum ==
                     ResultadoInspecaoRecebimento.Reject ||
                     InspecaoRecebimentoSelecionada.ResultadoInspecaoEnum ==
                     ResultadoInspecaoRecebimento.Conditioned)
                 {
                     if (InspecaoRecebimentoSelecionada.IdCondHigCaminhao == null ||
-                        InspecaoRecebimentoSelecionada.IdCondHigCaminhao == null ||
-                        InspecaoRecebimentoSelecionada.IdCondHigCaminhao == null ||
-                        InspecaoRecebimentoSelecionada.IdCondHigCaminhao == null ||
-                        InspecaoRecebimentoSelecionada.IdCondHigCaminhao == null)
+                        InspecaoRecebimentoSelecionada.IdCondHigProduto == null ||
+                        InspecaoRecebimentoSelecionada.IdCondIntegEmbalagem == null ||
+                        InspecaoRecebimentoSelecionada.IdCondIntegCaminhao == null ||
+                        InspecaoRecebimentoSelecionada.IdLacreCaminhao == null)
                     {
                         throw new JALBEREXException(
                             "Uma ou mais condições não foram avalidas");

@@ -269,7 +269,7 @@ namespace JALBEREX.Tests.UI
         }
 
         [Fact]
-        public void Inspecao7233_a_rejected_inspection_takes_its_conditions_observations_and_PNC_from_the_page_and_uploads_them()
+        public void Inspecao7233_a_rejected_inspection_is_saved_once_every_condition_and_the_seal_are_answered_and_uploads_them_with_its_observations_and_PNC()
         {
             var dados = new InspecaoListasEntidades();
             // Synced without IdPnc: PNC is on.
@@ -279,11 +279,21 @@ namespace JALBEREX.Tests.UI
 
             Campo<Picker>(pagina, "Status").SelectedIndex = vm.StatusAprovacao.IndexOf("Reprovado");
             Assert.True(Campo<Switch>(pagina, "Gerar PNC").IsEnabled);
-            foreach (var (legenda, resposta) in new[] { ("Higiene Caminhão", "Não Conforme"), ("Higiene Produto", "Conforme"), ("Integridade Embalagem", "Não Aplica"), ("Integridade Caminhão", "Conforme") })
+            void Responder(params (string Legenda, string Resposta)[] respostas)
             {
-                var picker = Campo<Picker>(pagina, legenda);
-                picker.SelectedIndex = picker.Items.IndexOf(resposta);
+                foreach (var (legenda, resposta) in respostas)
+                {
+                    var picker = Campo<Picker>(pagina, legenda);
+                    picker.SelectedIndex = picker.Items.IndexOf(resposta);
+                }
             }
+            // With only the truck's hygiene answered, the rejection is not saved.
+            Responder(("Higiene Caminhão", "Não Conforme"));
+            vm.AtualizarInspecao().Wait();
+            Assert.Contains("Uma ou mais condições não foram avalidas", mensagens);
+            Assert.DoesNotContain("Operação realizada com sucesso.", mensagens);
+            Responder(("Higiene Produto", "Conforme"), ("Integridade Embalagem", "Não Aplica"), ("Integridade Caminhão", "Conforme"), ("Lacre Caminhão", "Conforme"));
+            Campo<Entry>(pagina, "Nº Lacre").Text = "L-99812";
             Campo<Entry>(pagina, "Observações").Text = "CAMINHAO SUJO";
             Campo<Entry>(pagina, "Observação PNC").Text = "DEVOLVER AO FORNECEDOR";
             vm.AtualizarInspecao().Wait();
@@ -292,7 +302,7 @@ namespace JALBEREX.Tests.UI
             lista.SincronizarDados().Wait();
             var enviada = (InspecaoRecebimento)Falso.De(remoto).Chamadas.Single(c => c.Nome == nameof(IInspecaoRecebimentoService.AtualizarInspecaoMatriz)).Args[0];
             Assert.Equal(('N', "Não Conforme", "Conforme", "Não Aplica", "Conforme"), (enviada.IdInspecaoAprovada, enviada.IdCondHigCaminhao, enviada.IdCondHigProduto, enviada.IdCondIntegEmbalagem, enviada.IdCondIntegCaminhao));
-            Assert.Equal(("CAMINHAO SUJO", "S", "DEVOLVER AO FORNECEDOR"), (enviada.DsObservacao, enviada.IdPnc, enviada.DsObservacaoPnc));
+            Assert.Equal(("CAMINHAO SUJO", "S", "DEVOLVER AO FORNECEDOR", "Conforme", "L-99812"), (enviada.DsObservacao, enviada.IdPnc, enviada.DsObservacaoPnc, enviada.IdLacreCaminhao, enviada.NrLacreCaminhao));
         }
 
         [Fact]
