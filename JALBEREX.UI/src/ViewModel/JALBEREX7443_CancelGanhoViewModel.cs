@@ -179,7 +179,8 @@ namespace JALBEREX.UI.ViewModel
 
         private async Task ValidarPermissaoGanho()
         {
-            await this.InventarioService.ValidarPermissaoGanhoPorUsuario(this.Inventario.CdEmpresa, this.Inventario.CdFilial, this.Inventario.Codigo, UsuarioAtual.CdUsuario);
+            if (!await this.InventarioService.ValidarPermissaoGanhoPorUsuario(this.Inventario.CdEmpresa, this.Inventario.CdFilial, this.Inventario.Codigo, UsuarioAtual.CdUsuario))
+                throw new JALBEREXException("Usuário sem permissão para cancelar ganho.");
         }
 
         private async Task ExcluirPalete()

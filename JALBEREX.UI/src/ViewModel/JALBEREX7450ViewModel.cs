@@ -298,9 +298,9 @@ namespace JALBEREX.UI.ViewModel
 
                 // Needs Posicao set by the lookup above, since the query filters use its area and
                 // aisle codes.
-                await ListarEstoque();
+                await ListarEstoque(true);
 
-                AtualizarSiglas(Posicao);
+                await AtualizarSiglas(Posicao);
             }
             catch (Exception ex)
             {
@@ -445,7 +445,7 @@ namespace JALBEREX.UI.ViewModel
         /// Lista a posição de estoque conforme consultado
         /// </summary>
         /// <returns></returns>
-        public async Task ListarEstoque()
+        public async Task ListarEstoque(bool posicaoLida = false)
         {
             try
             {
@@ -455,9 +455,10 @@ namespace JALBEREX.UI.ViewModel
                 LstPosicaoEstoque = null;
                 QtPaletePosicao = "";
                 List<EstoquePosicao> listaLocalEstoque;
-                // Filter width follows what was typed. With no bay and no slot the whole aisle is
-                // listed, with only a bay that aisle and bay, otherwise down to the slot.
-                if (string.IsNullOrEmpty(SiglaPosicao) && string.IsNullOrEmpty(SiglaBox))
+                // A read position lists its own slot. Otherwise the filter width follows what was
+                // typed: with no bay and no slot the whole aisle is listed, with only a bay that
+                // aisle and bay, otherwise down to the slot.
+                if (!posicaoLida && string.IsNullOrEmpty(SiglaPosicao) && string.IsNullOrEmpty(SiglaBox))
                 {
                     listaLocalEstoque = await EstoqueService.ConsultarEstoquePosicao(
                         FilialLogada.CdEmpresa,
@@ -467,7 +468,7 @@ namespace JALBEREX.UI.ViewModel
                     );
                     LstPosicaoEstoque = listaLocalEstoque;
                 }
-                else if (string.IsNullOrEmpty(SiglaPosicao) && !string.IsNullOrEmpty(SiglaBox))
+                else if (!posicaoLida && string.IsNullOrEmpty(SiglaPosicao) && !string.IsNullOrEmpty(SiglaBox))
                 {
                     listaLocalEstoque = await EstoqueService.ConsultarEstoquePosicao(
                         FilialLogada.CdEmpresa,
@@ -510,10 +511,9 @@ namespace JALBEREX.UI.ViewModel
         }
 
         /// <summary>
-        /// Async void, so callers do not wait for it and its exceptions bypass their catch blocks.
-        /// IsProcessing can be false before Rua, Box and Estocagem are set.
+        /// Awaited by the scan, so a failed reload reaches its catch block.
         /// </summary>
-        private async void AtualizarSiglas(Posicao posicao)
+        private async Task AtualizarSiglas(Posicao posicao)
         {
             if (posicao is not null)
             {
@@ -717,13 +717,13 @@ namespace JALBEREX.UI.ViewModel
             {
                 IsProcessing = true;
 
-                // Filters by the area chosen on the position tab when one is set. Otherwise every
-                // area is searched.
+                // Filters by the area chosen on the item tab when one is set. Otherwise every area
+                // is searched.
                 List<EstoquePosicao> listaLocalEstoque = await EstoqueService.ConsultarPosicaoItem(
                     FilialLogada.CdEmpresa,
                     FilialLogada.Codigo,
                     Item.Codigo,
-                    Estocagem?.Codigo
+                    EstocagemItem?.Codigo
                 );
 
                 LstPosicaoEstoqueItem = listaLocalEstoque;

@@ -144,11 +144,11 @@ namespace JALBEREX.UI.ViewModel
             {
                 IsProcessing = true;
 
-                // Reset before the lookup so that if ConsultarDoca throws, the filter is left at
-                // zero rather than at the previous dock.
-                CdDoca = 0;
                 if (!string.IsNullOrEmpty(DsDoca))
                 {
+                    // Reset before the lookup so that if ConsultarDoca throws, the filter is left at
+                    // zero rather than at the previous dock.
+                    CdDoca = 0;
                     var doca = await EnderecoService.ConsultarDoca(FilialLogada.CdEmpresa, FilialLogada.Codigo, DsDoca);
                     CdDoca = doca.Codigo;
 

@@ -114,7 +114,7 @@ namespace JALBEREX.Tests.UI
         }
 
         [Fact]
-        public void ConsultaPosicao7450_each_tab_marks_only_its_own_search()
+        public void ConsultaPosicao7450_each_tab_marks_only_its_own_search_and_keeps_its_own_area()
         {
             var pagina = (JALBEREX7450)Abrir(typeof(JALBEREX7450), typeof(JALBEREX7450ViewModel));
             var vm = (JALBEREX7450ViewModel)pagina.BindingContext;
@@ -123,6 +123,10 @@ namespace JALBEREX.Tests.UI
             Assert.Equal((false, true), (vm.TabPosicao, vm.TabItem));
             pagina.CurrentPage = pagina.Children[0];
             Assert.Equal((true, false), (vm.TabPosicao, vm.TabItem));
+
+            vm.Estocagens = vm.EstocagensItem = new List<IEstocagemFisica> { new EstocagemFisica { Codigo = 1 }, new EstocagemFisica { Codigo = 2 } };
+            Arvore(pagina.Children[1]).OfType<Picker>().Single().SelectedIndex = 1;
+            Assert.Equal((null, 2), (vm.Estocagem?.Codigo, vm.EstocagemItem?.Codigo));
         }
     }
 }

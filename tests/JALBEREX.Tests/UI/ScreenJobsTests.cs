@@ -25,7 +25,7 @@ namespace JALBEREX.Tests.UI
 {
     /// <summary>
     /// 7259's trips and RFID tags, 7426's pallet of a returned box and its check, 7443's gain cancelled,
-    /// 7450's unknown item and 7452's pallet check, each screen with its view model and its services replaced by
+    /// 7450's item and position searches, 7452's dock filter and pallet check, each screen with its view model and its services replaced by
     /// recording fakes (7426's by the proxy web-service mode registers).
     /// </summary>
     public class ScreenJobsTests : EstadoGlobal
@@ -199,13 +199,15 @@ namespace JALBEREX.Tests.UI
             }
         }
 
-        [Fact]
-        public void CancelGanho7443_deletes_the_gain_pallet_read_after_checking_permission_on_the_inventory_branch()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void CancelGanho7443_deletes_the_gain_pallet_read_only_with_permission_on_the_inventory_branch(bool permitido)
         {
             var inventario = Falso.Criar<IInventarioService>((m, a) => m.Name switch
             {
                 nameof(IInventarioService.ConsultarDetalhePalete) => new InventarioDetalhe { CdEmpresa = 1, CdFilial = 10, CdInventario = 42, CdBarraPalete = Palete, IdOrigem = (int)InventarioDetalheOrigemEnum.Ganho },
-                nameof(IInventarioService.ValidarPermissaoGanhoPorUsuario) => (object)true,
+                nameof(IInventarioService.ValidarPermissaoGanhoPorUsuario) => (object)permitido,
                 _ => null
             });
             servicos.Com(inventario).Com(Falso.Criar<ICodigoBarraService>((m, a) => a[3]));
@@ -217,6 +219,12 @@ namespace JALBEREX.Tests.UI
 
             var chamadas = Falso.De(inventario).Chamadas;
             Assert.Equal(new object[] { 1, 10, 42, "OPER" }, chamadas.Single(c => c.Nome == nameof(IInventarioService.ValidarPermissaoGanhoPorUsuario)).Args);
+            if (!permitido)
+            {
+                Assert.DoesNotContain(chamadas, c => c.Nome == nameof(IInventarioService.ExcluirPalete));
+                Assert.Contains("Usuário sem permissão para cancelar ganho.", mensagens);
+                return;
+            }
             Assert.Equal(new object[] { 1, 10, 42, Palete }, chamadas.Single(c => c.Nome == nameof(IInventarioService.ExcluirPalete)).Args);
             Assert.Null(vm.Palete);
         }
@@ -326,6 +334,56 @@ namespace JALBEREX.Tests.UI
             vm.ValidarItemCommand.Execute(null);
 
             Assert.Equal(new[] { "Item não encontrado." }, mensagens);
+        }
+
+        [Fact]
+        public void StockQuery7450_an_item_is_searched_in_the_item_tabs_own_area()
+        {
+            var estoque = Falso.Criar<IEstoqueService>();
+            servicos.Com(Falso.Criar<IUsuarioService>()).Com(Falso.Criar<IItemService>((m, a) => new Item { Codigo = 5120 })).Com(estoque).Com(Falso.Criar<IEnderecoService>());
+            var vm = new JALBEREX7450ViewModel { CdItemPesquisa = 5120, Estocagem = new EstocagemFisica { Codigo = 1 }, EstocagemItem = new EstocagemFisica { Codigo = 2 } };
+
+            vm.ValidarItemCommand.Execute(null);
+
+            Assert.Equal(new object[] { 1, 10, 5120, 2 }, Falso.De(estoque).Chamadas.Single(c => c.Nome == nameof(IEstoqueService.ConsultarPosicaoItem)).Args);
+        }
+
+        [Fact]
+        public void StockQuery7450_a_position_read_lists_that_slot_and_a_failed_reload_of_it_is_shown()
+        {
+            var posicao = new Posicao { Codigo = 880, CdLocalEstocagem = 1, CdEstocagemRua = 4, CdEstocagemBox = 7, DsSiglaRua = "R04", DsSiglaBox = "B07", DsSigla = "P2" };
+            Posicao recarregada = posicao;
+            var estoque = Falso.Criar<IEstoqueService>((m, a) => new List<EstoquePosicao>());
+            servicos.Com(Falso.Criar<IUsuarioService>()).Com(estoque).Com(Falso.Criar<IEnderecoService>((m, a) => m.Name switch
+            {
+                nameof(IEnderecoService.ObterPosicaoCB) => posicao,
+                nameof(IEnderecoService.ObterPosicao) => recarregada,
+                _ => null
+            }));
+            var vm = new JALBEREX7450ViewModel();
+
+            vm.OnReadBarCode("0880");
+            Assert.Equal(new object[] { 1, 10, 1, 4, 7, 880 }, Falso.De(estoque).Chamadas.Single(c => c.Nome == nameof(IEstoqueService.ConsultarEstoquePosicao)).Args);
+            Assert.Same(posicao, vm.Posicao);
+
+            recarregada = null;
+            vm.OnReadBarCode("0881");
+            Assert.Null(vm.Posicao);
+            Assert.NotEmpty(mensagens.Where(m => m != null));
+        }
+
+        [Fact]
+        public void Embarque7452_clearing_the_dock_lists_the_orders_of_every_dock_again()
+        {
+            var cgt = Falso.Criar<ICarregamentoService>((m, a) => new List<OrdemCarregamento>());
+            servicos.Com(cgt).Com(Falso.Criar<IEnderecoService>((m, a) => new Posicao { Codigo = 31 }));
+            var vm = new JALBEREX7452ViewModel();
+
+            vm.OnReadBarCode("DOCA31");
+            vm.DsDoca = "";
+            vm.ConsultarDocaCommand.Execute(null);
+
+            Assert.Equal(new object[] { 31, 0 }, Falso.De(cgt).Chamadas.Where(c => c.Nome == nameof(ICarregamentoService.ListarOrdemAberta)).Select(c => c.Args[4]));
         }
     }
 }
